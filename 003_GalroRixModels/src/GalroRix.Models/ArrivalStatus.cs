@@ -1,0 +1,10 @@
+namespace GalroRix.Models
+{
+    public enum ArrivalStatus
+    {
+        NormalArrival = 0,
+        ForcedArrival = 1,
+        ImplicitArrival = 2,
+        NotArrived = 3,
+    };
+}

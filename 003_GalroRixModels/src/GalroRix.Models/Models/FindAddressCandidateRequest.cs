@@ -1,0 +1,6 @@
+namespace GalroRix.Models;
+
+public class FindAddressCandidateRequest
+{
+    public string Query { get; set; }
+}

@@ -1,0 +1,10 @@
+using System.Text.Json.Serialization;
+
+namespace GalroRix.Models
+{
+    public class TransportationSearchSpatialReference
+    {
+        [JsonPropertyName("wkid")]
+        public long Wkid { get; set; }
+    }
+}

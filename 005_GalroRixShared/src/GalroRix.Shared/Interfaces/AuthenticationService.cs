@@ -1,0 +1,5 @@
+namespace GalroRix.Shared.Interfaces;
+
+public interface IAuthenticationService {
+    ValueTask LogoutAsync ();
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace GalroRix.Shared.Services
+{
+    /// <summary>
+    /// Grade service for the v2 API.
+    /// </summary>
+    public class GradeServiceRemove : Interfaces.IGradeServiceRemove
+    {
+        /// <inheritdoc/>
+        public async ValueTask<(ErrorCodes ErrorCode, List<Models.Grade> Grades)> GetGradesAsync()
+        {
+            var gradeList = new List<Models.Grade>();
+            return (ErrorCodes.Success, gradeList);
+        }
+    }
+}
