@@ -1,8 +1,8 @@
 namespace GalroRix.Models;
 
-public enum EtaStopMap { NoMap, IntegrationID, StaticStopID, NoMapWithLiveBuses };
 public static class ConfigurationMapper
 {
+	public enum EtaStopMap { NoMap, IntegrationID, StaticStopID, NoMapWithLiveBuses };
 	public static string GetEtaStopMap(EtaStopMap etaStopMap) =>
 		etaStopMap switch
 		{

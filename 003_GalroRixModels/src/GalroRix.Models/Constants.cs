@@ -2,6 +2,7 @@ namespace GalroRix.Models;
 
 using System.Linq;
 
+#if false // built from GalroRix.Models/Models/DistrictInformation.cs
 public class DistrictInformation
 {
 	public string? State { get; set; }
@@ -9,6 +10,7 @@ public class DistrictInformation
 	public string? Prefix { get; set; }
 	public string? DomainName { get; set; }
 }
+#endif
 
 // The Role enum was re-keyed from sparse values (500,501,510,520,521,522,530)
 // to contiguous 1..10. Legacy values are preserved here for upgrade-script use.

@@ -4,6 +4,7 @@ using System.Linq;
 
 namespace GalroRix.Models
 {
+#if false // built from GalroRix.Models/Models/Form.cs
     /// <summary>
     /// A parent form to capture data from a student
     /// </summary>
@@ -63,6 +64,7 @@ namespace GalroRix.Models
 
         public int ButtonRowSpan { get; set; } = 1;
     }
+#endif
     public enum FormPermissionType
     {
         Denied = 0,
@@ -70,6 +72,7 @@ namespace GalroRix.Models
         Request = 2,
         Indeterminate = 3
     }
+#if false // built from GalroRix.Models/Models/* and IxvaTix.Models/Term.cs
     /// <summary>
     /// Expanded field for adding on additional to a Forms
     /// </summary>
@@ -135,4 +138,5 @@ namespace GalroRix.Models
         public string TermId { get; set; }
         public string Description { get; set; }
     }
+#endif
 }

@@ -42,6 +42,8 @@ namespace AlreMex
         InfoPrimary,
         [Description("info-secondary")]
         InfoSecondary,
+        [Description("alert-general")]
+        AlertGeneral,
     }
 
     public enum ButtonType
@@ -54,6 +56,26 @@ namespace AlreMex
         Outlined,
         [Description("dense")]
         Dense,
+        [Description("primary")]
+        Primary,
+        [Description("text")]
+        Text,
+        [Description("flat")]
+        Flat,
+        [Description("full")]
+        Full,
+        [Description("filled")]
+        Filled,
+        [Description("filled-tonal")]
+        FilledTonal,
+        [Description("tonal")]
+        Tonal,
+        [Description("tertiary")]
+        Tertiary,
+        [Description("standard")]
+        Standard,
+        [Description("danger")]
+        Danger,
     }
 
     public enum ChipType
@@ -74,6 +96,8 @@ namespace AlreMex
         Absolute,
         [Description("relative")]
         Relative,
+        [Description("default")]
+        Default,
     }
 
     public enum Direction
@@ -82,6 +106,10 @@ namespace AlreMex
         Row,
         [Description("column")]
         Column,
+        [Description("next")]
+        Next,
+        [Description("normal-direction")]
+        NormalDirection,
     }
 
     public enum DrawerDirection
@@ -104,6 +132,10 @@ namespace AlreMex
         Mini,
         [Description("mini-hover")]
         MiniHover,
+        [Description("inline")]
+        Inline,
+        [Description("overlay")]
+        Overlay,
     }
 
     public enum FabTheme
@@ -134,6 +166,14 @@ namespace AlreMex
         InfoPrimary,
         [Description("info-secondary")]
         InfoSecondary,
+        [Description("info")]
+        Info,
+        [Description("neutral")]
+        Neutral,
+        [Description("default")]
+        Default,
+        [Description("warn")]
+        Warn,
     }
 
     public enum LabelValueAlignment
@@ -190,6 +230,10 @@ namespace AlreMex
         RightTop,
         [Description("right-bottom")]
         RightBottom,
+        [Description("below-start")]
+        BelowStart,
+        [Description("bottom-center")]
+        BottomCenter,
     }
 
     public enum ProgressSpinnerMode
@@ -208,6 +252,14 @@ namespace AlreMex
         Roomy,
         [Description("dense")]
         Dense,
+        [Description("compact")]
+        Compact,
+        [Description("ultra-compact")]
+        UltraCompact,
+        [Description("standard")]
+        Standard,
+        [Description("regular")]
+        Regular,
     }
 
     public enum SelectFloatLabelType
@@ -236,6 +288,10 @@ namespace AlreMex
         Stretched,
         [Description("clustered")]
         Clustered,
+        [Description("condense")]
+        Condense,
+        [Description("standard")]
+        Standard,
     }
 
     public enum TabBarLayoutAlign
@@ -256,6 +312,21 @@ namespace AlreMex
         Clustered,
     }
 
+    public enum Theme
+    {
+        [Description("success")]
+        Success,
+        [Description("warning")]
+        Warning,
+        [Description("info")]
+        Info,
+        [Description("error")]
+        Error,
+        [Description("secondary")]
+        Secondary,
+        [Description("accent")]
+        Accent,
+    }
     public enum TextFieldDensityType
     {
         [Description("roomy")]
@@ -264,6 +335,14 @@ namespace AlreMex
         Default,
         [Description("dense")]
         Dense,
+        [Description("compact")]
+        Compact,
+        [Description("ultra-compact")]
+        UltraCompact,
+        [Description("standard")]
+        Standard,
+        [Description("regular")]
+        Regular,
     }
 
     public enum TextFieldFloatLabelType

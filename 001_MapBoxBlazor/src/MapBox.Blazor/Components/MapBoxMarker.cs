@@ -1,6 +1,7 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using System.Text.Json.Serialization;
+using MapBox.Blazor.Models;
 
 namespace MapBox.Blazor.Components
 {

@@ -44,5 +44,22 @@ namespace GalroRix.Models
         /// </summary>
         [JsonPropertyName("email")]
         public string Email { get; set; }
+
+        /// <summary>
+        /// The Users full name
+        /// </summary>
+        [JsonIgnore]
+        public string FullName { get; set; }
+
+        /// <summary>
+        /// The Users role
+        /// </summary>
+        [JsonIgnore]
+        public Role Role { get; set; }
+
+        /// <summary>
+        /// A copy of this user's information
+        /// </summary>
+        public UserInfo GetUserInfo() => (UserInfo)MemberwiseClone();
     }
 }

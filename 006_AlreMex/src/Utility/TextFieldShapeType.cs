@@ -1,0 +1,8 @@
+namespace AlreMex.Utility
+{
+    public enum TextFieldShapeType
+    {
+        [Description("default")]
+        Default,
+    }
+}
