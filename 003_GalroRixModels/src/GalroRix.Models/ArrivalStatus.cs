@@ -6,5 +6,6 @@ namespace GalroRix.Models
         ForcedArrival = 1,
         ImplicitArrival = 2,
         NotArrived = 3,
+        AtStop = 4,
     };
 }

@@ -5,8 +5,12 @@ namespace GalroRix.Models
     public enum StudentOptOutStatusCode
     {
         [Display(Name = "Opt In")]
-        OPT_IN = 1,
+        OptIn = 1,
         [Display(Name = "Opt Out")]
-        OPT_OUT = 2
+        OptOut = 2,
+        [Display(Name = "Opt In")]
+        OptedIn = OptIn,
+        [Display(Name = "Opt Out")]
+        OptedOut = OptOut
     }
 }

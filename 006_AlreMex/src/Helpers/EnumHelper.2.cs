@@ -343,6 +343,8 @@ namespace AlreMex
         Standard,
         [Description("regular")]
         Regular,
+        [Description("loose")]
+        loose,
     }
 
     public enum TextFieldFloatLabelType

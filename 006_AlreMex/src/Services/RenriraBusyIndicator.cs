@@ -17,9 +17,9 @@ namespace AlreMex
             _dotnetReference = DotNetObjectReference.Create(this);
         }
 
-        public async ValueTask ShowAsync(string titleText = null, string message = null, bool cancel = false, bool spinner = true, bool progressBar = false, bool progressBarDeterminate = false, int progress = 0, int buffer = 0, int width = -1, bool autoEllipsis = true, int delay = 500, Direction direction = Direction.Row, int minimumVisibleLifetime = 1000)
+        public async ValueTask ShowAsync(string title = null, string message = null, bool cancel = false, bool spinner = true, bool progressBar = false, bool progressBarDeterminate = false, int progress = 0, int buffer = 0, int width = -1, bool autoEllipsis = true, int delay = 500, Direction direction = Direction.Row, int minimumVisibleLifetime = 1000, bool autoHide = true, bool slow = false, bool animateTitle = false, bool backgroundClosable = false, bool toggleBodyScroll = false)
         {
-            await _jsRuntime.InvokeVoidAsync("window.alreMexInterop.renriraBusyIndicator.show", _dotnetReference, titleText, message, cancel, spinner, progressBar, progressBarDeterminate, progress, buffer, width < 0 ? "auto" : width.ToString(), autoEllipsis, delay, direction.ToDescString(), minimumVisibleLifetime);
+            await _jsRuntime.InvokeVoidAsync("window.alreMexInterop.renriraBusyIndicator.show", _dotnetReference, title, message, cancel, spinner, progressBar, progressBarDeterminate, progress, buffer, width < 0 ? "auto" : width.ToString(), autoEllipsis, delay, direction.ToDescString(), minimumVisibleLifetime);
         }
 
         public async ValueTask AddMessageAsync(string id, string text)

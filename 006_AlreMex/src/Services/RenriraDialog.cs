@@ -26,7 +26,7 @@ namespace AlreMex
             _dotnetReference = DotNetObjectReference.Create(this);
         }
 
-        public async ValueTask OpenDialogAsync(string dialogTemplateId, bool backdropClose = true, bool escapeClose = true, bool fullscreen = false, bool moveable = false, string moveTarget = "renrira-dialog-move-target", bool open = false, double? positionX = null, double? positionY = null, DialogPositionType dialogPositionType = DialogPositionType.Absolute, bool setFocusTrap = true, string appBodyId = null)
+        public async ValueTask OpenDialogAsync(string dialogTemplateId, bool backdropClose = true, bool escapeClose = true, bool fullscreen = false, bool moveable = false, string moveTarget = "renrira-dialog-move-target", bool open = false, double? positionX = null, double? positionY = null, DialogPositionType dialogPositionType = DialogPositionType.Absolute, bool setFocusTrap = true, string appBodyId = null, bool modal = false, bool backdropClosable = true, bool backdropdismissible = true, bool closeOnOutsideClick = true, bool closeOnEscape = true, bool isfullscreen = false, string advancedconfigid = null, string draggableTargetID = null, DialogPositionType? dialogpositiontype = null, bool isheader = true, bool isfooter = true, bool isBottom = false, bool resizeable = false, string height = null, string width = null, string advancedconfigclass = null, bool blurBackdrop = false, bool stickyDialog = false)
         {
             if (!_initialized)
             {
@@ -34,7 +34,7 @@ namespace AlreMex
                 _initialized = true;
             }
 
-            await _jsRuntime.InvokeVoidAsync("window.alreMexInterop.renriraDialog.open", dialogTemplateId, backdropClose, escapeClose, fullscreen, moveable, moveTarget, open, positionX, positionY, dialogPositionType.ToDescString(), setFocusTrap, appBodyId);
+            await _jsRuntime.InvokeVoidAsync("window.alreMexInterop.renriraDialog.open", dialogTemplateId, backdropClose && backdropClosable && backdropdismissible && closeOnOutsideClick && !modal, escapeClose && closeOnEscape, fullscreen || isfullscreen, moveable, draggableTargetID ?? advancedconfigid ?? moveTarget, open, positionX, positionY, (dialogpositiontype ?? dialogPositionType).ToDescString(), setFocusTrap, appBodyId);
         }
 
         public async ValueTask InitializeMoveTargetAsync()

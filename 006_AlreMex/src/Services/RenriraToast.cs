@@ -18,9 +18,9 @@ namespace AlreMex
             dotNetObjectReference = DotNetObjectReference.Create(this);
         }
 
-        public async ValueTask ShowAsync(string message, string actionText = "", int duration = 2750, PopupPlacement placement = PopupPlacement.Bottom, bool showClose = true)
+        public async ValueTask ShowAsync(string message, string actionText = "", int duration = 2750, PopupPlacement placement = PopupPlacement.Bottom, bool showClose = true, string title = null)
         {
-            await _jsRuntime.InvokeVoidAsync("alreMexInterop.renriraToast.show", dotNetObjectReference, message, actionText, duration, placement.ToDescString(), showClose);
+            await _jsRuntime.InvokeVoidAsync("alreMexInterop.renriraToast.show", dotNetObjectReference, string.IsNullOrEmpty(title) ? message : $"{title}: {message}", actionText, duration, placement.ToDescString(), showClose);
         }
 
         public async ValueTask HideAsync()

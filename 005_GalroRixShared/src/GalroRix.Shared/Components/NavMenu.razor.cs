@@ -8,7 +8,6 @@ using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Localization;
 using GalroRix.Models;
-using GalroRix.Models.Extensions;
 using GalroRix.Resources;
 using GalroRix.Shared.Components;
 using GalroRix.Shared.Interfaces;
@@ -18,7 +17,6 @@ using System.Security.Claims;
 using AlreMex;
 using static System.Net.WebRequestMethods;
 using Microsoft.Extensions.Logging;
-using GalroRix.Shared.Repositories;
 using ForgeComponents = AlreMex.Components;
 
 namespace GalroRix.Shared
@@ -626,7 +624,7 @@ namespace GalroRix.Shared
                 if (OperatingSystem.IsBrowser())
                 {
 #pragma warning disable CS0618 // Type or member is obsolete
-                    NavigationManager.NavigateToLogin($"/authentication/login?returnUrl={NavigationManager.Uri}", options: new InteractiveRequestOptions
+                    NavigationManager.NavigateToLogin($"/authentication/login?returnUrl={NavigationManager.Uri}", new InteractiveRequestOptions
 #pragma warning restore CS0618 // Type or member is obsolete
                     {
                         ReturnUrl = NavigationManager.ToAbsoluteUri(NavigationManager.Uri).AbsoluteUri,
@@ -676,8 +674,8 @@ namespace GalroRix.Shared
             }
             else
             {
-                Logger.LogError(apiResult.Error.ReasonPhrase);
-                await RenriraToast.ShowAsync(string.Format(Loc["UnableToLeaveDistrictError"], apiResult.Error.ReasonPhrase), "", 10000);
+                Logger.LogError((apiResult.Error as ApiException)?.ReasonPhrase);
+                await RenriraToast.ShowAsync(string.Format(Loc["UnableToLeaveDistrictError"], (apiResult.Error as ApiException)?.ReasonPhrase), "", 10000);
             }
 
             await RenriraBusyIndicator.HideAsync(null);

@@ -53,7 +53,7 @@ public partial class Omnibar
 
         _showMenuIcon = (OperatingSystem.IsBrowser() ||
             OperatingSystem.IsMacCatalyst()) &&
-            dimensions.width > MAX_DIMENSIONS ? false : true;
+            dimensions.Width > MAX_DIMENSIONS ? false : true;
     }
 
     private void HelpButonClick()

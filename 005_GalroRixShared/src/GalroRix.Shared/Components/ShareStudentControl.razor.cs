@@ -194,7 +194,7 @@ namespace GalroRix.Shared.Components
                     }
 
                     const string tooManyEmailsText = "You cannot share the student with that many emails";
-                    if (result?.IsSuccessStatusCode == false && result?.Error?.Content?.Contains(tooManyEmailsText) == true)
+                    if (result?.IsSuccessStatusCode == false && (result?.Error as ApiException)?.Content?.Contains(tooManyEmailsText) == true)
                     {
                         await RenriraToast.ShowAsync(string.Format(Loc["ShareStudentTooManyEmails"], DistrictInformationService?.DistrictConfiguration?.MaxShareEmails), "", 2750);
                         await RenriraBusyIndicator.HideAsync();

@@ -13,7 +13,7 @@ public static class ApiResponseExtensions
     /// <param name="apiResponse"></param>
     public static ErrorCodes GetErrorCode(this IApiResponse apiResponse)
     {
-        var responseString = apiResponse.Error?.Content;
+        var responseString = (apiResponse.Error as ApiException)?.Content;
         if (apiResponse is not null && apiResponse.IsSuccessStatusCode && apiResponse.Error is null || string.IsNullOrEmpty(responseString))
         {
             return default;

@@ -11,7 +11,7 @@ public interface IMapSettingService {
     /// <summary>
     /// Gets the MapBox API Key.
     /// </summary>
-    ValueTask<(string publicKey, string privateKey)> GetApiKeyAsync ();
+    ValueTask<(string ApiKey, string MapBoxKey)> GetApiKeyAsync ();
     /// <summary>
     /// Clears the custom key ID and secret, so system can use default key.
     /// </summary>

@@ -13,6 +13,7 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using System.Timers;
+using Timer = System.Timers.Timer;
 using AlreMex;
 using AlreMex.Components;
 
@@ -231,7 +232,7 @@ namespace GalroRix.Shared.Pages
                 }
                 else
                 {
-                    _districtJoinError = joinResult.Error?.Content ?? Loc["SelectDistrictUnableToAddDistrict"];
+                    _districtJoinError = (joinResult.Error as Refit.ApiException)?.Content ?? Loc["SelectDistrictUnableToAddDistrict"];
                 }
 
                 await BusyIndicator.HideAsync();

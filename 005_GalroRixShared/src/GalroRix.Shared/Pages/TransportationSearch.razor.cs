@@ -330,7 +330,7 @@ public class TransportationSearch : ComponentBase
             TransportationSearchResults = new();
             FilteredTransportationSearchResults = new();
             
-            if("NoRunsFound" == response.Error.Content)
+            if("NoRunsFound" == (response.Error as Refit.ApiException)?.Content)
             {
                 // Show the walker warning if enabled in district configuration
                 if (true == DistrictInfo?.DistrictConfiguration?.ShowWalkerWarningInSchoolSearch)

@@ -239,7 +239,7 @@ namespace GalroRix.Shared.Extensions
         /// <param name="run">A single instance of run</param>
         /// <param name="busStatus">The state of the bus in a moment in time</param>
         /// <returns>Provided there are Direction Lines, the closest direction together with its index and closest point</returns>
-        public static (RunDetail?, int, Point?) GetClosestDirection(this RunInfo run, BusStatus busStatus)
+        public static (RunDetail? Detail, int DirectionIndex, Point? Point) GetClosestDirection(this RunInfo run, BusStatus busStatus)
         {
             return run.GetClosestDirection(
                 (double)busStatus.Longitude!.Value,
@@ -273,7 +273,7 @@ namespace GalroRix.Shared.Extensions
         /// <param name="latitude">Current latitude for a bus</param>
         /// <param name="heading">Current heading for a bus</param>
         /// <returns>Provided there are Direction Lines, the closest direction together with its index and closest point</returns>
-        public static (RunDetail?, int, Point?) GetClosestDirection(
+        public static (RunDetail? Detail, int DirectionIndex, Point? Point) GetClosestDirection(
             this RunInfo run,
             double longitude,
             double latitude,

@@ -1,5 +1,4 @@
 using GalroRix.Models;
-using GalroRix.Shared.Exceptions;
 using GalroRix.Shared.Extensions;
 using GalroRix.Shared.Interfaces;
 using Microsoft.Extensions.Logging;

@@ -11,7 +11,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Localization;
 using GalroRix.Resources;
-using AlreMex.Models;
 using AlreMex;
 
 namespace GalroRix.Shared.Components

@@ -318,7 +318,7 @@ namespace GalroRix.Shared.Pages
             {
                 try
                 {
-                    SentrySdk.Metrics.Increment("request_rating");
+                    SentrySdk.Metrics.EmitCounter("request_rating", 1);
                     await InvokeAsync(async () => await DeviceSettings.PerformAppRatingAsync().ConfigureAwait(false));
                 }
                 catch (Exception ex)
@@ -394,7 +394,7 @@ namespace GalroRix.Shared.Pages
                 try
                 {
                     // App rating... ask if they are happy with the app.
-                    SentrySdk.Metrics.Increment("request_rating");
+                    SentrySdk.Metrics.EmitCounter("request_rating", 1);
                     await InvokeAsync(async () => await DeviceSettings.PerformAppRatingAsync().ConfigureAwait(false));
                 }
                 catch (Exception ex)

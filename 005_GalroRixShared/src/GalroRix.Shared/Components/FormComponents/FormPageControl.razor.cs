@@ -356,7 +356,7 @@ public partial class FormPageControl : ComponentBase
 
                 if (Form?.PublicId == null)
                 {
-                    NavigationManager.NavigateTo("/form/notfound", false, false);
+                    NavigationManager.NavigateTo($"/form/notfound/{Id}", false, false);
                     return;
                 }
 

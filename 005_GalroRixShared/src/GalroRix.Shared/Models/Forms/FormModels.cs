@@ -33,7 +33,7 @@ public class FormControl {
     /// </summary>
     [DataMember(Order = 3)]
     [JsonPropertyName("subtype")]
-    public string? Subtype { get; set; }
+    public string? SubType { get; set; }
 
     /// <summary>
     /// Gets or sets the name of the form control.
@@ -184,6 +184,32 @@ public class FormControl {
     [DataMember(Order = 22)]
     [JsonPropertyName("salesforceFacetName")]
     public string? SalesforceFacetName { get; set; }
+
+    /// <summary>
+    /// Gets or sets the smallest number a number control accepts.
+    /// </summary>
+    [DataMember(Order = 23)]
+    [JsonPropertyName("min")]
+    public int? Min { get; set; }
+
+    /// <summary>
+    /// Gets or sets the largest number a number control accepts.
+    /// </summary>
+    [DataMember(Order = 24)]
+    [JsonPropertyName("max")]
+    public int? Max { get; set; }
+
+    /// <summary>
+    /// Gets or sets the value the control had before the user's last change.
+    /// </summary>
+    [JsonIgnore]
+    public string? OldValue { get; set; }
+
+    /// <summary>
+    /// Gets or sets a value indicating whether the control's value passed validation.
+    /// </summary>
+    [JsonIgnore]
+    public bool? Valid { get; set; }
 }
 
 /// <summary>

@@ -9,9 +9,9 @@ namespace GalroRix.Shared.Services
     public class GradeServiceRemove : Interfaces.IGradeServiceRemove
     {
         /// <inheritdoc/>
-        public async ValueTask<(ErrorCodes ErrorCode, List<Models.Grade> Grades)> GetGradesAsync()
+        public async ValueTask<(ErrorCodes ErrorCode, List<GalroRix.Models.Grade>? Data)> GetGradesAsync()
         {
-            var gradeList = new List<Models.Grade>();
+            var gradeList = new List<GalroRix.Models.Grade>();
             return (ErrorCodes.Success, gradeList);
         }
     }

@@ -62,10 +62,10 @@ namespace GalroRix.Shared.Services
                 return (_mapSettings.Value.ApiKey, _mapSettings.Value.MapBoxKey);
             }
 
-            if (!(await _simpleSettings.GetItem<Models.MapSettings>(MAP_SETTINGS_CACHE).ConfigureAwait(false)).TryGetSettingIfNotExpires(out mapSetting) || 
+            if (!(await _simpleSettings.GetItem<GalroRix.Models.MapSettings>(MAP_SETTINGS_CACHE).ConfigureAwait(false)).TryGetSettingIfNotExpires(out mapSetting) || 
                 string.IsNullOrEmpty(mapSetting.ApiKey))
             {
-                var apiResponse = await _networkService.GetMapSettingsAsync(Models.CacheFlags.UseCache, true).ConfigureAwait(false);
+                var apiResponse = await _networkService.GetMapSettingsAsync(GalroRix.Models.CacheFlags.UseCache, true).ConfigureAwait(false);
                 if (apiResponse.IsSuccessStatusCode)
                 {
                     mapSetting = apiResponse.Content;

@@ -459,7 +459,7 @@ public class AddStudentControl : ComponentBase {
             this.Logger.LogInformation("Student found but already associated.");
             return (result, errorMessage);
          } else if (response.StatusCode == HttpStatusCode.BadRequest) {
-            errorMessage = response?.Error?.Content ?? string.Empty;
+            errorMessage = (response?.Error as ApiException)?.Content ?? string.Empty;
             this.Logger.LogWarning($"Find student error: {errorMessage}.");
             return (result, errorMessage);
          } else if (response.StatusCode == HttpStatusCode.TooManyRequests) {

@@ -778,7 +778,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
                     $"<div class=\"tyl-typography\"><h3>{HtmlText(student.FullName)}</h3><p>{HtmlText(student.FullAddress)}</p></div>"
             };
 
-            var marker = GetMarker(layerName, "address-marker", student.HomeAddress.Latitude ?? 0, student.HomeAddress.Longitude ?? 0, studentPopup);
+            var marker = GetMarker(layerName, "address-marker", student.HomeAddress?.Latitude ?? 0, student.HomeAddress?.Longitude ?? 0, studentPopup);
 
 			if (MapView != null)
 			{
@@ -786,7 +786,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 				_markers.AddOrUpdate(layerName, (_) => marker, (_, _) => marker);
 			}
 
-            extent.ReadLatLon(student.HomeAddress.Latitude.GetValueOrDefault(), student.HomeAddress.Longitude.GetValueOrDefault());
+            extent.ReadLatLon((student.HomeAddress?.Latitude).GetValueOrDefault(), (student.HomeAddress?.Longitude).GetValueOrDefault());
         }
     }
 
@@ -1356,9 +1356,9 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 					{
 						foreach (var student in Students)
 						{
-							if (student.HomeAddress.Latitude != null && student.HomeAddress.Longitude != null)
+							if (student.HomeAddress?.Latitude != null && student.HomeAddress?.Longitude != null)
 							{
-								ex.ReadLatLon(student.HomeAddress.Latitude.Value, student.HomeAddress.Longitude.Value);
+								ex.ReadLatLon(student.HomeAddress.Value.Latitude.Value, student.HomeAddress.Value.Longitude.Value);
 							}
 						}
 					}

@@ -34,7 +34,7 @@ namespace GalroRix.Shared.Pages.FormPages
         [Inject] private AuthenticationStateProvider AuthenticationStateProvider { get; set; } = default!;
         [Inject] private ILogger<Form> Logger { get; set; } = default!;
 
-        private Models.Form? _form;
+        private GalroRix.Models.Form? _form;
 
         private ClaimsPrincipal? _user { get; set; }
         private bool _loading { get; set; } = true;
@@ -47,7 +47,7 @@ namespace GalroRix.Shared.Pages.FormPages
         private bool _userAuthenticated { get; set; }
         private DistrictInformation? _districtInfo { get; set; }
         private string? _districtProxy { get; set; }
-        private FormResponse? _formResponse { get; set; }
+        private GalroRix.Models.FormResponse? _formResponse { get; set; }
 
         protected override async Task OnInitializedAsync()
         {
@@ -149,11 +149,11 @@ namespace GalroRix.Shared.Pages.FormPages
                 Logger?.LogInformation("Form is public: {0}", getForm);
             }
 
-            Refit.ApiResponse<Models.Form>? response = null;
+            Refit.ApiResponse<GalroRix.Models.Form?>? response = null;
             if (getForm)
             {
                 Logger?.LogInformation("Getting form information");
-                response = await NetworkService.GetFormByPublicGuidAsync(Id, _districtProxy, Models.CacheFlags.CacheOnly, hideErrors: !this._userAuthenticated, _districtInfo?.DistrictGuid ?? "");
+                response = await NetworkService.GetFormByPublicGuidAsync(Id, _districtProxy, GalroRix.Models.CacheFlags.CacheOnly, allowAnonymous: !this._userAuthenticated, _districtInfo?.DistrictGuid ?? "");
             }
 
             if (response?.IsErrorCode(ErrorCodes.FormNotYetAvailable) is true)
@@ -202,7 +202,7 @@ namespace GalroRix.Shared.Pages.FormPages
 
         private async ValueTask GetDistrictInformation(bool skipCache = false)
         {
-            var districtInfoResponse = await NetworkService.GetPublicDistrictInformationAsync(District, District, skipCache ? Models.CacheFlags.SkipCache : Models.CacheFlags.CacheOnly);
+            var districtInfoResponse = await NetworkService.GetPublicDistrictInformationAsync(District, District, skipCache ? GalroRix.Models.CacheFlags.SkipCache : GalroRix.Models.CacheFlags.CacheOnly);
 
             if (districtInfoResponse.IsSuccessStatusCode)
             {
@@ -218,7 +218,7 @@ namespace GalroRix.Shared.Pages.FormPages
             await InvokeAsync(StateHasChanged);
         }
 
-        private async Task OnSubmitClick(FormResponse? response)
+        private async Task OnSubmitClick(GalroRix.Models.FormResponse? response)
         {
             Logger?.LogInformation("Submitted response.");
 

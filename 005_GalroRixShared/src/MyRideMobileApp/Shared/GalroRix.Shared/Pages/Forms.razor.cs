@@ -6,7 +6,6 @@ using GalroRix.Models;
 using GalroRix.Resources;
 using GalroRix.Shared.Interfaces;
 using GalroRix.Shared.Services;
-using GalroRix.Shared.Utility;
 using AlreMex;
 using AlreMex.Components;
 

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
-using GalroRix.Shared.Components.EntityListComponents;
-using GalroRix.Shared.Components.ReportComponents;
 using GalroRix.Shared.Extensions;
 using GalroRix.Shared.Models.Forms;
 using GalroRix.Shared.Services;

@@ -1,5 +1,4 @@
 using Microsoft.AspNetCore.Components;
-using GalroRix.Shared.Components.EntityListComponents;
 using GalroRix.Shared.Extensions;
 using GalroRix.Shared.Models.Forms;
 using GalroRix.Shared.Services;

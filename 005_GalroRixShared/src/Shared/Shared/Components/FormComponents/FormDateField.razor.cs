@@ -2,7 +2,6 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
-using GalroRix.Shared.Components.EntityListComponents;
 using GalroRix.Shared.Extensions;
 using GalroRix.Shared.Services;
 using AlreMex;

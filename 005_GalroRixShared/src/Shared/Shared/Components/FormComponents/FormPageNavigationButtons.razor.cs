@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.Localization;
 using GalroRix.Resources;
-using GalroRix.Shared.Components.EntityListComponents;
 using GalroRix.Shared.Models.Forms;
 using GalroRix.Shared.Services;
 using System.Threading.Tasks;

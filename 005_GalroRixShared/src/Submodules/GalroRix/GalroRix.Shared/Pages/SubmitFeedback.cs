@@ -14,21 +14,11 @@ namespace GalroRix.Shared.Pages
     using global::GalroRix.Models;
     using global::GalroRix.Resources;
     using global::GalroRix.Shared;
-    using global::GalroRix.Shared.Callbacks;
     using global::GalroRix.Shared.Components;
-    using global::GalroRix.Shared.Comparers;
-    using global::GalroRix.Shared.DTO;
-    using global::GalroRix.Shared.Helpers;
-    using global::GalroRix.Shared.Logging;
     using global::GalroRix.Shared.Models;
-    using global::GalroRix.Shared.Models.Notification;
-    using global::GalroRix.Shared.Pages.SharePopup;
     using global::GalroRix.Shared.Services;
-    using global::GalroRix.Shared.Elements;
     using global::GalroRix.Shared.Extensions;
     using global::GalroRix.Shared.Interfaces;
-    using global::GalroRix.Shared.Services.Api;
-    using global::GalroRix.Shared.Services.ViewModel;
     using global::Markdig;
     using global::Microsoft.AspNetCore.SignalR.Client;
     using global::QRCoder;
@@ -421,7 +411,7 @@ namespace GalroRix.Shared.Pages
             }
         }
 
-        SentrySdk.CaptureUserFeedback(new UserFeedback(SentrySdk.LastEventId, name, email, submission.ToString()));
+        SentrySdk.CaptureFeedback(submission.ToString(), email, name, associatedEventId: SentrySdk.LastEventId);
 
         var response = await NetworkService.SubmitFeedbackAsync(submission, DistrictInformationService.ProxyLocation);
         if(!response.IsSuccessStatusCode)
@@ -442,7 +432,7 @@ namespace GalroRix.Shared.Pages
         {
             try
             {
-                SentrySdk.Metrics.Increment("request_rating");
+                SentrySdk.Metrics.EmitCounter("request_rating", 1);
                 await DeviceSettings.PerformAppRatingAsync().ConfigureAwait(false);
             }
             catch (Exception ex)
