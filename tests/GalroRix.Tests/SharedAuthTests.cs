@@ -13,6 +13,7 @@ using Refit;
 namespace GalroRix.Tests;
 
 // One class for both: GetCurrentGroup (which AuthHandler calls) reads ISimpleSettings through the shared static service provider.
+[Collection(JobContext.SharedServiceProvider)]
 public class SharedAuthTests
 {
     private const string DistrictA = "6f1b2d4e-0000-4000-8000-00000000000a";

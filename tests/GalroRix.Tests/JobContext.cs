@@ -1,0 +1,151 @@
+using System.IdentityModel.Tokens.Jwt;
+using System.Net.Http.Json;
+using System.Security.Cryptography;
+using System.Text;
+using System.Text.Json;
+using AlreMex;
+using Bunit;
+using Bunit.TestDoubles;
+using GalroRix.Client.NativeImplementations;
+using GalroRix.Shared;
+using GalroRix.Shared.Interfaces;
+using GalroRix.Shared.Services;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
+using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.AspNetCore.WebUtilities;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Http;
+using Microsoft.IdentityModel.Tokens;
+using Microsoft.JSInterop.Infrastructure;
+
+namespace GalroRix.Tests;
+
+/// <summary>
+/// A job test's world: the client's services joined as 007's Program.cs joins them, calling stubs/GalroRix.Api hosted
+/// in-process (a fresh one per test) through the real Refit client and AuthHandler, with a user signed in at the stand-in.
+/// </summary>
+public abstract class JobContext : BunitContext
+{
+    /// <summary>The xunit collection of the tests that set the shared static service provider (SetServiceProvider): run one at a time.</summary>
+    public const string SharedServiceProvider = nameof(SharedServiceProvider);
+
+    private readonly WebApplicationFactory<Api.Program> _api = new();
+    private readonly TokenProvider _tokens = new();
+    private readonly BunitAuthorizationContext _authorization;
+    private readonly IConfiguration _configuration;
+
+    /// <summary>The browser's localStorage (BrowserSimpleSettings' store), kept in memory.</summary>
+    protected Dictionary<string, string> LocalStorage { get; } = [];
+
+    protected JobContext()
+    {
+        // The client's own appsettings.json, its API endpoint pointed at the in-process stand-in.
+        _configuration = new ConfigurationBuilder()
+            .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "client.appsettings.json"))
+            .AddInMemoryCollection(new Dictionary<string, string?> { ["Endpoint"] = _api.Server.BaseAddress.ToString().TrimEnd('/') })
+            .Build();
+
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        JSInterop.AddInvocationHandler(new LocalStorageRead(LocalStorage));
+        JSInterop.AddInvocationHandler(new LocalStorageWrite(LocalStorage));
+        JSInterop.Setup<BrowserDimension>("getDimensions").SetResult(new BrowserDimension { Width = 1280, Height = 800 });
+        _authorization = AddAuthorization();
+
+        Services.AddSingleton(_configuration);
+        Services.AddLocalization();
+        Services.AddDefaultLogging(_configuration);
+        Services.AddSingleton<IAccessTokenProvider>(_tokens);
+        Services.AddSingleton<ISimpleSettings, BrowserSimpleSettings>();
+        Services.AddSingleton<IDeviceSettings, DeviceSettings>();
+        Services.AddAlreMex();
+        Services.AddSharedServices();
+        // The Refit client's own handlers (AuthHandler, retries) end at the in-process stand-in instead of the network.
+        Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = _api.Server.CreateHandler()));
+        Services.SetServiceProvider();
+    }
+
+    /// <summary>
+    /// Signs in at the stand-in as the client does (authorize form with PKCE, then the token endpoint), hands the access
+    /// token to IAccessTokenProvider and its claims to the authorization state, and loads the district as MainLayout does.
+    /// </summary>
+    protected async Task SignInAsync(string email, string password)
+    {
+        var auth = _configuration.GetRequiredSection("Authentication");
+        var http = _api.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+        var verifier = Base64UrlEncoder.Encode(RandomNumberGenerator.GetBytes(32));
+        var authorize = await http.PostAsync("/connect/authorize", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["client_id"] = auth["ClientId"]!, ["redirect_uri"] = auth["RedirectUrl"]!, ["response_type"] = auth["ResponseType"]!,
+            ["scope"] = auth["Scope"]!, ["code_challenge_method"] = "S256",
+            ["code_challenge"] = Base64UrlEncoder.Encode(SHA256.HashData(Encoding.ASCII.GetBytes(verifier))),
+            ["username"] = email, ["password"] = password
+        }));
+        var code = QueryHelpers.ParseQuery(authorize.Headers.Location?.Query)["code"].ToString();
+        Assert.False(string.IsNullOrEmpty(code), $"Sign-in as {email} failed: {await authorize.Content.ReadAsStringAsync()}");
+
+        var token = await http.PostAsync("/connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
+        {
+            ["grant_type"] = "authorization_code", ["code"] = code, ["redirect_uri"] = auth["RedirectUrl"]!,
+            ["client_id"] = auth["ClientId"]!, ["code_verifier"] = verifier
+        }));
+        var accessToken = (await token.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<JsonElement>()).GetProperty("access_token").GetString()!;
+        _tokens.Token = new AccessToken { Value = accessToken, Expires = DateTimeOffset.UtcNow.AddHours(1) };
+
+        var jwt = new JwtSecurityTokenHandler().ReadJwtToken(accessToken);
+        _authorization.SetAuthorized(jwt.Claims.First(c => c.Type == "name").Value);
+        _authorization.SetClaims([.. jwt.Claims.Where(c => c.Type is "sub" or "email" or "name" or "given_name" or "family_name")]);
+        await Services.GetRequiredService<IDistrictInformationService>().GetCurrentDistrictInformationAsync(_tokens);
+    }
+
+    protected NavigationManager NavigationManager => Services.GetRequiredService<NavigationManager>();
+
+    protected override void Dispose(bool disposing)
+    {
+        base.Dispose(disposing);
+        if (disposing)
+        {
+            _api.Dispose();
+        }
+    }
+
+    /// <summary>The signed-in user's access token (none until SignInAsync: the anonymous visitor).</summary>
+    private sealed class TokenProvider : IAccessTokenProvider
+    {
+        public AccessToken? Token { get; set; }
+
+        public ValueTask<AccessTokenResult> RequestAccessToken() => RequestAccessToken(new AccessTokenRequestOptions());
+
+        public ValueTask<AccessTokenResult> RequestAccessToken(AccessTokenRequestOptions options)
+            => ValueTask.FromResult(Token is null
+                ? new AccessTokenResult(AccessTokenResultStatus.RequiresRedirect, null!, "authentication/login", null!)
+                : new AccessTokenResult(AccessTokenResultStatus.Success, Token, null, null!));
+    }
+
+    private sealed class LocalStorageRead(Dictionary<string, string> items)
+        : JSRuntimeInvocationHandlerBase<string?>(i => i.Identifier == "localStorage.getItem", false)
+    {
+        protected override Task<string?> HandleAsync(JSRuntimeInvocation invocation)
+            => Task.FromResult(items.GetValueOrDefault((string)invocation.Arguments[0]!));
+    }
+
+    private sealed class LocalStorageWrite(Dictionary<string, string> items)
+        : JSRuntimeInvocationHandler(i => i.Identifier is "localStorage.setItem" or "localStorage.removeItem", false)
+    {
+        protected override Task<IJSVoidResult> HandleAsync(JSRuntimeInvocation invocation)
+        {
+            var key = (string)invocation.Arguments[0]!;
+            if (invocation.Identifier == "localStorage.setItem")
+            {
+                items[key] = (string)invocation.Arguments[1]!;
+            }
+            else
+            {
+                items.Remove(key);
+            }
+
+            return Task.FromResult<IJSVoidResult>(null!);
+        }
+    }
+}
