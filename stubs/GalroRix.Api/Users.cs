@@ -30,7 +30,8 @@ public static class Users
                     LastName = user.LastName,
                     Email = user.Email,
                     IsBetaUser = user.IsBetaUser,
-                    PhoneNumber = user.PhoneNumber,
+                    // Stored as sent (+1 and ten digits); Settings shows and checks the ten digits (IsValidPhoneNumber).
+                    PhoneNumber = user.PhoneNumber is { } phone && phone.StartsWith("+1") ? phone[2..] : user.PhoneNumber,
                     AvailableMfaOptions = user.MfaOptions,
                     SelectedMfa = user.SelectedMfa
                 });
