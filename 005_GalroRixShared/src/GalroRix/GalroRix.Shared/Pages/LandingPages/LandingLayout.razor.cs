@@ -144,6 +144,7 @@ public class LandingLayout : LayoutComponentBase
             item.AddAttribute(4, "href", "#");
             item.AddAttribute(5, "class", "landing-layout--link");
             item.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, async () => await ScrollTo(identifier, offset)));
+            item.AddEventPreventDefaultAttribute(8, "onclick", true);
             item.AddContent(7, Loc[textKey].Value);
             item.CloseElement();
         }));
