@@ -34,9 +34,10 @@ public class DeviceSettings : IDeviceSettings
         return _jsRuntime.InvokeAsync<bool>("isTablet");
     }
 
-    public ValueTask<string> GetUserAgent()
+    public async ValueTask<string> GetUserAgent()
     {
-        return _jsRuntime.GetValueAsync<string>("navigator.userAgent");
+        // GetApp looks for the platform in lower case ("android", "apple").
+        return (await _jsRuntime.GetValueAsync<string>("navigator.userAgent")).ToLowerInvariant();
     }
 
     public ValueTask<bool> ArePushNotficationsAllowed()
