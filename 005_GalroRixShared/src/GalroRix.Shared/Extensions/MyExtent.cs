@@ -1,7 +1,7 @@
 namespace GalroRix.Shared.Extensions;
 
 /// <summary>
-/// The bounds of the points read into it; all zero while empty.
+/// The bounds of the points read into it (a missing point, 0,0, is left out); all zero while empty.
 /// </summary>
 public class MyExtent
 {
@@ -32,6 +32,12 @@ public class MyExtent
 
     public void ReadLatLon(double latitude, double longitude)
     {
+        // Callers read missing coordinates as 0,0 (GetValueOrDefault): no such point widens the extent.
+        if (latitude == 0.0 && longitude == 0.0)
+        {
+            return;
+        }
+
         if (IsEmpty)
         {
             MinLatitude = MaxLatitude = latitude;
