@@ -307,6 +307,7 @@ public class TransportationSearch : ComponentBase
                 t.Runs.ForEach(r =>
                 {
                     r.GetRunColor(DistrictInfo?.DistrictConfiguration);
+                    r.StudentId = student.StudentId;
                     r.StopsInfo = r.Stops.Select(s => (StopInfo)s ).ToList();
                     r.StopsInfo.ForEach(s =>
                     {
