@@ -410,7 +410,7 @@ namespace GalroRix.Shared.Pages
             Logger.LogInformation("Student List Update Received: {0} students", args.Students?.Count ?? 0);
             _students = args.Students;
 
-            await InvokeAsync(StateHasChanged);
+            await ResetSelectBox();
         }
 
         private async ValueTask ResetSelectBox()
