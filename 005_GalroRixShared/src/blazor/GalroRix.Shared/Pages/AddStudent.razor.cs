@@ -70,7 +70,7 @@ namespace GalroRix.Shared.Pages
 
         private void AddStudentCompleteCallback((bool, bool) args)
         {
-            NavigationManager.NavigateTo($"/?forceRefresh={args.Item1}&review={args.Item2}");
+            NavigationManager.NavigateTo($"/mystudents?forceRefresh={args.Item1}&review={args.Item2}");
         }
     }
 }
