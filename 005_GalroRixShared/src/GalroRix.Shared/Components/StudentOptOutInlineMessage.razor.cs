@@ -41,6 +41,7 @@ public class StudentOptOutInlineMessage : ComponentBase
         if (Student != null && Student.StudentOptOutEndDate != null && Student.StudentOptOutEndDate.Value.Date == StudentOptOut.SqlSafeDateTimeMaxValue.Date && Student.StudentOptOutStatusCode == StudentOptOutStatusCode.OptedOut)
         {
             _optOutMessage = Loc["OptedOut"];
+            _isLoading = false;
             return;
         }
         
