@@ -390,7 +390,7 @@ public sealed class Store
             FullAddress = $"{record.Address.AddrLine1}, {record.Address.City}, {record.Address.State} {record.Address.Zip}",
             IsShared = shared,
             StudentOptOutStartDate = latest?.StartDate,
-            StudentOptOutEndDate = latest is null || latest.EndDate == StudentOptOut.SqlSafeDateTimeMaxValue ? null : latest.EndDate,
+            StudentOptOutEndDate = latest?.EndDate,
             StudentOptOutStatusCode = latest is null ? null : status,
             StudentOptOutStatusDescription = latest is null ? null : status == OptOutCode ? "Opt Out" : "Opt In",
             OptOutIndefinitely = latest is null || latest.EndDate == StudentOptOut.SqlSafeDateTimeMaxValue,
