@@ -49,7 +49,7 @@ public partial class OptOutStudentControl : ComponentBase
                 OptOutIndefinitelyCheckedChanged(student, true);
             }
 
-            _originalHistory.Add(student.StudentId, new Tuple<bool, bool, DateTime?>(student.StudentOptOutStatusCode == StudentOptOutStatusCode.OptOut, student.OptOutIndefinitely, student.StudentOptOutEndDate));
+            _originalHistory[student.StudentId] = new Tuple<bool, bool, DateTime?>(student.StudentOptOutStatusCode == StudentOptOutStatusCode.OptOut, student.OptOutIndefinitely, student.StudentOptOutEndDate);
         }
     }
 
