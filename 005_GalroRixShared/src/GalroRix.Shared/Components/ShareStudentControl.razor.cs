@@ -59,6 +59,7 @@ namespace GalroRix.Shared.Components
                 await RenriraBusyIndicator.ShowAsync(Loc["ShareStudentLoading"], Loc["ShareStudentLoadingMessage"]);
 
                 _emailsToShareWith = new List<(string Email, int StudentId, bool ToShareWith)>();
+                _emailsToRemove.Clear();
                 foreach (var student in Students)
                 {
                     student.Selected = false;
