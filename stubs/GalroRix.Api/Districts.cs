@@ -1,6 +1,6 @@
 // Stands in for the GalroRix API's district, lookup and app-information endpoints: district information (public and
 // signed-in), finding districts by keyword, joining and leaving one, map settings, API version, grades, programs,
-// terms and release notes.
+// terms and release notes; the third party cookie check page.
 using GalroRix.Models;
 
 namespace GalroRix.Api;
@@ -114,6 +114,10 @@ public static class Districts
         })).AllowAnonymous();
 
         api.MapGet("/version", (Store store) => Answers.Text(store.Data.ApiVersion)).AllowAnonymous();
+
+        // The page ThirdPartyCookieCheck opens in a hidden frame: it sets a cookie, reads it back and posts to the app whether it could.
+        api.MapGet("/CookieCheck", () => Results.Content("<!DOCTYPE html><script>document.cookie = 'cookie_check=1; path=/';" +
+            "parent.postMessage(document.cookie.includes('cookie_check=1'), '*');</script>", "text/html")).AllowAnonymous();
 
         api.MapGet("/grade", (HttpContext context, Store store) =>
             context.Caller().District is null ? Answers.NoDistrict() : Results.Json(store.Data.Grades.OrderBy(g => g.Seq))).AllowAnonymous();
