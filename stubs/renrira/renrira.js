@@ -217,7 +217,7 @@ renrira-tab[aria-selected=true], renrira-button-toggle[selected], [aria-current=
         close() { this.open = false; this.emit('renrira-drawer-close'); }
         update() {
             const type = (this.getAttribute('type') || '').toLowerCase();
-            const shown = this.open || type === 'permanent' || type.startsWith('mini');
+            const shown = this.open || type === 'permanent' || type === 'inline' || type.startsWith('mini');
             const overlay = shown && (type === 'modal' || type === 'overlay');
             this.hidden = !shown;
             this.toggleAttribute('data-overlay', overlay);
