@@ -23,6 +23,8 @@ public class DistrictMessageBanner : ComponentBase
         Dismissed = true;
     }
 
+    protected override void OnParametersSet() => CheckDistrictMesssage();
+
     private async void CheckDistrictMesssage()
     {
         if (string.IsNullOrEmpty(DistrictMessageToPrompt))
@@ -37,7 +39,7 @@ public class DistrictMessageBanner : ComponentBase
             {
                 if (result.Setting.Equals(DistrictMessageToPrompt))
                 {
-                    Dismissed = false;
+                    Dismissed = true;
                 }
             }
         }
@@ -58,7 +60,7 @@ public class DistrictMessageBanner : ComponentBase
             __builder.AddAttribute(2, "Style", "word-wrap: anywhere;");
             __builder.AddAttribute(3, "Theme", BannerTheme.AlertGeneral);
             __builder.AddAttribute(4, "Text", DistrictMessageToPrompt);
-            __builder.AddAttribute(5, "Dismissed", false);
+            __builder.AddAttribute(5, "Dismissed", Dismissed);
             __builder.AddAttribute(6, "CanDismiss", CanDismiss);
             __builder.AddAttribute(7, "OnDismissedCallback", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<System.EventArgs>(this, BannerDismissedCallback));
             __builder.CloseComponent();
