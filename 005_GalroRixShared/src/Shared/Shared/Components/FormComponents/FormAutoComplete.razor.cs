@@ -54,6 +54,10 @@ public class FormAutoComplete : FormComponentBase<string?>
         Console.WriteLine(args.Value);
         FormControl!.Value = args.Value;
         Value = args.Value;
+        foreach (var v in FormControl.Values ?? new List<FormControlValue>())
+        {
+            v.Selected = v.Value == args.Value;
+        }
         Valid = args.Value != null;    
         await ValidChanged.InvokeAsync(Valid);
         await ValueChanged.InvokeAsync(Value);
