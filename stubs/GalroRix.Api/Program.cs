@@ -74,6 +74,8 @@ public partial class Program
         var flag = context.Request.Headers["x-cache-flag"].ToString();
         var skip = flag.Split(',', StringSplitOptions.TrimEntries).Any(f => SkipCacheFlags.Contains(f, StringComparer.OrdinalIgnoreCase));
         context.Response.Headers.CacheControl = skip ? "no-store" : "private, max-age=60";
+        // The answer depends on who calls, for which district and with which flag: a cached one is reused only for the same.
+        context.Response.Headers.Append("Vary", "Authorization, x-tenant-id, x-cache-flag");
 
         if (user is null && !anonymous && context.GetEndpoint() is not null)
         {
