@@ -1,0 +1,131 @@
+using System.Globalization;
+using System.Text.Json;
+using AlreMex.Components;
+using Bunit;
+using GalroRix.Resources;
+using GalroRix.Shared.Components.LandingComponents;
+using GalroRix.Shared.Interfaces;
+using GalroRix.Shared.Pages;
+using GalroRix.Shared.Pages.LandingPages;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
+
+namespace GalroRix.Tests;
+
+public partial class JobTests
+{
+    [Fact] // 1: Landing, get the app
+    public void Job01_GetApp_SendsAnAndroidPhoneToThePlayStore()
+    {
+        RenderGetApp("Mozilla/5.0 (Linux; Android 14; Pixel 8) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/126.0 Mobile Safari/537.36");
+
+        Assert.Equal("https://play.google.com/store/apps/details?id=com.renvanor.galrorix", NavigationManager.Uri);
+    }
+
+    [Fact]
+    public void GetApp_UnknownPlatform_OffersContinueOnWeb()
+    {
+        var cut = RenderGetApp("Mozilla/5.0 (X11; Linux x86_64; rv:128.0) Gecko/20100101 Firefox/128.0");
+
+        Assert.Equal("We were unable to detect what platform you are on, but that's okay!", cut.Find("h1").TextContent);
+        cut.Find("renrira-button button").Click();
+        Assert.Equal("http://localhost/login", NavigationManager.Uri);
+    }
+
+    [Fact]
+    public async Task LandingLanguageSelect_SavesTheLocaleAndSwitchesTheCulture()
+    {
+        var (culture, uiCulture) = (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture);
+        try
+        {
+            var select = Render<LandingLanguageSelect>().FindComponent<RenriraSelect<string>>();
+            await select.InvokeAsync(() => select.Instance.JSChangeCallback("fr-CA"));
+
+            Assert.Equal("fr-CA", JsonDocument.Parse(LocalStorage["CURRENT_LOCALE"]).RootElement.GetProperty("Setting").GetString());
+            Assert.Equal("fr-CA", CultureInfo.DefaultThreadCurrentUICulture?.Name);
+        }
+        finally
+        {
+            (CultureInfo.DefaultThreadCurrentCulture, CultureInfo.DefaultThreadCurrentUICulture) = (culture, uiCulture);
+        }
+    }
+
+    [Fact] // 2: Sign in
+    public void Job02_Login_ShowsTheAppAndApiVersions()
+    {
+        var cut = Render<AuthenticationLogin>();
+
+        cut.WaitForAssertion(() => Assert.Equal("2.4.1+7c3e9f", cut.FindAll("renrira-label-value [slot=value]")[1].TextContent));
+        Assert.Equal([AppStrings.aboutVersion, AppStrings.networkVersion], cut.FindAll("renrira-label-value [slot=label]").Select(l => l.TextContent));
+        Assert.Matches(@"^2\.0\.0(\+[0-9a-f]{6})?$", cut.Find("renrira-label-value [slot=value]").TextContent);
+    }
+
+    [Fact] // 3: Resend the confirmation e-mail
+    public async Task Job03_ResendConfirmation_SendsToAnUnconfirmedUser()
+    {
+        var cut = await ResendConfirmationAsync("pending@example.com");
+
+        Assert.Equal(AppStrings.ResendConfirmationResent, cut.Find("[slot=title]").TextContent);
+    }
+
+    [Fact]
+    public async Task ResendConfirmation_UnknownAddress_ShowsUnableToSendAndRetryBringsBackTheForm()
+    {
+        var cut = await ResendConfirmationAsync("nobody@example.com");
+
+        Assert.Equal(AppStrings.ResendConfirmationFailedToSend, cut.Find("[slot=message]").TextContent);
+        await cut.Find("#resendconfemail--retry-button-btn").ClickAsync(new MouseEventArgs());
+        Assert.Equal("Resend Email Confirmation", cut.Find("h4").TextContent);
+    }
+
+    [Fact]
+    public async Task ResendConfirmation_FourthSendIn15Minutes_IsRefusedAsTooMany()
+    {
+        var network = Services.GetRequiredService<INetworkService>();
+        for (var i = 0; i < 3; i++)
+        {
+            Assert.True((await network.ResendConfirmationEmailAsync("pending@example.com")).IsSuccessStatusCode);
+        }
+
+        var cut = await ResendConfirmationAsync("pending@example.com");
+
+        Assert.Equal(AppStrings.ResendConfirmationLimitReachedError, cut.Find("[slot=message]").TextContent);
+    }
+
+    /// <summary>From the login page: Resend Confirmation Email, type the address, Submit (awaited to the end of the send).</summary>
+    private async Task<IRenderedComponent<AuthenticationLogin>> ResendConfirmationAsync(string email)
+    {
+        var cut = Render<AuthenticationLogin>();
+        cut.WaitForElement("renrira-label-value"); // the page has loaded the API version: no render of its own to come
+        await cut.Find("#authentication-resend-conf--button-btn").ClickAsync(new MouseEventArgs());
+        await cut.Find("renrira-text-field input").InputAsync(email);
+        await cut.Find("[slot=body] renrira-button button").ClickAsync(new MouseEventArgs());
+        return cut;
+    }
+
+    /// <summary>GetApp in a browser whose navigator.userAgent is <paramref name="userAgent"/>.</summary>
+    private IRenderedComponent<GetApp> RenderGetApp(string userAgent)
+    {
+        Services.AddSingleton<IJSRuntime>(new PropertyReadingJSRuntime(JSInterop.JSRuntime));
+        JSInterop.Setup<string>("navigator.userAgent").SetResult(userAgent);
+        return Render<GetApp>();
+    }
+
+    /// <summary>
+    /// bunit's IJSRuntime with the JS property reads of .NET 10 (GetValueAsync, which bunit 2.15 leaves to the interface's
+    /// NotImplementedException), answered as an invocation of the property's identifier, so JSInterop.Setup plans them.
+    /// </summary>
+    private sealed class PropertyReadingJSRuntime(IJSRuntime js) : IJSRuntime
+    {
+        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object?[]? args) => js.InvokeAsync<TValue>(identifier, args);
+
+        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object?[]? args)
+            => js.InvokeAsync<TValue>(identifier, cancellationToken, args);
+
+        public ValueTask<TValue> GetValueAsync<TValue>(string identifier) => js.InvokeAsync<TValue>(identifier);
+
+        public ValueTask<TValue> GetValueAsync<TValue>(string identifier, CancellationToken cancellationToken)
+            => js.InvokeAsync<TValue>(identifier, cancellationToken);
+    }
+}
