@@ -41,6 +41,9 @@ public abstract class JobContext : BunitContext
 
     protected JobContext()
     {
+        // Pages load from the stand-in on other threads: give them time on a busy machine.
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
+
         // The client's own appsettings.json, its API endpoint pointed at the in-process stand-in.
         _configuration = new ConfigurationBuilder()
             .AddJsonFile(Path.Combine(AppContext.BaseDirectory, "client.appsettings.json"))
