@@ -425,12 +425,8 @@ renrira-tab[aria-selected=true], renrira-button-toggle[selected], [aria-current=
             this.addEventListener('click', e => {
                 if (!e.target.closest('.renrira-banner-part button')) return;
                 this.setAttribute('dismissed', '');
+                this.emit('renrira-banner-dismissed');
             });
-        }
-        attributeChangedCallback(name, before, after) {
-            if (name === 'dismissed' && (before === null) !== (after === null))
-                this.emit(after === null ? 'renrira-banner-undismissed' : 'renrira-banner-dismissed');
-            super.attributeChangedCallback();
         }
         update() {
             this.own('renrira-banner-part').replaceChildren(on(this, 'can-dismiss') ? h('button', { type: 'button', ariaLabel: 'Dismiss', textContent: 'close' }) : '');
