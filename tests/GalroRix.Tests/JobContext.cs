@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.IdentityModel.Tokens.Jwt;
 using System.Net.Http.Json;
 using System.Security.Cryptography;
@@ -37,7 +38,7 @@ public abstract class JobContext : BunitContext
     private readonly IConfiguration _configuration;
 
     /// <summary>The browser's localStorage (BrowserSimpleSettings' store), kept in memory.</summary>
-    protected Dictionary<string, string> LocalStorage { get; } = [];
+    protected ConcurrentDictionary<string, string> LocalStorage { get; } = [];
 
     protected JobContext()
     {
@@ -126,14 +127,14 @@ public abstract class JobContext : BunitContext
                 : new AccessTokenResult(AccessTokenResultStatus.Success, Token, null, null!));
     }
 
-    private sealed class LocalStorageRead(Dictionary<string, string> items)
+    private sealed class LocalStorageRead(ConcurrentDictionary<string, string> items)
         : JSRuntimeInvocationHandlerBase<string?>(i => i.Identifier == "localStorage.getItem", false)
     {
         protected override Task<string?> HandleAsync(JSRuntimeInvocation invocation)
             => Task.FromResult(items.GetValueOrDefault((string)invocation.Arguments[0]!));
     }
 
-    private sealed class LocalStorageWrite(Dictionary<string, string> items)
+    private sealed class LocalStorageWrite(ConcurrentDictionary<string, string> items)
         : JSRuntimeInvocationHandler(i => i.Identifier is "localStorage.setItem" or "localStorage.removeItem", false)
     {
         protected override Task<IJSVoidResult> HandleAsync(JSRuntimeInvocation invocation)
@@ -145,7 +146,7 @@ public abstract class JobContext : BunitContext
             }
             else
             {
-                items.Remove(key);
+                items.TryRemove(key, out _);
             }
 
             return Task.FromResult<IJSVoidResult>(null!);

@@ -17,7 +17,6 @@ namespace GalroRix.Tests;
 
 public partial class JobTests
 {
-    private const string CedarCreek = "8a6d2f90-1b3c-4d5e-8f7a-9b0c1d2e3f62";
     private static readonly TimeSpan SearchLoadTimeout = TimeSpan.FromSeconds(10); // what the pages load from the API, on a busy machine too
 
     [Fact] // 21: Search landing
@@ -80,7 +79,7 @@ public partial class JobTests
 
         cut.WaitForAssertion(() => Assert.Equal(["2 run(s) for Cedar Creek Elementary (100 School St, Cedar Creek, IL 62711)"],
             cut.FindAll(".transsearch--results-header").Select(h => h.TextContent)), SearchLoadTimeout);
-        Assert.Equal(["run-601-", "run-602-"], map.Invocations["addLayer"].Select(i => ((MapBoxLayer<MapBoxFeature<MapBoxLineString>, MapBoxLayerLineLayout>)i.Arguments[0]!).Id));
+        Assert.Equal(["run-601-1", "run-602-1"], map.Invocations["addLayer"].Select(i => ((MapBoxLayer<MapBoxFeature<MapBoxLineString>, MapBoxLayerLineLayout>)i.Arguments[0]!).Id));
         await DisposeAsync(); // the map's MapBoxJsInterop service is only IAsyncDisposable
     }
 
