@@ -14,7 +14,6 @@ namespace GalroRix.Tests;
 
 public partial class JobTests
 {
-    private const string CedarCreek = "8a6d2f90-1b3c-4d5e-8f7a-9b0c1d2e3f62";
 
     [Fact] // 15: Forms; a form is sent only once its required fields and a student are filled in
     public async Task Job15_Forms_FilledFormForAStudentIsSubmitted()
