@@ -16,7 +16,7 @@ public static class Districts
             var words = (keyword ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries);
             if (words.Sum(w => w.Length) < 3)
             {
-                return Answers.Error(ApiError.NO_SEARCH_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_SEARCH_PROVIDED);
             }
 
             lock (store.Sync)
@@ -35,7 +35,7 @@ public static class Districts
             lock (store.Sync)
             {
                 var district = string.IsNullOrEmpty(districtId) ? context.Caller().District : store.District(districtId);
-                return district is null ? Answers.Error(ApiError.TENANT_NOT_FOUND, StatusCodes.Status404NotFound) : Results.Json(Store.Licensed(district.Info));
+                return district is null ? Answers.Error(ErrorCodes.TENANT_NOT_FOUND, StatusCodes.Status404NotFound) : Results.Json(Store.Licensed(district.Info));
             }
         }).AllowAnonymous();
 
@@ -47,12 +47,12 @@ public static class Districts
                 var district = store.District(districtId);
                 if (district is null)
                 {
-                    return Answers.Error(ApiError.TENANT_NOT_FOUND, StatusCodes.Status404NotFound);
+                    return Answers.Error(ErrorCodes.TENANT_NOT_FOUND, StatusCodes.Status404NotFound);
                 }
 
                 return user.Districts.Contains(district.Guid, StringComparer.OrdinalIgnoreCase)
                     ? Results.Json(Store.Licensed(district.Info))
-                    : Answers.Error(ApiError.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
+                    : Answers.Error(ErrorCodes.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
             }
         });
 
@@ -70,7 +70,7 @@ public static class Districts
 
                 if (user.Districts.Contains(district.Guid, StringComparer.OrdinalIgnoreCase))
                 {
-                    return Answers.Error(ApiError.ALREADY_ACCESS_DISTRICT, StatusCodes.Status409Conflict);
+                    return Answers.Error(ErrorCodes.ALREADY_ACCESS_DISTRICT, StatusCodes.Status409Conflict);
                 }
 
                 if (!district.Info.IsVisibleInSearch || district.Info.IsInternal)
@@ -96,7 +96,7 @@ public static class Districts
                 var guid = user.Districts.FirstOrDefault(d => d.Equals(districtId, StringComparison.OrdinalIgnoreCase));
                 if (guid is null)
                 {
-                    return Answers.Error(ApiError.UNABLE_TO_REMOVE_USER_FROM_DISTRICT);
+                    return Answers.Error(ErrorCodes.UNABLE_TO_REMOVE_USER_FROM_DISTRICT);
                 }
 
                 user.Districts.Remove(guid);
@@ -144,7 +144,7 @@ public static class Districts
             }
 
             var current = store.DefaultTerm(Store.Today);
-            return current is null ? Answers.Error(ApiError.DISTRICT_DEFAULT_TERM_NOT_FOUND, StatusCodes.Status404NotFound) : Results.Json(WithDefault(current, current));
+            return current is null ? Answers.Error(ErrorCodes.DISTRICT_DEFAULT_TERM_NOT_FOUND, StatusCodes.Status404NotFound) : Results.Json(WithDefault(current, current));
         });
 
         // Release notes in the browser's language (Accept-Language), else English; newest version first.

@@ -30,7 +30,7 @@ public static class Forms
                 var students = store.StudentsOf(user, caller.District).Where(s => !s.Shared && s.Student.Active)
                     .Select(s => store.BuildStudent(s.Student, user, caller.District, false)).ToList();
                 var forms = new List<Form>();
-                foreach (var form in caller.District.Forms.Where(f => Refusal(f) == ApiError.NONE))
+                foreach (var form in caller.District.Forms.Where(f => Refusal(f) == ErrorCodes.Success))
                 {
                     var mine = ResponsesOf(store, user, form.FormId).ToList();
                     if (form.ShouldStudentBeIncluded)
@@ -60,21 +60,21 @@ public static class Forms
                 var form = caller.District?.Forms.FirstOrDefault(f => f.PublicId == id);
                 if (form is null || !caller.District!.Config.FormsEnabled)
                 {
-                    return Answers.Error(ApiError.DISTRICT_FORM_NOT_FOUND, StatusCodes.Status404NotFound);
+                    return Answers.Error(ErrorCodes.DISTRICT_FORM_NOT_FOUND, StatusCodes.Status404NotFound);
                 }
 
                 if (caller.User is null && !(form.IsPublic && caller.District.Config.AllowPublicForms))
                 {
-                    return Answers.Error(ApiError.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
+                    return Answers.Error(ErrorCodes.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
                 }
 
                 var refusal = Refusal(form);
-                if (refusal == ApiError.NONE && caller.User is not null && !form.IsMultiResponse && !form.ShouldStudentBeIncluded && ResponsesOf(store, caller.User, form.FormId).Any())
+                if (refusal == ErrorCodes.Success && caller.User is not null && !form.IsMultiResponse && !form.ShouldStudentBeIncluded && ResponsesOf(store, caller.User, form.FormId).Any())
                 {
-                    refusal = ApiError.FORM_ALREADY_SUBMITTED;
+                    refusal = ErrorCodes.UserAccessNotAllowed;
                 }
 
-                if (refusal != ApiError.NONE)
+                if (refusal != ErrorCodes.Success)
                 {
                     return Answers.Error(refusal);
                 }
@@ -112,7 +112,7 @@ public static class Forms
             lock (store.Sync)
             {
                 var found = store.Responses.FirstOrDefault(r => r.Response.FormResponseId == id && r.Response.ExtUserGuid == caller.User!.UserGuid);
-                return found is null ? Answers.Error(ApiError.FORM_RESPONSE_NOT_FOUND, StatusCodes.Status404NotFound) : Results.Json(found.Response);
+                return found is null ? Answers.Error(ErrorCodes.FORM_RESPONSE_NOT_FOUND, StatusCodes.Status404NotFound) : Results.Json(found.Response);
             }
         });
 
@@ -123,7 +123,7 @@ public static class Forms
             {
                 var form = caller.District?.Forms.FirstOrDefault(f => f.FormId == response.FormId);
                 return form is null
-                    ? Answers.Error(ApiError.DISTRICT_FORM_NOT_FOUND, StatusCodes.Status404NotFound)
+                    ? Answers.Error(ErrorCodes.DISTRICT_FORM_NOT_FOUND, StatusCodes.Status404NotFound)
                     : Save(store, caller, form, response, publicSubmission: false);
             }
         });
@@ -136,12 +136,12 @@ public static class Forms
                 var form = caller.District?.Forms.FirstOrDefault(f => f.PublicId == id);
                 if (form is null || !caller.District!.Config.AllowPublicForms)
                 {
-                    return Answers.Error(ApiError.DISTRICT_FORM_NOT_FOUND, StatusCodes.Status404NotFound);
+                    return Answers.Error(ErrorCodes.DISTRICT_FORM_NOT_FOUND, StatusCodes.Status404NotFound);
                 }
 
                 if (caller.User is null && !form.IsPublic)
                 {
-                    return Answers.Error(ApiError.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
+                    return Answers.Error(ErrorCodes.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
                 }
 
                 response.FormId = form.FormId;
@@ -150,13 +150,13 @@ public static class Forms
         }).AllowAnonymous();
     }
 
-    static ApiError Refusal(FormSeed form)
+    static ErrorCodes Refusal(FormSeed form)
     {
         var now = DateTime.Now;
-        return !form.Active ? ApiError.FORM_INACTIVE
-            : form.EffectiveStart > now ? ApiError.FORM_NOT_YET_AVAILABLE
-            : form.EffectiveEnd < now ? ApiError.FORM_EXPIRED
-            : ApiError.NONE;
+        return !form.Active ? ErrorCodes.FORM_INACTIVE
+            : form.EffectiveStart > now ? ErrorCodes.FormNotYetAvailable
+            : form.EffectiveEnd < now ? ErrorCodes.FormLinkExpired
+            : ErrorCodes.Success;
     }
 
     static IEnumerable<FormResponse> ResponsesOf(Store store, UserRecord user, int formId) =>
@@ -166,14 +166,14 @@ public static class Forms
     static IResult Save(Store store, Caller caller, FormSeed form, FormResponse response, bool publicSubmission)
     {
         var refusal = Refusal(form);
-        if (refusal != ApiError.NONE)
+        if (refusal != ErrorCodes.Success)
         {
             return Answers.Error(refusal);
         }
 
         if (string.IsNullOrWhiteSpace(response.Response) || !AnswersRequired(form.Structure, response.Response))
         {
-            return Answers.Error(ApiError.FORM_RESPONSE_IS_NULL);
+            return Answers.Error(ErrorCodes.FORM_RESPONSE_IS_NULL);
         }
 
         var user = caller.User;
@@ -185,12 +185,12 @@ public static class Forms
             var chosen = (response.Students ?? []).Select(s => s.StudentId).Append(response.StudentId ?? 0).Where(id => id != 0).Distinct().ToList();
             if (chosen.Count == 0)
             {
-                return Answers.Error(ApiError.NO_STUDENT_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_STUDENT_PROVIDED);
             }
 
             if (chosen.Any(id => !mine.ContainsKey(id)))
             {
-                return Answers.Error(ApiError.STUDENT_NOT_ASSOCIATED_TO_USER);
+                return Answers.Error(ErrorCodes.STUDENT_NOT_ASSOCIATED_TO_USER);
             }
 
             students = chosen.Select(id => store.BuildStudent(mine[id], user, district, false)).ToList();
@@ -204,7 +204,7 @@ public static class Forms
                 : earlier.Count > 0;
             if (repeated)
             {
-                return Answers.Error(ApiError.FORM_ALREADY_SUBMITTED);
+                return Answers.Error(ErrorCodes.UserAccessNotAllowed);
             }
         }
 

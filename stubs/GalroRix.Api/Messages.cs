@@ -73,18 +73,18 @@ public static class Messages
                 var category = store.Data.MessageCategories.FirstOrDefault(c => c.PortalMsgCategoryId == message.PortalMsgCategoryId);
                 if (string.IsNullOrWhiteSpace(message.Content) || message.Content.Length > 1000)
                 {
-                    return Answers.Error(ApiError.NO_MESSAGE_BODY);
+                    return Answers.Error(ErrorCodes.NO_MESSAGE_BODY);
                 }
 
                 if (category is null)
                 {
-                    return Answers.Error(ApiError.MESSAGE_CATEGORY_NOT_FOUND);
+                    return Answers.Error(ErrorCodes.MESSAGE_CATEGORY_NOT_FOUND);
                 }
 
                 var student = message.StudentId is int id ? store.StudentsOf(user, caller.District).Select(s => s.Student).FirstOrDefault(s => s.StudentId == id) : null;
                 if (student is null)
                 {
-                    return Answers.Error(ApiError.STUDENT_NOT_ASSOCIATED_TO_USER);
+                    return Answers.Error(ErrorCodes.STUDENT_NOT_ASSOCIATED_TO_USER);
                 }
 
                 var sent = new Message
@@ -115,12 +115,12 @@ public static class Messages
         {
             if (string.IsNullOrWhiteSpace(registration.Handle))
             {
-                return Answers.Error(ApiError.NO_HANDLE);
+                return Answers.Error(ErrorCodes.NO_HANDLE);
             }
 
             if (string.IsNullOrWhiteSpace(registration.Platform))
             {
-                return Answers.Error(ApiError.INVALID_DEVICE_PLATFORM);
+                return Answers.Error(ErrorCodes.INVALID_DEVICE_PLATFORM);
             }
 
             lock (store.Sync)
@@ -139,7 +139,7 @@ public static class Messages
             {
                 var user = context.Caller().User!;
                 var removed = store.Devices.RemoveAll(d => d.UserGuid == user.UserGuid && d.Registration.Handle == idOrHandle);
-                return removed == 0 ? Answers.Error(ApiError.NO_DEVICE_REGISTRATION, StatusCodes.Status404NotFound) : Answers.Text(idOrHandle);
+                return removed == 0 ? Answers.Error(ErrorCodes.NO_DEVICE_REGISTRATION, StatusCodes.Status404NotFound) : Answers.Text(idOrHandle);
             }
         });
 
@@ -147,7 +147,7 @@ public static class Messages
         {
             if (string.IsNullOrWhiteSpace(submission.Feedback) || submission.Rating is < 0 or > 5)
             {
-                return Answers.Error(ApiError.NO_INFO_TO_UPDATE);
+                return Answers.Error(ErrorCodes.EmailAndPhoneNumberMissing);
             }
 
             lock (store.Sync)

@@ -1,5 +1,6 @@
 // Stands in for the GalroRix API host and its sign-in provider: one ASP.NET Core app, CORS open to the web client,
 // reading the headers the client's AuthHandler sends (contract.md): bearer token, x-tenant-id, x-proxy-location, x-cache-flag.
+using GalroRix.Models;
 using Microsoft.AspNetCore.Authorization;
 
 namespace GalroRix.Api;
@@ -81,7 +82,7 @@ public partial class Program
         {
             context.Response.StatusCode = StatusCodes.Status401Unauthorized;
             context.Response.Headers.WWWAuthenticate = "Bearer";
-            await context.Response.WriteAsync(((int)(string.IsNullOrEmpty(authorization) ? ApiError.NO_TOKEN : ApiError.INVALID_TOKEN_FOR_OPERATION)).ToString());
+            await context.Response.WriteAsync(((int)(string.IsNullOrEmpty(authorization) ? ErrorCodes.NO_TOKEN : ErrorCodes.INVALID_TOKEN_FOR_OPERATION)).ToString());
             return;
         }
 
@@ -111,7 +112,7 @@ public static class Answers
     public static Caller Caller(this HttpContext context) => (Caller)context.Items[nameof(Api.Caller)]!;
 
     /// <summary>An error the way the client reads it (ApiResponseExtensions.GetErrorCode): the ErrorCodes number as the body.</summary>
-    public static IResult Error(ApiError code, int status = StatusCodes.Status400BadRequest) =>
+    public static IResult Error(ErrorCodes code, int status = StatusCodes.Status400BadRequest) =>
         Results.Text(((int)code).ToString(), "text/plain", statusCode: status);
 
     /// <summary>An error whose body the client reads as text (names or messages it compares or shows).</summary>
@@ -121,74 +122,6 @@ public static class Answers
     /// <summary>A string answer: Refit hands a string return type the body as it is, so it goes out as plain text.</summary>
     public static IResult Text(object value) => Results.Text(value.ToString(), "text/plain");
 
-    public static IResult NoDistrict() => Error(ApiError.NO_DISTRICT_PROVIDED);
+    public static IResult NoDistrict() => Error(ErrorCodes.NO_DISTRICT_PROVIDED);
 }
 
-/// <summary>
-/// The error numbers the API answers: the values of GalroRix.ErrorCodes (003), named as first committed. The client
-/// reads the number (ApiResponseExtensions) whatever its members are called now, so the stand-in keeps its own names.
-/// </summary>
-public enum ApiError
-{
-    NONE = 0,
-    NO_ACCESS_TO_DISTRICT = 100,
-    ALREADY_ACCESS_DISTRICT = 104,
-    UNABLE_TO_REMOVE_USER_FROM_DISTRICT = 109,
-    TENANT_NOT_FOUND = 110,
-    UNABLE_TO_GET_DISTRICT_CONFIGURATION = 111,
-    NO_DISTRICT_PROVIDED = 112,
-    SCHOOL_SEARCH_DISABLED = 113,
-    NO_USER_EMAIL_PROVIDED = 114,
-    UNABLE_TO_UPDATE_USER = 117,
-    TOO_MANY_REQUESTS = 123,
-    INVALID_MFA_TYPE = 126,
-    UNABLE_TO_GENERATE_TOTP_SECRET = 127,
-    TOTP_NOT_ENABLED = 128,
-    NO_RULES_SETUP = 300,
-    NO_RULES_PROVIDED = 301,
-    RULE_HAS_NO_ANSWER = 302,
-    STUDENT_DOES_NOT_EXIST = 304,
-    MORE_THAN_ONE_STUDENT_FOUND = 306,
-    INVALID_ANSWER_FOR_RULE = 308,
-    STUDENT_MAX_ASSOCIATION = 310,
-    NO_EMAILS_PROVIDED = 313,
-    STUDENT_SESSION_NOT_VERIFIED = 314,
-    STUDENT_NOT_ASSOCIATED_TO_USER = 315,
-    STUDENT_ALREADY_ASSOCIATED_TO_USER = 316,
-    NO_STUDENTS_OPT_OUTS_PROVIDED = 319,
-    INVALID_OPT_OUT_DATES = 320,
-    INVALID_OPT_OUT_PERIOD = 321,
-    FAILED_RULE_LIMIT_REACHED = 322,
-    STUDENT_ALREADY_SHARED_TO_USER = 323,
-    STUDENT_INACTIVE = 324,
-    NO_STUDENT_PROVIDED = 326,
-    INVALID_EMAIL_PROVIDED = 328,
-    SHARING_DISABLED = 329,
-    NO_MESSAGE_BODY = 502,
-    MESSAGE_CATEGORY_NOT_FOUND = 503,
-    NO_HANDLE = 601,
-    NO_DEVICE_REGISTRATION = 602,
-    INVALID_DEVICE_PLATFORM = 603,
-    FORM_RESPONSE_IS_NULL = 802,
-    DISTRICT_FORM_NOT_FOUND = 803,
-    FORM_ALREADY_SUBMITTED = 804,
-    FORM_INACTIVE = 806,
-    FORM_EXPIRED = 807,
-    FORM_NOT_YET_AVAILABLE = 808,
-    FORM_RESPONSE_NOT_FOUND = 809,
-    DISTRICT_DEFAULT_TERM_NOT_FOUND = 901,
-    NO_TOKEN = 1101,
-    NO_PREVIOUS_PASSWORD = 1102,
-    NO_NEW_PASSWORD = 1103,
-    UNABLE_TO_CHANGE_PASSWORD = 1104,
-    INVALID_PASSWORD = 1105,
-    USER_NOT_FOUND = 1108,
-    INVALID_TOKEN_FOR_OPERATION = 1111,
-    NO_INFO_TO_UPDATE = 1112,
-    UNABLE_TO_RESEND_CONFIRMATION_EMAIL = 1113,
-    CONFIRMATION_EMAIL_LIMIT_EXCEEDED = 1114,
-    NO_ADDRESS_PROVIDED = 1201,
-    NO_SEARCH_PROVIDED = 1202,
-    NO_GRADE_PROVIDED = 1203,
-    NO_PROGRAM_PROVIDED = 1204
-}

@@ -16,7 +16,7 @@ public static class Searches
             var words = Words(request.Query);
             if (words.Length == 0)
             {
-                return Answers.Error(ApiError.NO_ADDRESS_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_ADDRESS_PROVIDED);
             }
 
             if (context.Caller().District is null)
@@ -51,17 +51,17 @@ public static class Searches
 
             if (!district.Info.EnableSchoolSearch)
             {
-                return Answers.Error(ApiError.SCHOOL_SEARCH_DISABLED, StatusCodes.Status403Forbidden);
+                return Answers.Error(ErrorCodes.SCHOOL_SEARCH_DISABLED, StatusCodes.Status403Forbidden);
             }
 
             if (request.X == 0 || request.Y == 0)
             {
-                return Answers.Error(ApiError.NO_ADDRESS_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_ADDRESS_PROVIDED);
             }
 
             if (request.GradeId < 0 || (request.GradeId > 0 && store.Grade(request.GradeId) is null))
             {
-                return Answers.Error(ApiError.NO_GRADE_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_GRADE_PROVIDED);
             }
 
             var program = store.Data.Programs.FirstOrDefault(p => p.ProgramId == request.ProgramId);
@@ -97,23 +97,23 @@ public static class Searches
 
             if (!district.Info.EnableTransSearch || (caller.User is null && !district.Config.AllowTransportationSearchAnonymously))
             {
-                return Answers.Error(ApiError.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
+                return Answers.Error(ErrorCodes.NO_ACCESS_TO_DISTRICT, StatusCodes.Status403Forbidden);
             }
 
             if (request.X == 0 || request.Y == 0)
             {
-                return Answers.Error(ApiError.NO_ADDRESS_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_ADDRESS_PROVIDED);
             }
 
             if (request.GradeId <= 0)
             {
-                return Answers.Error(ApiError.NO_GRADE_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_GRADE_PROVIDED);
             }
 
             var program = store.Data.Programs.FirstOrDefault(p => p.ProgramId == request.ProgramId);
             if (program is null)
             {
-                return Answers.Error(ApiError.NO_PROGRAM_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_PROGRAM_PROVIDED);
             }
 
             var radius = request.Distance > 0 ? request.Distance : DefaultStopRadiusMiles;

@@ -44,11 +44,11 @@ public static class Students
             {
                 if (Failures(caller.User!) >= RuleFailuresBeforeLock)
                 {
-                    return Answers.Error(ApiError.FAILED_RULE_LIMIT_REACHED, StatusCodes.Status423Locked);
+                    return Answers.Error(ErrorCodes.FAILED_RULE_LIMIT_REACHED, StatusCodes.Status423Locked);
                 }
 
                 return caller.District.Rules.Count == 0
-                    ? Answers.Error(ApiError.NO_RULES_SETUP)
+                    ? Answers.Error(ErrorCodes.AddStudentNoOrgsOrRules)
                     : Results.Json(caller.District.Rules.OrderBy(r => r.Sequence).Select(r => Rule(r, caller.District)));
             }
         });
@@ -69,48 +69,48 @@ public static class Students
                 var failures = Failures(user);
                 if (failures >= RuleFailuresBeforeLock)
                 {
-                    return Answers.Error(ApiError.FAILED_RULE_LIMIT_REACHED, StatusCodes.Status423Locked);
+                    return Answers.Error(ErrorCodes.FAILED_RULE_LIMIT_REACHED, StatusCodes.Status423Locked);
                 }
 
                 if (failures >= RuleFailuresBeforeTooMany)
                 {
-                    return Answers.Error(ApiError.FAILED_RULE_LIMIT_REACHED, StatusCodes.Status429TooManyRequests);
+                    return Answers.Error(ErrorCodes.FAILED_RULE_LIMIT_REACHED, StatusCodes.Status429TooManyRequests);
                 }
 
                 if (answers.Count == 0)
                 {
-                    return Answers.Error(ApiError.NO_RULES_PROVIDED);
+                    return Answers.Error(ErrorCodes.AddStudentNoRulesProvided);
                 }
 
                 var rules = caller.District.Rules;
                 if (rules.Any(r => r.Required != false && string.IsNullOrWhiteSpace(Answer(answers, r))))
                 {
-                    return Answers.Error(ApiError.RULE_HAS_NO_ANSWER);
+                    return Answers.Error(ErrorCodes.AddStudentNotAllRulesHaveAnswer);
                 }
 
                 if (rules.Any(r => r.ColumnName == "BirthDate" && Answer(answers, r) is { Length: > 0 } date && !DateTime.TryParse(date, CultureInfo.InvariantCulture, DateTimeStyles.None, out _)))
                 {
-                    return Answers.Error(ApiError.INVALID_ANSWER_FOR_RULE);
+                    return Answers.Error(ErrorCodes.AddStudentAnswersDontMatchPleaseCheckAnswers);
                 }
 
                 var matches = store.Data.Students.Where(s => s.District == caller.District.Guid && rules.All(r => Matches(store, caller.District, s, r, answers))).ToList();
                 if (matches.Count != 1)
                 {
                     user.RuleFailures.Add(DateTime.UtcNow);
-                    return Answers.Error(matches.Count == 0 ? ApiError.STUDENT_DOES_NOT_EXIST : ApiError.MORE_THAN_ONE_STUDENT_FOUND);
+                    return Answers.Error(matches.Count == 0 ? ErrorCodes.NoStudentsMatched : ErrorCodes.AddStudentMoreThanOneStudentFound);
                 }
 
                 var student = matches[0];
                 if (store.Owns(user, student.StudentId))
                 {
-                    return Answers.Error(ApiError.STUDENT_ALREADY_ASSOCIATED_TO_USER, StatusCodes.Status409Conflict);
+                    return Answers.Error(ErrorCodes.AddStudentAlreadyAssociatedToUser, StatusCodes.Status409Conflict);
                 }
 
-                var refusal = !student.Active ? ApiError.STUDENT_INACTIVE
-                    : store.SharedWith(user, student.StudentId) ? ApiError.STUDENT_ALREADY_SHARED_TO_USER
-                    : store.Data.Links.Count(l => l.StudentId == student.StudentId) >= MaxLinksPerStudent ? ApiError.STUDENT_MAX_ASSOCIATION
-                    : ApiError.NONE;
-                if (refusal != ApiError.NONE)
+                var refusal = !student.Active ? ErrorCodes.StudentNotViewable2
+                    : store.SharedWith(user, student.StudentId) ? ErrorCodes.StudentAlreadySharedToYou
+                    : store.Data.Links.Count(l => l.StudentId == student.StudentId) >= MaxLinksPerStudent ? ErrorCodes.StudentAlreadyAssociated2
+                    : ErrorCodes.Success;
+                if (refusal != ErrorCodes.Success)
                 {
                     return Answers.Error(refusal);
                 }
@@ -139,13 +139,13 @@ public static class Students
                 var user = context.Caller().User!;
                 if (store.Owns(user, request.StudentId))
                 {
-                    return Answers.Error(ApiError.STUDENT_ALREADY_ASSOCIATED_TO_USER, StatusCodes.Status409Conflict);
+                    return Answers.Error(ErrorCodes.AddStudentAlreadyAssociatedToUser, StatusCodes.Status409Conflict);
                 }
 
                 if (request.RuleLookupSessionKey is null || !store.RuleSessions.TryGetValue(request.RuleLookupSessionKey, out var session)
                     || session.UserGuid != user.UserGuid || session.StudentId != request.StudentId || session.Expires < DateTime.UtcNow)
                 {
-                    return Answers.Error(ApiError.STUDENT_SESSION_NOT_VERIFIED);
+                    return Answers.Error(ErrorCodes.STUDENT_SESSION_NOT_VERIFIED);
                 }
 
                 store.RuleSessions.Remove(request.RuleLookupSessionKey);
@@ -164,7 +164,7 @@ public static class Students
                 removed += store.Data.Shares.RemoveAll(s => s.StudentId == studentId && s.Email.Equals(user.Email, StringComparison.OrdinalIgnoreCase));
                 if (removed == 0)
                 {
-                    return Answers.Error(ApiError.STUDENT_NOT_ASSOCIATED_TO_USER, StatusCodes.Status404NotFound);
+                    return Answers.Error(ErrorCodes.STUDENT_NOT_ASSOCIATED_TO_USER, StatusCodes.Status404NotFound);
                 }
 
                 store.Data.Shares.RemoveAll(s => s.StudentId == studentId && s.FromUser == user.UserGuid);
@@ -198,12 +198,12 @@ public static class Students
                 var cleaned = emails.Select(e => e.Trim()).Where(e => e.Length > 0).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
                 if (cleaned.Count == 0)
                 {
-                    return Answers.Error(ApiError.NO_EMAILS_PROVIDED);
+                    return Answers.Error(ErrorCodes.NO_EMAILS_PROVIDED);
                 }
 
                 if (cleaned.Any(e => !Regex.IsMatch(e, RegexConstants.Email) || e.Equals(user.Email, StringComparison.OrdinalIgnoreCase)))
                 {
-                    return Answers.Error(ApiError.INVALID_EMAIL_PROVIDED);
+                    return Answers.Error(ErrorCodes.INVALID_EMAIL_PROVIDED);
                 }
 
                 var existing = store.Data.Shares.Where(s => s.StudentId == studentId && s.FromUser == user.UserGuid).Select(s => s.Email).ToList();
@@ -239,7 +239,7 @@ public static class Students
 
                 var removed = store.Data.Shares.RemoveAll(s => s.StudentId == studentId && s.FromUser == user.UserGuid
                     && emails.Contains(s.Email, StringComparer.OrdinalIgnoreCase));
-                return removed == 0 ? Answers.Error(ApiError.NO_EMAILS_PROVIDED) : Answers.Text(removed);
+                return removed == 0 ? Answers.Error(ErrorCodes.NO_EMAILS_PROVIDED) : Answers.Text(removed);
             }
         });
 
@@ -254,7 +254,7 @@ public static class Students
                 var student = store.Student(studentId);
                 if (student is null || !(store.Owns(caller.User!, studentId) || store.SharedWith(caller.User!, studentId)))
                 {
-                    return Answers.Error(ApiError.STUDENT_NOT_ASSOCIATED_TO_USER, StatusCodes.Status404NotFound);
+                    return Answers.Error(ErrorCodes.STUDENT_NOT_ASSOCIATED_TO_USER, StatusCodes.Status404NotFound);
                 }
 
                 return Results.Json(store.ScansOf(student, store.District(student.District)!));
@@ -320,10 +320,10 @@ public static class Students
     {
         if (store.Student(studentId) is null || !(store.Owns(user, studentId) || store.SharedWith(user, studentId)))
         {
-            return Answers.Error(ApiError.STUDENT_NOT_ASSOCIATED_TO_USER, StatusCodes.Status404NotFound);
+            return Answers.Error(ErrorCodes.STUDENT_NOT_ASSOCIATED_TO_USER, StatusCodes.Status404NotFound);
         }
 
-        return store.Owns(user, studentId) ? null : Answers.Error(ApiError.SHARING_DISABLED, StatusCodes.Status403Forbidden);
+        return store.Owns(user, studentId) ? null : Answers.Error(ErrorCodes.SHARING_DISABLED, StatusCodes.Status403Forbidden);
     }
 
     /// <summary>
@@ -343,12 +343,12 @@ public static class Students
             var config = caller.District.Config;
             if (!config.StudentOptOutEnabled)
             {
-                return Answers.Error(ApiError.UNABLE_TO_GET_DISTRICT_CONFIGURATION, StatusCodes.Status403Forbidden);
+                return Answers.Error(ErrorCodes.UNABLE_TO_GET_DISTRICT_CONFIGURATION, StatusCodes.Status403Forbidden);
             }
 
             if (optOuts.Count == 0)
             {
-                return Answers.Error(ApiError.NO_STUDENTS_OPT_OUTS_PROVIDED);
+                return Answers.Error(ErrorCodes.NO_STUDENTS_OPT_OUTS_PROVIDED);
             }
 
             var today = Store.Today;
@@ -356,25 +356,25 @@ public static class Students
             {
                 if (!store.Owns(caller.User!, optOut.StudentId) && !store.SharedWith(caller.User!, optOut.StudentId))
                 {
-                    return Answers.Error(ApiError.STUDENT_NOT_ASSOCIATED_TO_USER);
+                    return Answers.Error(ErrorCodes.STUDENT_NOT_ASSOCIATED_TO_USER);
                 }
 
                 if (optOut.StudentOptOutStatusId is not ((int)Store.OptInCode or (int)Store.OptOutCode))
                 {
-                    return Answers.Error(ApiError.INVALID_OPT_OUT_DATES);
+                    return Answers.Error(ErrorCodes.INVALID_OPT_OUT_DATES);
                 }
 
                 var start = optOut.StartDate?.Date ?? today;
                 var end = optOut.EndDate?.Date ?? StudentOptOut.SqlSafeDateTimeMaxValue;
                 if (start < today.AddDays(-1) || end < start)
                 {
-                    return Answers.Error(ApiError.INVALID_OPT_OUT_DATES);
+                    return Answers.Error(ErrorCodes.INVALID_OPT_OUT_DATES);
                 }
 
                 if (optOut.StudentOptOutStatusId == (int)Store.OptOutCode && end != StudentOptOut.SqlSafeDateTimeMaxValue
                     && (end - start).TotalDays <= config.MinLengthOptOutPeriod)
                 {
-                    return Answers.Error(ApiError.INVALID_OPT_OUT_PERIOD);
+                    return Answers.Error(ErrorCodes.INVALID_OPT_OUT_PERIOD);
                 }
             }
 

@@ -53,7 +53,7 @@ public static class Users
 
                 if (!string.IsNullOrWhiteSpace(update.PhoneNumber) && !System.Text.RegularExpressions.Regex.IsMatch(update.PhoneNumber, @"^\+1\d{10}$"))
                 {
-                    return Answers.Error(ApiError.UNABLE_TO_UPDATE_USER);
+                    return Answers.Error(ErrorCodes.UNABLE_TO_UPDATE_USER);
                 }
 
                 var email = update.Email?.Trim();
@@ -61,7 +61,7 @@ public static class Users
                 {
                     if (!System.Text.RegularExpressions.Regex.IsMatch(email, RegexConstants.Email))
                     {
-                        return Answers.Error(ApiError.NO_USER_EMAIL_PROVIDED);
+                        return Answers.Error(ErrorCodes.NO_USER_EMAIL_PROVIDED);
                     }
 
                     if (store.FindUser(email) is not null)
@@ -111,7 +111,7 @@ public static class Users
 
                 if (++user.PendingEmailAttempts > MaxVerificationAttempts)
                 {
-                    return Answers.Error(ApiError.TOO_MANY_REQUESTS, StatusCodes.Status429TooManyRequests);
+                    return Answers.Error(ErrorCodes.TooManyRequests, StatusCodes.Status429TooManyRequests);
                 }
 
                 if (user.PendingEmailExpires < DateTime.UtcNow)
@@ -149,12 +149,12 @@ public static class Users
             var next = FromBase64(request.NewPassword);
             if (string.IsNullOrEmpty(previous))
             {
-                return Answers.Error(ApiError.NO_PREVIOUS_PASSWORD);
+                return Answers.Error(ErrorCodes.NO_PREVIOUS_PASSWORD);
             }
 
             if (string.IsNullOrEmpty(next))
             {
-                return Answers.Error(ApiError.NO_NEW_PASSWORD);
+                return Answers.Error(ErrorCodes.NO_NEW_PASSWORD);
             }
 
             lock (store.Sync)
@@ -162,12 +162,12 @@ public static class Users
                 var user = context.Caller().User!;
                 if (user.Password != previous)
                 {
-                    return Answers.Error(ApiError.INVALID_PASSWORD);
+                    return Answers.Error(ErrorCodes.INVALID_PASSWORD);
                 }
 
                 if (next.Length < 8 || next == previous)
                 {
-                    return Answers.Error(ApiError.UNABLE_TO_CHANGE_PASSWORD);
+                    return Answers.Error(ErrorCodes.UNABLE_TO_CHANGE_PASSWORD);
                 }
 
                 user.Password = next;
@@ -197,18 +197,18 @@ public static class Users
                 var user = store.FindUser(username);
                 if (user is null)
                 {
-                    return Answers.Error(ApiError.USER_NOT_FOUND, StatusCodes.Status404NotFound);
+                    return Answers.Error(ErrorCodes.USER_NOT_FOUND, StatusCodes.Status404NotFound);
                 }
 
                 if (user.Confirmed)
                 {
-                    return Answers.Error(ApiError.UNABLE_TO_RESEND_CONFIRMATION_EMAIL);
+                    return Answers.Error(ErrorCodes.UnableToSendConfirmation);
                 }
 
                 user.ConfirmationSends.RemoveAll(t => t < DateTime.UtcNow - ConfirmationWindow);
                 if (user.ConfirmationSends.Count >= MaxConfirmationSends)
                 {
-                    return Answers.Error(ApiError.CONFIRMATION_EMAIL_LIMIT_EXCEEDED, StatusCodes.Status429TooManyRequests);
+                    return Answers.Error(ErrorCodes.CONFIRMATION_EMAIL_LIMIT_EXCEEDED, StatusCodes.Status429TooManyRequests);
                 }
 
                 user.ConfirmationSends.Add(DateTime.UtcNow);
@@ -226,7 +226,7 @@ public static class Users
                 var user = context.Caller().User!;
                 if (!user.MfaOptions.Contains("SOFTWARE_TOKEN_MFA"))
                 {
-                    return Answers.Error(ApiError.UNABLE_TO_GENERATE_TOTP_SECRET);
+                    return Answers.Error(ErrorCodes.UNABLE_TO_GENERATE_TOTP_SECRET);
                 }
 
                 user.PendingTotpSecret = Base32Encoding.ToString(KeyGeneration.GenerateRandomKey(20));
@@ -244,7 +244,7 @@ public static class Users
                 var secret = user.PendingTotpSecret ?? user.TotpSecret;
                 if (secret is null)
                 {
-                    return Answers.Error(ApiError.TOTP_NOT_ENABLED);
+                    return Answers.Error(ErrorCodes.TOTP_NOT_ENABLED);
                 }
 
                 var valid = code.Length == 6 && new Totp(Base32Encoding.ToBytes(secret)).VerifyTotp(code, out _, new VerificationWindow(1, 1));
@@ -267,12 +267,12 @@ public static class Users
                 var known = MfaTypes.FirstOrDefault(t => t.Equals(type, StringComparison.OrdinalIgnoreCase));
                 if (known is null || (known != "none" && !user.MfaOptions.Contains(known)))
                 {
-                    return Answers.Error(ApiError.INVALID_MFA_TYPE);
+                    return Answers.Error(ErrorCodes.INVALID_MFA_TYPE);
                 }
 
                 if (known == "SOFTWARE_TOKEN_MFA" && user.TotpSecret is null)
                 {
-                    return Answers.Error(ApiError.TOTP_NOT_ENABLED);
+                    return Answers.Error(ErrorCodes.TOTP_NOT_ENABLED);
                 }
 
                 user.SelectedMfa = known;
