@@ -15,18 +15,20 @@ namespace GalroRix.Tests;
 
 public partial class JobTests
 {
-    [Fact] // 1: Landing, get the app
-    public void Job01_GetApp_SendsAnAndroidPhoneToThePlayStore()
+    [Theory] // 1: Landing, get the app: a phone goes to its store
+    [InlineData("Mozilla/5.0 (Linux; Android 14; Pixel 8) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/126.0 Mobile Safari/537.36", "https://play.google.com/store/apps/details?id=com.renvanor.galrorix")]
+    [InlineData("Mozilla/5.0 (iPhone; CPU iPhone OS 17_5 like Mac OS X) AppleWebKit/605.1.15 (KHTML, like Gecko) Version/17.5 Mobile/15E148 Safari/604.1", "https://apps.apple.com/us/app/my-ride-k-12/id6443848115")]
+    public void Job01_GetApp_SendsAPhoneToItsStore(string userAgent, string store)
     {
-        RenderGetApp("Mozilla/5.0 (Linux; Android 14; Pixel 8) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/126.0 Mobile Safari/537.36");
+        RenderGetApp(userAgent);
 
-        Assert.Equal("https://play.google.com/store/apps/details?id=com.renvanor.galrorix", NavigationManager.Uri);
+        Assert.Equal(store, NavigationManager.Uri);
     }
 
-    [Fact]
-    public void GetApp_UnknownPlatform_OffersContinueOnWeb()
+    [Fact] // 1: a desktop browser (Chromium's user agent holds "AppleWebKit") continues on the web
+    public void GetApp_DesktopChromium_OffersContinueOnWeb()
     {
-        var cut = RenderGetApp("Mozilla/5.0 (X11; Linux x86_64; rv:128.0) Gecko/20100101 Firefox/128.0");
+        var cut = RenderGetApp("Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/156.0.0.0 Safari/537.36");
 
         Assert.Equal("We were unable to detect what platform you are on, but that's okay!", cut.Find("h1").TextContent);
         cut.Find("renrira-button button").Click();
@@ -59,6 +61,21 @@ public partial class JobTests
         cut.WaitForAssertion(() => Assert.Equal("2.4.1+7c3e9f", cut.FindAll("renrira-label-value [slot=value]")[1].TextContent));
         Assert.Equal([AppStrings.aboutVersion, AppStrings.networkVersion], cut.FindAll("renrira-label-value [slot=label]").Select(l => l.TextContent));
         Assert.Matches(@"^2\.0\.0(\+[0-9a-f]{6})?$", cut.Find("renrira-label-value [slot=value]").TextContent);
+    }
+
+    [Fact] // 2: Sign in after another user's Log Out, that user having signed in without a district
+    public async Task Job02_SignIn_NextUserAfterALogOutLandsOnMyStudents()
+    {
+        await StartSigningInAsync("newparent@example.com", "Welcome#2024");
+        WaitFor(() => Assert.Equal("http://localhost/selectdistrict", NavigationManager.Uri));
+        (await StartSignedInAsync("newparent@example.com", "Welcome#2024")).WaitForComponent<SelectDistrict>();
+        await Services.GetRequiredService<IAuthenticationService>().LogoutAsync();
+
+        await StartSigningInAsync("parent@example.com", "Parent#2024");
+        var app = await StartSignedInAsync("parent@example.com", "Parent#2024");
+
+        app.WaitForAssertion(() => Assert.Equal(["Emma Parker", "Noah Parker"], StudentNames(app.FindComponent<MyStudents>())));
+        Assert.Equal("http://localhost/mystudents", NavigationManager.Uri);
     }
 
     [Fact] // 3: Resend the confirmation e-mail

@@ -36,8 +36,11 @@ public class DeviceSettings : IDeviceSettings
 
     public async ValueTask<string> GetUserAgent()
     {
-        // GetApp looks for the platform in lower case ("android", "apple").
-        return (await _jsRuntime.GetValueAsync<string>("navigator.userAgent")).ToLowerInvariant();
+        // GetApp reads the platform from it: "android", or "apple" for an iPhone, iPad or iPod. Any other browser
+        // answers empty, since every WebKit and Chromium user agent holds "AppleWebKit".
+        var userAgent = (await _jsRuntime.GetValueAsync<string>("navigator.userAgent")).ToLowerInvariant();
+        return userAgent.Contains("android") ? "android"
+            : new[] { "iphone", "ipad", "ipod" }.Any(userAgent.Contains) ? "apple" : string.Empty;
     }
 
     public ValueTask<bool> ArePushNotficationsAllowed()
