@@ -7,9 +7,11 @@ using System.Text.Json;
 using AlreMex;
 using Bunit;
 using Bunit.TestDoubles;
+using GalroRix.Client;
 using GalroRix.Client.NativeImplementations;
 using GalroRix.Shared;
 using GalroRix.Shared.Interfaces;
+using GalroRix.Shared.Pages;
 using GalroRix.Shared.Services;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
@@ -61,6 +63,9 @@ public abstract class JobContext : BunitContext
         Services.AddLocalization();
         Services.AddDefaultLogging(_configuration);
         Services.AddSingleton<IAccessTokenProvider>(_tokens);
+#pragma warning disable CS0618 // Type or member is obsolete: the client's AddOidcAuthentication adds it
+        Services.AddScoped<SignOutSessionStateManager>();
+#pragma warning restore CS0618
         Services.AddSingleton<ISimpleSettings, BrowserSimpleSettings>();
         Services.AddSingleton<IDeviceSettings, DeviceSettings>();
         Services.AddAlreMex();
@@ -75,6 +80,40 @@ public abstract class JobContext : BunitContext
     /// token to IAccessTokenProvider and its claims to the authorization state, and loads the district as MainLayout does.
     /// </summary>
     protected async Task SignInAsync(string email, string password)
+    {
+        SetUser(await RequestTokenAsync(email, password));
+        await Services.GetRequiredService<IDistrictInformationService>().GetCurrentDistrictInformationAsync(_tokens);
+    }
+
+    /// <summary>
+    /// A sign-in's callback in the browser: the client starts at /authentication/login-callback, whose page hops to
+    /// /mystudents (RedirectToMyStudents) once the token is there, before the router has the user.
+    /// </summary>
+    protected async Task StartSigningInAsync(string email, string password)
+    {
+        await RequestTokenAsync(email, password);
+        _authorization.SetNotAuthorized();
+        ComponentFactories.AddStub<Authentication>(); // its RemoteAuthenticatorView needs the browser's OIDC script
+        await StartClientAsync("authentication/login-callback");
+        NavigationManager.NavigateToLogin("mystudents");
+    }
+
+    /// <summary>The finished sign-in: the client loads /mystudents anew, the router has the user.</summary>
+    protected async Task<IRenderedComponent<Main>> StartSignedInAsync(string email, string password)
+    {
+        SetUser(await RequestTokenAsync(email, password));
+        return await StartClientAsync("mystudents");
+    }
+
+    /// <summary>The browser loads the client at <paramref name="path"/>: a new root component Main (Program.cs), the last one gone.</summary>
+    private async Task<IRenderedComponent<Main>> StartClientAsync(string path)
+    {
+        await DisposeComponentsAsync();
+        NavigationManager.NavigateTo(path);
+        return Render<Main>();
+    }
+
+    private async Task<JwtSecurityToken> RequestTokenAsync(string email, string password)
     {
         var auth = _configuration.GetRequiredSection("Authentication");
         var http = _api.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
@@ -96,11 +135,13 @@ public abstract class JobContext : BunitContext
         }));
         var accessToken = (await token.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<JsonElement>()).GetProperty("access_token").GetString()!;
         _tokens.Token = new AccessToken { Value = accessToken, Expires = DateTimeOffset.UtcNow.AddHours(1) };
+        return new JwtSecurityTokenHandler().ReadJwtToken(accessToken);
+    }
 
-        var jwt = new JwtSecurityTokenHandler().ReadJwtToken(accessToken);
+    private void SetUser(JwtSecurityToken jwt)
+    {
         _authorization.SetAuthorized(jwt.Claims.First(c => c.Type == "name").Value);
         _authorization.SetClaims([.. jwt.Claims.Where(c => c.Type is "sub" or "email" or "name" or "given_name" or "family_name")]);
-        await Services.GetRequiredService<IDistrictInformationService>().GetCurrentDistrictInformationAsync(_tokens);
     }
 
     protected NavigationManager NavigationManager => Services.GetRequiredService<NavigationManager>();

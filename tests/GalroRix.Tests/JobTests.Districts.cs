@@ -5,7 +5,6 @@ using GalroRix.Shared;
 using GalroRix.Shared.Components;
 using GalroRix.Shared.Interfaces;
 using GalroRix.Shared.Pages;
-using Microsoft.AspNetCore.Components.WebAssembly.Authentication;
 using Microsoft.Extensions.DependencyInjection;
 
 namespace GalroRix.Tests;
@@ -14,23 +13,26 @@ public partial class JobTests
 {
     private const string CedarCreek = "8a6d2f90-1b3c-4d5e-8f7a-9b0c1d2e3f62", Riverside = "c5e4d3b2-a190-4f8e-b7d6-c5b4a3928171";
 
-    [Fact] // 4: Find and join a district
-    public async Task Job04_SelectDistrict_JoinsTheDistrictFoundAndGoesOnOnceTheTokenHoldsIt()
+    [Fact] // 4: Find and join a district, from the sign-in of a user without one to My Students
+    public async Task Job04_SelectDistrict_JoinsTheDistrictFoundAndEndsOnMyStudents()
     {
-        await SignInWithSignOutManagerAsync("newparent@example.com", "Welcome#2024");
-        var cut = Render<SelectDistrict>();
+        await StartSigningInAsync("newparent@example.com", "Welcome#2024");
+        WaitFor(() => Assert.Equal("http://localhost/selectdistrict", NavigationManager.Uri)); // MainLayout: no district in the token, and no sign-in page
+        var app = await StartSignedInAsync("newparent@example.com", "Welcome#2024");
+        var cut = app.WaitForComponent<SelectDistrict>();
 
         JoinDistrict(cut, "riv", "Riverside");
 
         cut.WaitForAssertion(() => Assert.Equal(AppStrings.seldistStillAddingTitle, cut.FindComponent<InformationState>().Instance.Title));
         await SignInAsync("newparent@example.com", "Welcome#2024"); // the token renewed after the join holds Riverside
-        WaitFor(() => Assert.Equal("http://localhost/mystudents", NavigationManager.Uri));
+        app.WaitForComponent<FindStudentWarning>(); // My Students, with no student yet
+        Assert.Equal("http://localhost/mystudents", NavigationManager.Uri);
     }
 
     [Fact] // 4: joining a district the user is already in (409)
     public async Task Job04_SelectDistrict_AlreadyInTheDistrictIsSaidOnThePage()
     {
-        await SignInWithSignOutManagerAsync("parent@example.com", "Parent#2024");
+        await SignInAsync("parent@example.com", "Parent#2024");
         var cut = Render<SelectDistrict>();
 
         JoinDistrict(cut, "maple", "Maple Valley School District");
@@ -62,7 +64,7 @@ public partial class JobTests
     [Fact] // 5: Leave district from the menu
     public async Task Job05_NavMenu_LeaveDistrictConfirmedLandsOnMyStudentsInTheOtherDistrict()
     {
-        await SignInWithSignOutManagerAsync("parent@example.com", "Parent#2024");
+        await SignInAsync("parent@example.com", "Parent#2024");
         var cut = Render<NavMenu>();
         cut.WaitForElement("#hamburger-leavedistrict-item").Click();
         WaitFor(() => Assert.Equal("confirm-leaving", JSInterop.VerifyInvoke("window.alreMexInterop.renriraDialog.open").Arguments[0]));
@@ -77,7 +79,7 @@ public partial class JobTests
     [Fact] // 6: the menu shows what the district allows
     public async Task Job06_NavMenu_MapleValleyHasFormsAndMessagesButNoBusLocation()
     {
-        await SignInWithSignOutManagerAsync("parent@example.com", "Parent#2024");
+        await SignInAsync("parent@example.com", "Parent#2024");
         var cut = Render<NavMenu>();
 
         cut.WaitForElement("#hamburger-messagecenter-item");
@@ -104,7 +106,7 @@ public partial class JobTests
     [Fact] // 6: About (the menu's About button opens its dialog)
     public async Task Job06_NavMenu_AboutShowsTheVersionsAndTheDistrictContact()
     {
-        await SignInWithSignOutManagerAsync("parent@example.com", "Parent#2024");
+        await SignInAsync("parent@example.com", "Parent#2024");
         var cut = Render<NavMenu>();
         cut.Find("#hamburger-about-btn-btn").Click();
         WaitFor(() => Assert.Equal("about-information", JSInterop.VerifyInvoke("window.alreMexInterop.renriraDialog.open").Arguments[0]));
@@ -116,15 +118,6 @@ public partial class JobTests
         Assert.Contains("Maple Valley Transportation Office", about.Markup);
         Assert.Contains("Email us at transportation@maplevalley.example", about.Markup);
         Assert.Contains("(217) 555-0142", about.Markup);
-    }
-
-    /// <summary>Signs in; SelectDistrict and NavMenu also take the SignOutSessionStateManager that the client's AddOidcAuthentication adds.</summary>
-    private Task SignInWithSignOutManagerAsync(string email, string password)
-    {
-#pragma warning disable CS0618 // Type or member is obsolete
-        Services.AddScoped<SignOutSessionStateManager>();
-#pragma warning restore CS0618
-        return SignInAsync(email, password);
     }
 
     /// <summary>Types a keyword into the district search, picks the district found by its name and presses Select.</summary>

@@ -1,7 +1,10 @@
 using Bunit;
+using GalroRix.Models;
 using GalroRix.Resources;
 using GalroRix.Shared.Components;
+using GalroRix.Shared.Interfaces;
 using GalroRix.Shared.Pages;
+using Microsoft.Extensions.DependencyInjection;
 
 namespace GalroRix.Tests;
 
@@ -9,14 +12,15 @@ namespace GalroRix.Tests;
 [Collection(SharedServiceProvider)]
 public partial class JobTests : JobContext
 {
-    [Fact] // 7: My students
-    public async Task Job07_MyStudents_ShowsTheParentsStudentsAsCards()
+    [Fact] // 7: My students, signed in after another user's Log Out, whose late student fetch cached that user's list again
+    public async Task Job07_MyStudents_ShowsTheSignedInUsersStudentsAsCards()
     {
-        await SignInAsync("parent@example.com", "Parent#2024");
-        var cut = Render<MyStudents>();
+        await Services.GetRequiredService<ISimpleSettings>().SaveItem<IList<MyRideStudent>>("CURRENT_STUDENTS",
+            [new MyRideStudent { StudentId = 2001, FirstName = "Mia", LastName = "Parker", RunInfo = [] }], TimeSpan.FromMinutes(15));
 
-        cut.WaitForAssertion(() => Assert.Equal(["Emma Parker", "Noah Parker"],
-            cut.FindAll(".student-card-header--name-container").Select(n => $"{n.QuerySelector(".card-firstname-lbl")!.TextContent} {n.QuerySelector(".card-lastname-lbl")!.TextContent}")));
+        var app = await StartSignedInAsync("coparent@example.com", "CoParent#2024");
+
+        app.WaitForAssertion(() => Assert.Equal(["Emma Parker"], StudentNames(app.FindComponent<MyStudents>())));
     }
 
     [Fact] // 13: Bus location, behind the licence gate
