@@ -80,6 +80,13 @@ public partial class JobTests
         cut.WaitForAssertion(() => Assert.Equal(["2 run(s) for Cedar Creek Elementary (100 School St, Cedar Creek, IL 62711)"],
             cut.FindAll(".transsearch--results-header").Select(h => h.TextContent)), SearchLoadTimeout);
         Assert.Equal(["run-601-1", "run-602-1"], map.Invocations["addLayer"].Select(i => ((MapBoxLayer<MapBoxFeature<MapBoxLineString>, MapBoxLayerLineLayout>)i.Arguments[0]!).Id));
+
+        // One run shown on the map, then a new search: its runs are listed unfiltered again.
+        ClickButton(cut, AppStrings.transSearchShowOnMap);
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".transsearch--results-header")), SearchLoadTimeout);
+        await cut.Find("#transsearch--filter-search-button-btn").ClickAsync(new());
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".transsearch--results-header")), SearchLoadTimeout);
+        Assert.Empty(cut.FindAll("#transsearch-warn-filtered-lbl"));
         await DisposeAsync(); // the map's MapBoxJsInterop service is only IAsyncDisposable
     }
 

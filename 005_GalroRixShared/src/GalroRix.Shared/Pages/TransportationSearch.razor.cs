@@ -268,6 +268,7 @@ public class TransportationSearch : ComponentBase
             return;
         }
         
+        IsFiltered = false;
         await RenriraBusyIndicator.ShowAsync(Loc["transSearchFindingValidRuns"], Loc["Loading"]);
 
         // Clone current values into search request
