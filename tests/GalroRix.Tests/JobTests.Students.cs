@@ -18,10 +18,12 @@ public partial class JobTests
 
         await AnswerRulesAsync(add, "100345", "2015-03-08", 11);
         add.WaitForAssertion(() => Assert.Contains(AppStrings.AddStudentFound, add.FindComponents<AddStudentStudentInformation>().Select(i => i.Instance.Title)));
+        Assert.Equal("03-08-2015", add.Find("renrira-datepicker").GetAttribute("value")); // the date of birth shows the date picked
         ClickButton(add, AppStrings.AddStudentAddStudent);
         add.WaitForAssertion(() => Assert.Contains(AppStrings.AddStudentStudentAdded, add.FindComponents<AddStudentStudentInformation>().Select(i => i.Instance.Title)));
 
         ClickButton(add, AppStrings.AddStudentAddAnother);
+        add.WaitForAssertion(() => Assert.False(add.Find("renrira-datepicker").HasAttribute("value"))); // the date of birth is cleared with the other answers
         await AnswerRulesAsync(add, "100345", "2015-03-08", 11);
         add.WaitForAssertion(() => Assert.Equal(AppStrings.StudentAlreadyAssociated, add.FindComponent<AddStudentNotFoundError>().Find("[slot=title]").TextContent));
 

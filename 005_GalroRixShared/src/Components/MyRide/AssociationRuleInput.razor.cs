@@ -141,6 +141,7 @@ namespace GalroRix.Shared.Components
                     builder.AddComponentParameter(17, "Label", Rule.DisplayName);
                     builder.AddComponentParameter(18, "DateSelectOnly", true);
                     builder.AddComponentParameter(19, "Culture", CultureInfo.DefaultThreadCurrentUICulture);
+                    builder.AddComponentParameter(62, "DateString", Rule.Answer);
                     builder.CloseComponent();
                     break;
 
