@@ -63,7 +63,7 @@ public partial class JobTests
         var mailed = await MailedCodeAsync("pat.parker@example.com");
         InDialog(cut, dialog, "input").Input(((int.Parse(mailed) + 1) % 1_000_000).ToString("D6"));
         InDialog(cut, dialog, "footer button.tyl-button--raised").Click();
-        cut.WaitForAssertion(() => Assert.Equal(AppStrings.SettingsProfileVerificationCodeError, InDialog(cut, dialog, "[slot=helper-text]").TextContent));
+        cut.WaitForAssertion(() => Assert.Equal(AppStrings.SettingsProfileVerificationCodeMismatch, InDialog(cut, dialog, "[slot=helper-text]").TextContent));
 
         InDialog(cut, dialog, "input").Input(mailed);
         InDialog(cut, dialog, "footer button.tyl-button--raised").Click();
