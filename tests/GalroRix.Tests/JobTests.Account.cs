@@ -56,6 +56,7 @@ public partial class JobTests
         cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value")));
 
         cut.Find("#settings--update-profile-section input[type=email]").Input("pat.parker@example.com");
+        cut.Find("#settings--update-profile-section input[type=phone]").Input(cut.Find("#settings--update-profile-section [slot=helper-text]").TextContent.Split(' ').Last()); // the hint's example
         cut.Find("#settings--update-profile-section button").Click();
         cut.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations["window.alreMexInterop.renriraDialog.open"], i => (string)i.Arguments[0]! == "settings--user-update-verification--dialog"));
 
