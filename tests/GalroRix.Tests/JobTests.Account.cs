@@ -56,6 +56,7 @@ public partial class JobTests
         cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value")));
 
         cut.Find("#settings--update-profile-section input[type=email]").Input("pat.parker@example.com");
+        cut.Find("#settings--update-profile-section input[type=phone]").Input(cut.Find("#settings--update-profile-section [slot=helper-text]").TextContent.Split(' ').Last()); // the hint's example
         cut.Find("#settings--update-profile-section button").Click();
         cut.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations["window.alreMexInterop.renriraDialog.open"], i => (string)i.Arguments[0]! == "settings--user-update-verification--dialog"));
 
@@ -63,7 +64,7 @@ public partial class JobTests
         var mailed = await MailedCodeAsync("pat.parker@example.com");
         InDialog(cut, dialog, "input").Input(((int.Parse(mailed) + 1) % 1_000_000).ToString("D6"));
         InDialog(cut, dialog, "footer button.tyl-button--raised").Click();
-        cut.WaitForAssertion(() => Assert.Equal(AppStrings.SettingsProfileVerificationCodeError, InDialog(cut, dialog, "[slot=helper-text]").TextContent));
+        cut.WaitForAssertion(() => Assert.Equal(AppStrings.SettingsProfileVerificationCodeMismatch, InDialog(cut, dialog, "[slot=helper-text]").TextContent));
 
         InDialog(cut, dialog, "input").Input(mailed);
         InDialog(cut, dialog, "footer button.tyl-button--raised").Click();
