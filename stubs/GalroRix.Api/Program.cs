@@ -1,5 +1,5 @@
 // Stands in for the GalroRix API host and its sign-in provider: one ASP.NET Core app, CORS open to the web client,
-// reading the headers the client's AuthHandler sends (contract.md): bearer token, x-tenant-id, x-proxy-location, x-cache-flag.
+// reading the headers the client's AuthHandler sends: bearer token, x-tenant-id, x-proxy-location, x-cache-flag.
 using GalroRix.Models;
 using Microsoft.AspNetCore.Authorization;
 
@@ -104,7 +104,7 @@ public partial class Program
     static ILogger Log(HttpContext context) => context.RequestServices.GetRequiredService<ILoggerFactory>().CreateLogger("GalroRix.Api");
 }
 
-/// <summary>Who calls and for which district (contract.md: x-tenant-id when it is one of the user's districts, or any district on an anonymous call; else the user's first).</summary>
+/// <summary>Who calls and for which district: x-tenant-id when it is one of the user's districts, or any district on an anonymous call; else the user's first.</summary>
 public sealed record Caller(UserRecord? User, DistrictRecord? District);
 
 public static class Answers

@@ -1,5 +1,5 @@
 // Stands in for the sign-in provider's token service: an RSA key made at start, RS256 access and id tokens
-// with the claims the client reads (contract.md), authorization codes with PKCE, refresh tokens and browser sessions.
+// with the claims the client reads (the user's districts in groups), authorization codes with PKCE, refresh tokens and browser sessions.
 using System.Security.Cryptography;
 using System.Text;
 using Microsoft.IdentityModel.JsonWebTokens;

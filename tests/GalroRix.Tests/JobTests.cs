@@ -5,7 +5,7 @@ using GalroRix.Shared.Pages;
 
 namespace GalroRix.Tests;
 
-// One test per job of JOBS.md, each through the client's own code against the API stand-in (JobContext, HARNESS.md).
+// One test per job a user does (JobNN_...), each through the client's own code against the API stand-in (JobContext).
 [Collection(SharedServiceProvider)]
 public partial class JobTests : JobContext
 {
