@@ -30,8 +30,7 @@ public static class Json
 
 /// <summary>
 /// Writes an enum the way Refit's CamelCaseStringEnumConverter does (the name with its first letter lowered),
-/// except StudentOptOutStatusCode, written as its number: the callers name its members otherwise than the model
-/// (OptIn/OptOut against OPT_IN/OPT_OUT), and a number reads back whatever the names become.
+/// except StudentOptOutStatusCode, written as its number: two of its names share each value (OptIn/OptedIn, OptOut/OptedOut).
 /// Reads numbers and names in any case, with or without underscores or dashes.
 /// </summary>
 public sealed class LenientEnumConverterFactory : JsonConverterFactory

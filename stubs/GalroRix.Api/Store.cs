@@ -221,7 +221,7 @@ public sealed record RuleSession(Guid UserGuid, int StudentId, DateTime Expires)
 
 public sealed class Store
 {
-    /// <summary>StudentOptOutStatusCode's values (its member names differ between the model and its callers).</summary>
+    /// <summary>StudentOptOutStatusCode's two values (OptIn or OptedIn, OptOut or OptedOut).</summary>
     public const StudentOptOutStatusCode OptInCode = (StudentOptOutStatusCode)1, OptOutCode = (StudentOptOutStatusCode)2;
 
     public object Sync { get; } = new();
