@@ -101,7 +101,6 @@ public static class Districts
 
                 user.Districts.Remove(guid);
                 store.Data.Links.RemoveAll(l => l.UserGuid == user.UserGuid && store.Student(l.StudentId)?.District == guid);
-                store.Devices.RemoveAll(d => d.UserGuid == user.UserGuid && d.District == guid);
                 return Answers.Text(guid);
             }
         });

@@ -1,5 +1,5 @@
-// Stands in for the GalroRix API's message center, notification and feedback endpoints: message categories and types,
-// messages filtered by a MessageFilter, sending a message to the district, device registration and feedback.
+// Stands in for the GalroRix API's message center and feedback endpoints: message categories and types,
+// messages filtered by a MessageFilter, sending a message to the district, and feedback.
 using GalroRix.Models;
 
 namespace GalroRix.Api;
@@ -110,53 +110,15 @@ public static class Messages
             }
         });
 
-        // Registers (or updates, by handle) the signed-in user's device with its notification tags.
-        api.MapPost("/notification", (DeviceRegistration registration, HttpContext context, Store store) =>
-        {
-            if (string.IsNullOrWhiteSpace(registration.Handle))
-            {
-                return Answers.Error(ErrorCodes.NO_HANDLE);
-            }
-
-            if (string.IsNullOrWhiteSpace(registration.Platform))
-            {
-                return Answers.Error(ErrorCodes.INVALID_DEVICE_PLATFORM);
-            }
-
-            lock (store.Sync)
-            {
-                var caller = context.Caller();
-                store.Devices.RemoveAll(d => d.Registration.Handle == registration.Handle);
-                registration.Tags = (registration.Tags ?? []).Distinct().ToList();
-                store.Devices.Add(new Device(caller.User!.UserGuid, caller.District?.Guid ?? "", registration, DateTime.UtcNow));
-                return Answers.Text(registration.Handle);
-            }
-        });
-
-        api.MapDelete("/notification/{idOrHandle}", (string idOrHandle, string? type, HttpContext context, Store store) =>
-        {
-            lock (store.Sync)
-            {
-                var user = context.Caller().User!;
-                var removed = store.Devices.RemoveAll(d => d.UserGuid == user.UserGuid && d.Registration.Handle == idOrHandle);
-                return removed == 0 ? Answers.Error(ErrorCodes.NO_DEVICE_REGISTRATION, StatusCodes.Status404NotFound) : Answers.Text(idOrHandle);
-            }
-        });
-
         api.MapPost("/feedback", (FeedbackSubmission submission, HttpContext context, Store store) =>
         {
-            if (string.IsNullOrWhiteSpace(submission.Feedback) || submission.Rating is < 0 or > 5)
-            {
-                return Answers.Error(ErrorCodes.EmailAndPhoneNumberMissing);
-            }
-
             lock (store.Sync)
             {
                 var caller = context.Caller();
                 store.Feedback.Add(new Feedback(caller.User!.UserGuid, caller.District?.Guid ?? "", submission, DateTime.UtcNow));
                 if (submission.IsContactAllowed)
                 {
-                    store.Send("support@galrorix.example", $"Feedback ({submission.FeedbackType}, {submission.Rating}/5) from {caller.User.Email}", submission.Feedback);
+                    store.Send("support@galrorix.example", $"Feedback ({submission.FeedbackType}, {submission.Rating}/5) from {caller.User.Email}", submission.Feedback ?? "");
                 }
 
                 return Answers.Text(store.Feedback.Count);

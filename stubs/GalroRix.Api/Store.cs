@@ -211,8 +211,6 @@ public sealed class FormResponseSeed
 /// <summary>A stored form response: the DTO and the district it was sent in.</summary>
 public sealed record StoredResponse(string District, FormResponse Response);
 
-public sealed record Device(Guid UserGuid, string District, DeviceRegistration Registration, DateTime Registered);
-
 public sealed record Feedback(Guid UserGuid, string District, FeedbackSubmission Submission, DateTime Received);
 
 public sealed record Mail(string To, string Subject, string Body, DateTime Sent);
@@ -229,7 +227,6 @@ public sealed class Store
     public List<StoredResponse> Responses { get; } = [];
     public List<Message> Messages { get; } = [];
     public List<StudentOptOut> OptOuts { get; } = [];
-    public List<Device> Devices { get; } = [];
     public List<Feedback> Feedback { get; } = [];
     public List<Mail> Outbox { get; } = [];
     public Dictionary<string, RuleSession> RuleSessions { get; } = [];

@@ -183,7 +183,6 @@ public static class Users
                 store.Data.Users.Remove(user);
                 store.Data.Links.RemoveAll(l => l.UserGuid == user.UserGuid);
                 store.Data.Shares.RemoveAll(s => s.FromUser == user.UserGuid || s.Email.Equals(user.Email, StringComparison.OrdinalIgnoreCase));
-                store.Devices.RemoveAll(d => d.UserGuid == user.UserGuid);
                 tokens.EndSessions(user.UserGuid);
                 return Answers.Text("OK");
             }
