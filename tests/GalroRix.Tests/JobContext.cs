@@ -105,6 +105,9 @@ public abstract class JobContext : BunitContext
 
     protected NavigationManager NavigationManager => Services.GetRequiredService<NavigationManager>();
 
+    /// <summary>The stand-in's store: what the client sent it.</summary>
+    protected Api.Store ApiStore => _api.Services.GetRequiredService<Api.Store>();
+
     protected override void Dispose(bool disposing)
     {
         base.Dispose(disposing);

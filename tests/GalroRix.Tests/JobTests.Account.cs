@@ -111,9 +111,8 @@ public partial class JobTests
 
         cut.WaitForAssertion(() => Assert.Equal(AppStrings.FeedbackSubmitted, cut.FindComponent<InformationState>().Instance.Title));
         Assert.Equal(AppStrings.FeedbackSubmittedMsgWillRespond, cut.FindComponent<InformationState>().Instance.Message);
-        var support = await OutboxAsync("support@galrorix.example");
-        Assert.Contains("Feedback (Bus Location, 5/5) from parent@example.com", support);
-        Assert.Contains("The bus map is great.", support);
+        var sent = Assert.Single(ApiStore.Feedback).Submission;
+        Assert.Equal(("Bus Location", 5, "The bus map is great.", true), (sent.FeedbackType, sent.Rating, sent.Feedback, sent.IsContactAllowed));
     }
 
     /// <summary>An element of a dialog's content (RenriraDialogTemplate renders it inside a template element; JS shows it).</summary>

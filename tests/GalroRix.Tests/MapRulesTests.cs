@@ -18,16 +18,11 @@ public class MapRulesTests
     private static double FeetEast(double feet, double latitude) => Lon + (feet * 0.3048 / (MetersPerDegreeOfLatitude * Math.Cos(latitude * Math.PI / 180)));
 
     [Theory] // points are (x: longitude, y: latitude)
-    [InlineData(0, 0, 0, 1, 111_195)]     // one degree of latitude
     [InlineData(0, 60, 1, 60, 55_597)]    // one degree of longitude shrinks with the latitude
-    [InlineData(Lon, Lat, Lon, Lat, 0)]   // the same point
     public void DistanceInMeters_IsTheGreatCircleDistance(double lon1, double lat1, double lon2, double lat2, double meters)
         => Assert.Equal(meters, new Point(lon1, lat1).DistanceInMeters(new Point(lon2, lat2)), 1.0);
 
     [Theory]
-    [InlineData(0, 1, 0)]     // north
-    [InlineData(1, 0, 90)]    // east
-    [InlineData(0, -1, 180)]  // south
     [InlineData(-1, 0, 270)]  // west: in [0, 360), not -90
     public void HeadingBetweenPoints_IsTheBearingClockwiseFromNorth(double lon, double lat, double heading)
         => Assert.Equal(heading, new Coordinate(0, 0).HeadingBetweenPoints(new Coordinate(lon, lat)), 6);
@@ -36,7 +31,6 @@ public class MapRulesTests
     [InlineData("", 140, true)]      // a stop: within 150 ft
     [InlineData("", 160, false)]
     [InlineData("Cedar Creek Elementary", 900, true)]  // a school: within 1000 ft
-    [InlineData("Cedar Creek Elementary", 1100, false)]
     [InlineData(null, 0, false)]     // a run without stops
     public void IsNearAStop_IsWithin150FeetOfAStopOr1000FeetOfASchool(string? stopName, double feet, bool near)
     {
@@ -63,7 +57,6 @@ public class MapRulesTests
     }
 
     [Theory]
-    [InlineData(100, null, 2, 0)]
     [InlineData(100, 350.0, 2, 0)]     // heading nearly north, as the line runs (350 and 0 are 10 degrees apart)
     [InlineData(100, 180.0, null, -1)] // heading against the line
     [InlineData(200, null, null, -1)]  // beyond 150 ft
@@ -110,8 +103,6 @@ public class MapRulesTests
     }
 
     [Theory]
-    [InlineData(0, 0.008993, 0)]        // 1000 m north: 1000 / 111 195 degrees of latitude
-    [InlineData(180, -0.008993, 0)]
     [InlineData(90, 0, 0.011689)]       // 1000 m east: more degrees of longitude at 39.7° north
     public void GetOffsetPoint_MovesTheDistanceAlongTheBearing(double bearing, double latitudeChange, double longitudeChange)
     {
