@@ -211,8 +211,6 @@ public sealed class FormResponseSeed
 /// <summary>A stored form response: the DTO and the district it was sent in.</summary>
 public sealed record StoredResponse(string District, FormResponse Response);
 
-public sealed record Device(Guid UserGuid, string District, DeviceRegistration Registration, DateTime Registered);
-
 public sealed record Feedback(Guid UserGuid, string District, FeedbackSubmission Submission, DateTime Received);
 
 public sealed record Mail(string To, string Subject, string Body, DateTime Sent);
@@ -221,7 +219,7 @@ public sealed record RuleSession(Guid UserGuid, int StudentId, DateTime Expires)
 
 public sealed class Store
 {
-    /// <summary>StudentOptOutStatusCode's values (its member names differ between the model and its callers).</summary>
+    /// <summary>StudentOptOutStatusCode's two values (OptIn or OptedIn, OptOut or OptedOut).</summary>
     public const StudentOptOutStatusCode OptInCode = (StudentOptOutStatusCode)1, OptOutCode = (StudentOptOutStatusCode)2;
 
     public object Sync { get; } = new();
@@ -229,7 +227,6 @@ public sealed class Store
     public List<StoredResponse> Responses { get; } = [];
     public List<Message> Messages { get; } = [];
     public List<StudentOptOut> OptOuts { get; } = [];
-    public List<Device> Devices { get; } = [];
     public List<Feedback> Feedback { get; } = [];
     public List<Mail> Outbox { get; } = [];
     public Dictionary<string, RuleSession> RuleSessions { get; } = [];
