@@ -20,6 +20,7 @@ public partial class JobTests
     {
         await SignInAsync("parent@example.com", "Parent#2024");
         var cut = Render<Settings>();
+        cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value"))); // the user is loaded
 
         var fields = cut.FindAll("#settings--change-password-section input");
         fields[0].Input("Parent#2024");
@@ -36,6 +37,7 @@ public partial class JobTests
     {
         await SignInAsync("parent@example.com", "Parent#2024");
         var cut = Render<Settings>();
+        cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value"))); // the user is loaded
 
         var fields = cut.FindAll("#settings--change-password-section input");
         fields[0].Input("Parent#2024");
