@@ -9,6 +9,7 @@ using Bunit;
 using Bunit.TestDoubles;
 using GalroRix.Client;
 using GalroRix.Client.NativeImplementations;
+using GalroRix.Models;
 using GalroRix.Shared;
 using GalroRix.Shared.Interfaces;
 using GalroRix.Shared.Pages;
@@ -21,6 +22,7 @@ using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Http;
 using Microsoft.IdentityModel.Tokens;
+using Microsoft.JSInterop;
 using Microsoft.JSInterop.Infrastructure;
 
 namespace GalroRix.Tests;
@@ -38,6 +40,7 @@ public abstract class JobContext : BunitContext
     private readonly TokenProvider _tokens = new();
     private readonly BunitAuthorizationContext _authorization;
     private readonly IConfiguration _configuration;
+    private readonly AuthenticationSettings _authentication;
 
     /// <summary>The browser's localStorage (BrowserSimpleSettings' store), kept in memory.</summary>
     protected ConcurrentDictionary<string, string> LocalStorage { get; } = [];
@@ -53,11 +56,15 @@ public abstract class JobContext : BunitContext
             .AddInMemoryCollection(new Dictionary<string, string?> { ["Endpoint"] = _api.Server.BaseAddress.ToString().TrimEnd('/') })
             .Build();
 
+        // Read once, as Program.cs does: MainLayout writes to the configuration while the test signs in.
+        _authentication = _configuration.GetRequiredSection("Authentication").Get<AuthenticationSettings>()!;
+
         JSInterop.Mode = JSRuntimeMode.Loose;
         JSInterop.AddInvocationHandler(new LocalStorageRead(LocalStorage));
         JSInterop.AddInvocationHandler(new LocalStorageWrite(LocalStorage));
         JSInterop.Setup<BrowserDimension>("getDimensions").SetResult(new BrowserDimension { Width = 1280, Height = 800 });
         _authorization = AddAuthorization();
+        Services.AddSingleton<IJSRuntime>(new SerialJSRuntime(JSInterop.JSRuntime));
 
         Services.AddSingleton(_configuration);
         Services.AddLocalization();
@@ -73,6 +80,7 @@ public abstract class JobContext : BunitContext
         // The Refit client's own handlers (AuthHandler, retries) end at the in-process stand-in instead of the network.
         Services.ConfigureAll<HttpClientFactoryOptions>(o => o.HttpMessageHandlerBuilderActions.Add(b => b.PrimaryHandler = _api.Server.CreateHandler()));
         Services.SetServiceProvider();
+        ComponentFactories.AddStub<Authentication>(); // its RemoteAuthenticatorView needs the browser's OIDC script
     }
 
     /// <summary>
@@ -93,7 +101,6 @@ public abstract class JobContext : BunitContext
     {
         await RequestTokenAsync(email, password);
         _authorization.SetNotAuthorized();
-        ComponentFactories.AddStub<Authentication>(); // its RemoteAuthenticatorView needs the browser's OIDC script
         await StartClientAsync("authentication/login-callback");
         NavigationManager.NavigateToLogin("mystudents");
     }
@@ -115,13 +122,12 @@ public abstract class JobContext : BunitContext
 
     private async Task<JwtSecurityToken> RequestTokenAsync(string email, string password)
     {
-        var auth = _configuration.GetRequiredSection("Authentication");
         var http = _api.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
         var verifier = Base64UrlEncoder.Encode(RandomNumberGenerator.GetBytes(32));
         var authorize = await http.PostAsync("/connect/authorize", new FormUrlEncodedContent(new Dictionary<string, string>
         {
-            ["client_id"] = auth["ClientId"]!, ["redirect_uri"] = auth["RedirectUrl"]!, ["response_type"] = auth["ResponseType"]!,
-            ["scope"] = auth["Scope"]!, ["code_challenge_method"] = "S256",
+            ["client_id"] = _authentication.ClientId, ["redirect_uri"] = _authentication.RedirectUrl, ["response_type"] = _authentication.ResponseType,
+            ["scope"] = _authentication.Scope, ["code_challenge_method"] = "S256",
             ["code_challenge"] = Base64UrlEncoder.Encode(SHA256.HashData(Encoding.ASCII.GetBytes(verifier))),
             ["username"] = email, ["password"] = password
         }));
@@ -130,8 +136,8 @@ public abstract class JobContext : BunitContext
 
         var token = await http.PostAsync("/connect/token", new FormUrlEncodedContent(new Dictionary<string, string>
         {
-            ["grant_type"] = "authorization_code", ["code"] = code, ["redirect_uri"] = auth["RedirectUrl"]!,
-            ["client_id"] = auth["ClientId"]!, ["code_verifier"] = verifier
+            ["grant_type"] = "authorization_code", ["code"] = code, ["redirect_uri"] = _authentication.RedirectUrl,
+            ["client_id"] = _authentication.ClientId, ["code_verifier"] = verifier
         }));
         var accessToken = (await token.EnsureSuccessStatusCode().Content.ReadFromJsonAsync<JsonElement>()).GetProperty("access_token").GetString()!;
         _tokens.Token = new AccessToken { Value = accessToken, Expires = DateTimeOffset.UtcNow.AddHours(1) };
@@ -169,6 +175,37 @@ public abstract class JobContext : BunitContext
             => ValueTask.FromResult(Token is null
                 ? new AccessTokenResult(AccessTokenResultStatus.RequiresRedirect, null!, "authentication/login", null!)
                 : new AccessTokenResult(AccessTokenResultStatus.Success, Token, null, null!));
+    }
+
+    /// <summary>
+    /// bunit's IJSRuntime, one call at a time: pages call JS from other threads (the browser has one) and bunit records the
+    /// calls in a plain dictionary. The JS property reads of .NET 10 (GetValueAsync, which bunit 2.15 leaves to the interface's
+    /// NotImplementedException) are answered as an invocation of the property's identifier, so JSInterop.Setup plans them.
+    /// </summary>
+    private sealed class SerialJSRuntime(IJSRuntime js) : IJSRuntime
+    {
+        private readonly Lock _gate = new();
+
+        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object?[]? args)
+        {
+            lock (_gate)
+            {
+                return js.InvokeAsync<TValue>(identifier, args);
+            }
+        }
+
+        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object?[]? args)
+        {
+            lock (_gate)
+            {
+                return js.InvokeAsync<TValue>(identifier, cancellationToken, args);
+            }
+        }
+
+        public ValueTask<TValue> GetValueAsync<TValue>(string identifier) => InvokeAsync<TValue>(identifier, []);
+
+        public ValueTask<TValue> GetValueAsync<TValue>(string identifier, CancellationToken cancellationToken)
+            => InvokeAsync<TValue>(identifier, cancellationToken, []);
     }
 
     private sealed class LocalStorageRead(ConcurrentDictionary<string, string> items)

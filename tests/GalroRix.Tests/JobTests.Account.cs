@@ -18,15 +18,7 @@ public partial class JobTests
     [Fact] // 18: Account settings
     public async Task Job18_Settings_ChangedPasswordSignsIn()
     {
-        await SignInAsync("parent@example.com", "Parent#2024");
-        var cut = Render<Settings>();
-        cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value"))); // the user is loaded
-
-        var fields = cut.FindAll("#settings--change-password-section input");
-        fields[0].Input("Parent#2024");
-        fields[1].Input("Parent#2025");
-        fields[2].Input("Parent#2025");
-        cut.Find("#settings--change-password-section button").Click();
+        var cut = await ChangePasswordAsync("Parent#2024", "Parent#2025", "Parent#2025");
 
         cut.WaitForAssertion(() => Assert.Contains(AppStrings.SettingsPasswordChanged, Toasts()));
         await SignInAsync("parent@example.com", "Parent#2025");
@@ -35,18 +27,10 @@ public partial class JobTests
     [Fact] // 18: mismatched new passwords stop on the page
     public async Task Job18_Settings_MismatchedNewPasswordsAreNotSent()
     {
-        await SignInAsync("parent@example.com", "Parent#2024");
-        var cut = Render<Settings>();
-        cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value"))); // the user is loaded
+        var cut = await ChangePasswordAsync("Parent#2024", "Parent#2025", "Parent#2026");
 
-        var fields = cut.FindAll("#settings--change-password-section input");
-        fields[0].Input("Parent#2024");
-        fields[1].Input("Parent#2025");
-        fields[2].Input("Parent#2026");
-        cut.Find("#settings--change-password-section button").Click();
-
-        Assert.Equal([AppStrings.SettingsPasswordNewConfirmMatch], Toasts());
-        Assert.True(cut.FindAll("#settings--change-password-section renrira-text-field")[2].HasAttribute("invalid"));
+        cut.WaitForAssertion(() => Assert.Equal([AppStrings.SettingsPasswordNewConfirmMatch], Toasts()));
+        cut.WaitForAssertion(() => Assert.True(cut.FindAll("#settings--change-password-section renrira-text-field")[2].HasAttribute("invalid")));
         await SignInAsync("parent@example.com", "Parent#2024");
     }
 
@@ -116,6 +100,21 @@ public partial class JobTests
         Assert.Equal(AppStrings.FeedbackSubmittedMsgWillRespond, cut.FindComponent<InformationState>().Instance.Message);
         var sent = Assert.Single(ApiStore.Feedback).Submission;
         Assert.Equal(("Bus Location", 5, "The bus map is great.", true), (sent.FeedbackType, sent.Rating, sent.Feedback, sent.IsContactAllowed));
+    }
+
+    /// <summary>Settings as parent, once it has loaded the user: the current password and the new one twice typed, and Change pressed.</summary>
+    private async Task<IRenderedComponent<Settings>> ChangePasswordAsync(string current, string newPassword, string confirmation)
+    {
+        await SignInAsync("parent@example.com", current);
+        var cut = Render<Settings>();
+        cut.WaitForAssertion(() => Assert.Equal("parent@example.com", cut.Find("#settings--update-profile-section input[type=email]").GetAttribute("value")));
+
+        var fields = cut.FindAll("#settings--change-password-section input");
+        fields[0].Input(current);
+        fields[1].Input(newPassword);
+        fields[2].Input(confirmation);
+        cut.Find("#settings--change-password-section button").Click();
+        return cut;
     }
 
     /// <summary>An element of a dialog's content (RenriraDialogTemplate renders it inside a template element; JS shows it).</summary>

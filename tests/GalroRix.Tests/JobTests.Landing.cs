@@ -124,25 +124,7 @@ public partial class JobTests
     /// <summary>GetApp in a browser whose navigator.userAgent is <paramref name="userAgent"/>.</summary>
     private IRenderedComponent<GetApp> RenderGetApp(string userAgent)
     {
-        Services.AddSingleton<IJSRuntime>(new PropertyReadingJSRuntime(JSInterop.JSRuntime));
         JSInterop.Setup<string>("navigator.userAgent").SetResult(userAgent);
         return Render<GetApp>();
-    }
-
-    /// <summary>
-    /// bunit's IJSRuntime with the JS property reads of .NET 10 (GetValueAsync, which bunit 2.15 leaves to the interface's
-    /// NotImplementedException), answered as an invocation of the property's identifier, so JSInterop.Setup plans them.
-    /// </summary>
-    private sealed class PropertyReadingJSRuntime(IJSRuntime js) : IJSRuntime
-    {
-        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, object?[]? args) => js.InvokeAsync<TValue>(identifier, args);
-
-        public ValueTask<TValue> InvokeAsync<TValue>(string identifier, CancellationToken cancellationToken, object?[]? args)
-            => js.InvokeAsync<TValue>(identifier, cancellationToken, args);
-
-        public ValueTask<TValue> GetValueAsync<TValue>(string identifier) => js.InvokeAsync<TValue>(identifier);
-
-        public ValueTask<TValue> GetValueAsync<TValue>(string identifier, CancellationToken cancellationToken)
-            => js.InvokeAsync<TValue>(identifier, cancellationToken);
     }
 }
