@@ -1,8 +1,6 @@
 using System.Collections.Concurrent;
-using System.Text.Json;
 using AlreMex.Components;
 using Bunit;
-using GalroRix.Models;
 using GalroRix.Resources;
 using GalroRix.Shared.Pages;
 using MapBox.Blazor;
@@ -17,8 +15,6 @@ namespace GalroRix.Tests;
 
 public partial class JobTests
 {
-    private static readonly TimeSpan SearchLoadTimeout = TimeSpan.FromSeconds(10); // what the pages load from the API, on a busy machine too
-
     [Fact] // 21: Search landing
     public async Task Job21_SearchLanding_ButtonsOpenSchoolAndTransportationSearch()
     {
@@ -36,14 +32,14 @@ public partial class JobTests
     {
         NavigationManager.NavigateTo($"/schoolsearch?District={CedarCreek}");
         var cut = Render<SchoolSearch>();
-        await cut.WaitForElement("#schoolsearch--search-button-btn", SearchLoadTimeout).ClickAsync(new());
+        await cut.WaitForElement("#schoolsearch--search-button-btn").ClickAsync(new());
         Assert.Equal(AppStrings.SchoolSearchValidSearch, cut.Find("#schoolsearch--error-message > div").TextContent);
 
         await PickAddressAsync(cut, "23 Elm", "23 Elm St, Cedar Creek, IL 62711");
         await PickAsync(cut, "Grade", "Grade 6");
         await cut.Find("#schoolsearch--search-button-btn").ClickAsync(new());
 
-        cut.WaitForAssertion(() => Assert.Equal(["Cedar Creek Middle"], cut.FindAll("#schoolsearch--result-grid h2").Select(h => h.TextContent)), SearchLoadTimeout);
+        cut.WaitForAssertion(() => Assert.Equal(["Cedar Creek Middle"], cut.FindAll("#schoolsearch--result-grid h2").Select(h => h.TextContent)));
         Assert.Equal(AppStrings.SchoolSearchWalkerWarning, cut.Find("#schoolsearch--result-grid renrira-inline-message > div").TextContent);
         Assert.Empty(cut.FindAll("#schoolsearch--error-message"));
     }
@@ -58,19 +54,13 @@ public partial class JobTests
         var map = mapbox.SetupModule(i => i.Identifier == "createMap");
         map.Setup<bool>("loaded").SetResult(true);
         var requests = LogApiRequests();
-        // The map keys are in the browser's store from an earlier visit: MapSettingService would otherwise store them from a
-        // thread-pool thread (ConfigureAwait(false)), and bunit's JSInterop does not take calls from two threads at once.
-        LocalStorage["MAP_SETTINGS_V2"] = JsonSerializer.Serialize(new SettingsModel<MapSettings>
-        {
-            Setting = new MapSettings { ApiKey = "local-stand-in-arcgis-key", MapBoxKey = "pk.local-stand-in" }, Expires = DateTime.UtcNow.AddHours(1).Ticks
-        });
 
         NavigationManager.NavigateTo($"/transportationsearch?District={CedarCreek}");
         var cut = Render<TransportationSearch>();
         await MapLoadsAsync(cut, mapbox);
         await PickAddressAsync(cut, "412 Birch", "412 Birch Ln, Cedar Creek, IL 62711");
         // The page loads its grades and programs again once it has checked the district: a grade picked before is reset.
-        cut.WaitForState(() => requests.Count(r => r == "/api/program") == 2, SearchLoadTimeout);
+        cut.WaitForState(() => requests.Count(r => r == "/api/program") == 2);
         await cut.Find("#transsearch--filter-search-button-btn").ClickAsync(new());
         Assert.Equal("Please select a grade", JSInterop.Invocations["alreMexInterop.renriraToast.show"].Last().Arguments[1]);
 
@@ -78,14 +68,14 @@ public partial class JobTests
         await cut.Find("#transsearch--filter-search-button-btn").ClickAsync(new());
 
         cut.WaitForAssertion(() => Assert.Equal(["2 run(s) for Cedar Creek Elementary (100 School St, Cedar Creek, IL 62711)"],
-            cut.FindAll(".transsearch--results-header").Select(h => h.TextContent)), SearchLoadTimeout);
+            cut.FindAll(".transsearch--results-header").Select(h => h.TextContent)));
         Assert.Equal(["run-601-1", "run-602-1"], map.Invocations["addLayer"].Select(i => ((MapBoxLayer<MapBoxFeature<MapBoxLineString>, MapBoxLayerLineLayout>)i.Arguments[0]!).Id));
 
         // One run shown on the map, then a new search: its runs are listed unfiltered again.
         ClickButton(cut, AppStrings.transSearchShowOnMap);
-        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".transsearch--results-header")), SearchLoadTimeout);
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".transsearch--results-header")));
         await cut.Find("#transsearch--filter-search-button-btn").ClickAsync(new());
-        cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".transsearch--results-header")), SearchLoadTimeout);
+        cut.WaitForAssertion(() => Assert.Single(cut.FindAll(".transsearch--results-header")));
         Assert.Empty(cut.FindAll("#transsearch-warn-filtered-lbl"));
         await DisposeAsync(); // the map's MapBoxJsInterop service is only IAsyncDisposable
     }
@@ -93,7 +83,7 @@ public partial class JobTests
     /// <summary>Once the map is created, tells MapBoxJsInterop it has loaded, as the map module does on mapbox-gl's load event.</summary>
     private static async Task MapLoadsAsync(IRenderedComponent<IComponent> cut, BunitJSModuleInterop mapbox)
     {
-        cut.WaitForAssertion(() => Assert.Single(mapbox.Invocations["createMap"]), SearchLoadTimeout);
+        cut.WaitForAssertion(() => Assert.Single(mapbox.Invocations["createMap"]));
         var created = mapbox.Invocations["createMap"][0].Arguments;
         await cut.InvokeAsync(() => ((DotNetObjectReference<MapBoxJsInterop>)created[3]!).Value.OnMapLoaded((string)created[0]!));
     }
@@ -101,7 +91,7 @@ public partial class JobTests
     /// <summary>Types into the address field and picks the suggestion, as renrira-autocomplete asks .NET for options and reports the pick.</summary>
     private static async Task PickAddressAsync(IRenderedComponent<IComponent> cut, string typed, string address)
     {
-        cut.WaitForElement("renrira-autocomplete", SearchLoadTimeout);
+        cut.WaitForElement("renrira-autocomplete");
         var autocomplete = cut.FindComponent<RenriraAutoComplete<string>>().Instance;
         List<AlreMex.Option<string>> options = [];
         await cut.InvokeAsync(async () => options = await autocomplete.JSFilter(typed, null!));
@@ -114,7 +104,7 @@ public partial class JobTests
     private static async Task PickAsync(IRenderedComponent<IComponent> cut, string select, string option)
     {
         RenriraSelect<int> list = null!;
-        cut.WaitForAssertion(() => Assert.Contains((list = cut.FindComponents<RenriraSelect<int>>().Single(s => s.Instance.Label == select).Instance).Options, o => o.Label == option), SearchLoadTimeout);
+        cut.WaitForAssertion(() => Assert.Contains((list = cut.FindComponents<RenriraSelect<int>>().Single(s => s.Instance.Label == select).Instance).Options, o => o.Label == option));
         await cut.InvokeAsync(() => list.JSChangeCallback(list.Options.Single(o => o.Label == option).Value));
     }
 
