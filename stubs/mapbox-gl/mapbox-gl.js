@@ -99,16 +99,8 @@
             return this;
         }
         off(type, listener) {
-            this._listeners[type] = (this._listeners[type] ?? []).filter(l => l !== listener && l._listener !== listener);
+            this._listeners[type] = (this._listeners[type] ?? []).filter(l => l !== listener);
             return this;
-        }
-        once(type, listener) {
-            const wrapper = event => {
-                this.off(type, wrapper);
-                listener(event);
-            };
-            wrapper._listener = listener;
-            return this.on(type, wrapper);
         }
         fire(type, data = {}) {
             const event = { type, target: this, ...data };
