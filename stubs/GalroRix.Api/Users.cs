@@ -66,7 +66,7 @@ public static class Users
 
                     if (store.FindUser(email) is not null)
                     {
-                        return Answers.Error("EmailAlreadyExistsError");
+                        return Answers.Error(nameof(ErrorCodes.EmailAlreadyExistsError));
                     }
                 }
 
@@ -80,7 +80,7 @@ public static class Users
 
                 user.PendingEmail = email;
                 SendVerificationCode(store, user);
-                return Answers.Error("ProfileVerificationError");
+                return Answers.Error(nameof(ErrorCodes.ProfileVerificationError));
             }
         });
 
@@ -91,7 +91,7 @@ public static class Users
                 var user = context.Caller().User!;
                 if (user.PendingEmail is null)
                 {
-                    return Answers.Error("EmailNotVerified");
+                    return Answers.Error(nameof(ErrorCodes.EmailNotVerified));
                 }
 
                 SendVerificationCode(store, user);
@@ -106,7 +106,7 @@ public static class Users
                 var user = context.Caller().User!;
                 if (user.PendingEmail is null || !user.PendingEmail.Equals(request.Email?.Trim(), StringComparison.OrdinalIgnoreCase))
                 {
-                    return Answers.Error("EmailNotVerified");
+                    return Answers.Error(nameof(ErrorCodes.EmailNotVerified));
                 }
 
                 if (++user.PendingEmailAttempts > MaxVerificationAttempts)
@@ -116,17 +116,17 @@ public static class Users
 
                 if (user.PendingEmailExpires < DateTime.UtcNow)
                 {
-                    return Answers.Error("EmailVerificationCodeMismatchError");
+                    return Answers.Error(nameof(ErrorCodes.EmailVerificationCodeMismatchError));
                 }
 
                 if (user.PendingEmailCode != request.VerificationCode?.Trim())
                 {
-                    return Answers.Error("EmailVerificationCodeMismatch");
+                    return Answers.Error(nameof(ErrorCodes.EmailVerificationCodeMismatch));
                 }
 
                 if (store.FindUser(user.PendingEmail) is not null)
                 {
-                    return Answers.Error("EmailAlreadyExistsError");
+                    return Answers.Error(nameof(ErrorCodes.EmailAlreadyExistsError));
                 }
 
                 foreach (var message in store.Messages.Where(m => string.Equals(m.ToAddresses, user.Email, StringComparison.OrdinalIgnoreCase)))
