@@ -48,7 +48,8 @@ namespace MapBox.Blazor.Components
         internal IJSObjectReference? _jsObjectReference;
 
         [JsonIgnore]
-        internal DotNetObjectReference<MapBoxLayer3d> _dotNetObjectReference => DotNetObjectReference.Create(this);
+        internal DotNetObjectReference<MapBoxLayer3d> _dotNetObjectReference => _dotNetObjectReferenceValue ??= DotNetObjectReference.Create(this);
+        private DotNetObjectReference<MapBoxLayer3d>? _dotNetObjectReferenceValue;
         private List<double>? _lastLatLng;
         private Coordinate? _lastRotation;
 
@@ -154,7 +155,7 @@ namespace MapBox.Blazor.Components
 
             _jsObjectReference = null;
 
-            _dotNetObjectReference.Dispose();
+            _dotNetObjectReferenceValue?.Dispose();
         }
     }
 }
