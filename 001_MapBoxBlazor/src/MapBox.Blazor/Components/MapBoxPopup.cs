@@ -40,7 +40,9 @@ namespace MapBox.Blazor.Components
 
         [JsonPropertyName("dotnetRef")]
         [JsonInclude]
-        internal DotNetObjectReference<MapBoxPopup> _dotNetObjectReference => DotNetObjectReference.Create(this);
+        internal DotNetObjectReference<MapBoxPopup> _dotNetObjectReference => _dotNetObjectReferenceInstance ??= DotNetObjectReference.Create(this);
+
+        private DotNetObjectReference<MapBoxPopup>? _dotNetObjectReferenceInstance;
 
         public MapBoxPopup()
         {
@@ -136,6 +138,8 @@ namespace MapBox.Blazor.Components
                 await _jsObjectReference.DisposeAsync();
                 _jsObjectReference = null;
             }
+            _dotNetObjectReferenceInstance?.Dispose();
+            _dotNetObjectReferenceInstance = null;
         }
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
         {
