@@ -59,7 +59,7 @@ namespace MapBox.Blazor.Components
 
         public virtual Task UnregisterChildComponentAsync(MapComponent child)
         {
-            _registered = false;
+            child._registered = false;
             return Task.CompletedTask;
         }
 
