@@ -47,7 +47,8 @@ namespace MapBox.Blazor.Components
         public string Style { get; set; }
 
 
-        private DotNetObjectReference<MapBoxView> _dotNetObjectReference => DotNetObjectReference.Create(this);
+        private DotNetObjectReference<MapBoxView> _dotNetObjectReferenceValue;
+        private DotNetObjectReference<MapBoxView> _dotNetObjectReference => _dotNetObjectReferenceValue ??= DotNetObjectReference.Create(this);
 
         public bool IsLoaded { get; private set; }
 
