@@ -226,6 +226,7 @@ public class MobileAuthenticationStateProvider : AuthenticationStateProvider, IM
         await AddOrRemoveAsync(REFRESH_TOKEN_KEY, refreshToken);
         await AddOrRemoveAsync(EXPIRES_IN_KEY, expiresIn);
         await AddOrRemoveAsync(REFRESH_EXPIRES_IN, refreshExpiresIn);
+        NotifyAuthenticationStateChanged(GetAuthenticationStateAsync());
     }
 
     private async ValueTask GetTokensFromRefreshTokenAsync(string refreshToken)
