@@ -48,6 +48,7 @@ public partial class ResendConfirmationPage : ContentPage
         if (buttonLock)
         {
             var networkServices = MauiProgram.Services.GetRequiredService<INetworkService>();
+            var errorShown = false;
             try
             {
                 if (string.IsNullOrWhiteSpace(_email) ||
@@ -76,22 +77,28 @@ public partial class ResendConfirmationPage : ContentPage
                     await Navigation.PopModalAsync();
                     return;
                 } 
+                errorShown = true;
                 ShowError();
                 ShowRetry();
             }
             catch (Exception exception)
             {
+                errorShown = true;
                 ShowError();
+                ShowRetry();
                 _logger.LogError(exception, "Error resending confirmation email");
             }
             finally
             {
-                HideLoadingSuccessError();
-                ResendConfirmationWelcomeLabel.IsVisible = true;
-                ResendConfirmationInfoLabel.IsVisible = true;
-                EmailEntryLabel.IsVisible = true;
-                EmailEntry.IsVisible = true;
-                ResendConfirmationButton.IsVisible = true;
+                if (!errorShown)
+                {
+                    HideLoadingSuccessError();
+                    ResendConfirmationWelcomeLabel.IsVisible = true;
+                    ResendConfirmationInfoLabel.IsVisible = true;
+                    EmailEntryLabel.IsVisible = true;
+                    EmailEntry.IsVisible = true;
+                    ResendConfirmationButton.IsVisible = true;
+                }
                 _buttonLock.Release();
             }
         }
