@@ -45,6 +45,13 @@ public class MainActivity : Microsoft.Maui.MauiAppCompatActivity
         CheckForPushNotifications();
     }
 
+    protected override void OnNewIntent(Android.Content.Intent? intent)
+    {
+        base.OnNewIntent(intent);
+        Intent = intent;
+        CheckForPushNotifications();
+    }
+
     private void ShowDlg(string title, string messageBody)
     {
         instance.RunOnUiThread(() =>
