@@ -48,7 +48,7 @@ public class FormDistrict
 
 	public bool AllowMultipleEarliestFormInstances { get; set; }
 
-	[Range(555, 557, ErrorMessage = "Invalid Emergency priorities.")]
+	[Range(0, 9, ErrorMessage = "Invalid Emergency priorities.")]
 	public int? EmergencyPriorityNumber { get; set; }
 
 	[Range(0, 15, ErrorMessage = "Invalid Learning Expectation priorities.")]
