@@ -2,6 +2,7 @@ namespace GalroRix.Models;
 
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Serialization;
 
 public partial class TransportationSearchResult
@@ -155,7 +156,19 @@ public partial class TransportationSearchGeometry : IEquatable<TransportationSea
 
 		return Paths?.Count == 0 || other.Paths?.Count == 0
 			? true
-			: Paths?.Equals(other.Paths) == true && SpatialReference?.Equals(other.SpatialReference) == true;
+			: PathsEqual(Paths, other.Paths) && SpatialReference?.Equals(other.SpatialReference) == true;
+	}
+
+	private static bool PathsEqual(List<List<List<double>>>? left, List<List<List<double>>>? right)
+	{
+		if (left is null || right is null)
+		{
+			return false;
+		}
+
+		return left.Count == right.Count
+			&& left.Zip(right).All(p => p.First.Count == p.Second.Count
+				&& p.First.Zip(p.Second).All(q => q.First.SequenceEqual(q.Second)));
 	}
 
 	public override bool Equals(object? obj)
