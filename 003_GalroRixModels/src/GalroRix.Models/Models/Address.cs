@@ -15,7 +15,7 @@ public struct Address
     public override string ToString() => $"{AddrLine1} {AddrLine2} {City} {State} {Zip} {Country}";
 
     public override int GetHashCode() =>
-        HashCode.Combine(AddrLine1, AddrLine2, City, State, Zip, Country, Latitude, Longitude);
+        HashCode.Combine(AddrLine1, AddrLine2, City, State, Zip, Country);
 
     public override bool Equals(object? obj) => obj is Address a
                                               && AddrLine1 == a.AddrLine1
