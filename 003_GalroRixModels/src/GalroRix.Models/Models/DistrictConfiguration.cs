@@ -161,9 +161,9 @@ public class DistrictConfiguration
         hc.Add(CovidFormRequired);
         hc.Add(CovidFormNotification);
         hc.Add(UseTransportation);
-        hc.Add(StudentFields);
-        hc.Add(TransportationFields);
-        hc.Add(CustomFields);
+        foreach (var field in StudentFields) { hc.Add(field); }
+        foreach (var field in TransportationFields) { hc.Add(field); }
+        foreach (var field in CustomFields) { hc.Add(field); }
         hc.Add(LookAheadDaysRoutingInfo);
         hc.Add(StopEnabled);
         hc.Add(StopMapVisible);
