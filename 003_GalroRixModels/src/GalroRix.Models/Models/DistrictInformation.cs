@@ -81,11 +81,9 @@ public class DistrictInformation
         hc.Add(DistrictGuid);
         hc.Add(DistrictName);
         hc.Add(DistrictDescription);
-        hc.Add(Contact);
         hc.Add(DistrictMessage);
         hc.Add(EnableSchoolSearch);
         hc.Add(EnableTransSearch);
-        hc.Add(Address);
         hc.Add(Logo);
         hc.Add(AppAttributeId);
         hc.Add(DistrictConfiguration);
