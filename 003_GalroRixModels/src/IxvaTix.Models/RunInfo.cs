@@ -164,7 +164,7 @@ public class RunInfo
             {
                 DateTime? firstLocationStopTime = RunDetail.Min(r => r.StopTime);
 
-                return firstLocationStopTime.GetValueOrDefault().AddMinutes(FirstStop.StopTimeShiftedMinutes * -1);
+                return (firstLocationStopTime ?? FirstStop.StopTime).GetValueOrDefault().AddMinutes(FirstStop.StopTimeShiftedMinutes * -1);
             }
 
             return RunDetail.Min(r => r.StopTime) ?? FirstStop?.StopTime;
@@ -196,7 +196,7 @@ public class RunInfo
             {
                 DateTime? lastLocationStopTime = RunDetail.Max(r => r.StopTime);
             
-                return lastLocationStopTime.GetValueOrDefault().AddMinutes(LastStop.StopTimeShiftedMinutes * -1);
+                return (lastLocationStopTime ?? LastStop.StopTime).GetValueOrDefault().AddMinutes(LastStop.StopTimeShiftedMinutes * -1);
             }
 
             return RunDetail.Max(r => r.StopTime) ?? LastStop?.StopTime;
