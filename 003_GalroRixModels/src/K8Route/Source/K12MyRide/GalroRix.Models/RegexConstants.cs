@@ -2,6 +2,6 @@ namespace GalroRix.Models
 {
     public static class RegexConstants
     {
-        public static readonly string Email = @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$";
+        public static readonly string Email = @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$";
     }
 }
