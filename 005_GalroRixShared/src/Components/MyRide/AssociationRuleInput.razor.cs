@@ -149,6 +149,8 @@ namespace GalroRix.Shared.Components
                     builder.OpenComponent<RenriraCheckbox>(20);
                     builder.AddComponentParameter(21, "Label", Rule.DisplayName);
                     builder.AddComponentParameter(22, "Checked", Rule.CheckBoxAnswer);
+                    builder.AddComponentParameter(63, "CheckedChanged",
+                        EventCallback.Factory.Create<bool>(this, new Action<bool>(value => Rule.CheckBoxAnswer = value)));
                     builder.CloseComponent();
                     break;
 
