@@ -121,13 +121,24 @@ public class RemoveStudentControl : ComponentBase
         var studentsToRemove = Students?.Where(s => s.Selected).ToList();
         if (studentsToRemove?.Any() == true)
         {
-            await RenriraBusyIndicator.ShowAsync(AppStrings.removestudentRemoving, AppStrings.removeStudentRemovingMessage);
-            foreach (var student in studentsToRemove)
+            var removed = true;
+            try
             {
-                await NetworkService.RemoveStudentsAsync(student.StudentId, DistrictInformationService.ProxyLocation);
+                await RenriraBusyIndicator.ShowAsync(AppStrings.removestudentRemoving, AppStrings.removeStudentRemovingMessage);
+                foreach (var student in studentsToRemove)
+                {
+                    await NetworkService.RemoveStudentsAsync(student.StudentId, DistrictInformationService.ProxyLocation);
+                }
             }
-            await RenriraBusyIndicator.HideAsync();
-            await OnCompleteCallback.InvokeAsync(true);
+            catch (Exception)
+            {
+                removed = false;
+            }
+            finally
+            {
+                await RenriraBusyIndicator.HideAsync();
+            }
+            await OnCompleteCallback.InvokeAsync(removed);
         }
         ResetPage();
     }
