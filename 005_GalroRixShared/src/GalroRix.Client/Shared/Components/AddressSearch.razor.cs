@@ -184,7 +184,7 @@ public class AddressSearch : ComponentBase
 
 		if (!_addressMatches.Any())
 		{
-			Logger.LogWarning($"AddressComponent: Address: {response.Content} - No Results");
+			Logger.LogWarning($"AddressComponent: Address: {response?.Content} - No Results");
 			_addressMatches.Add(new Option<string>()
 			{
 				Value = "",
