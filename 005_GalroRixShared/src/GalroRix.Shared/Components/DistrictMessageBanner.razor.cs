@@ -18,9 +18,15 @@ public class DistrictMessageBanner : ComponentBase
     
     private async void BannerDismissedCallback(EventArgs args)
     {
-        await SimpleSettings.SaveItem(BANNER_KEY, DistrictMessageToPrompt, TimeSpan.FromDays(365)).ConfigureAwait(false);
-        
         Dismissed = true;
+
+        try
+        {
+            await SimpleSettings.SaveItem(BANNER_KEY, DistrictMessageToPrompt, TimeSpan.FromDays(365)).ConfigureAwait(false);
+        }
+        catch (Exception)
+        {
+        }
     }
 
     protected override void OnParametersSet() => CheckDistrictMesssage();
@@ -40,6 +46,10 @@ public class DistrictMessageBanner : ComponentBase
                 if (result.Setting.Equals(DistrictMessageToPrompt))
                 {
                     Dismissed = true;
+                }
+                else
+                {
+                    Dismissed = false;
                 }
             }
         }
