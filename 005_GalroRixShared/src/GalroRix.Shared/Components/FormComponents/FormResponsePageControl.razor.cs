@@ -58,8 +58,8 @@ public class FormResponsePageControl : ComponentBase {
 
     /// <inheritdoc />
     protected override void OnInitialized () {
-        _formControlsQueue = FormResponse?.Response?.CreateFormControlsFromJson() ?? throw new ArgumentNullException("Form has no controls to render.");
-        Logger.LogInformation("Do Student exists? " + FormResponse.Student?.StudentId);
+        _formControlsQueue = FormResponse?.Response?.CreateFormControlsFromJson() ?? new Queue<FormControl>();
+        Logger.LogInformation("Do Student exists? " + FormResponse?.Student?.StudentId);
         _renderedForm = CreateForm();
         base.OnInitialized();
     }
