@@ -9,7 +9,7 @@ namespace GalroRix.Shared.Components;
 public class IconButtonWithBadge : ComponentBase
 {
     [Parameter] public string? Identifier { get; set; }
-    [Parameter] public Theme BadgeTheme { get; set; }
+    [Parameter] public Theme BadgeTheme { get; set; } = Theme.Error;
     [Parameter] public bool Positioned { get; set; } = true;
     [Parameter] public string BadgeText { get; set; } = string.Empty;
     [Parameter] public EventCallback OnIconButtonClick { get; set; }
@@ -21,10 +21,10 @@ public class IconButtonWithBadge : ComponentBase
         base.OnInitialized();
     }
     
-    private void IconButtonClick()
+    private async Task IconButtonClick()
     {
-        OnIconButtonClick.InvokeAsync();
-        InvokeAsync(StateHasChanged);
+        await OnIconButtonClick.InvokeAsync();
+        await InvokeAsync(StateHasChanged);
     }
 
     protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
@@ -40,8 +40,8 @@ public class IconButtonWithBadge : ComponentBase
         __builder.CloseElement();
         __builder.AddMarkupContent(7, "\n    ");
         __builder.OpenComponent<global::AlreMex.Components.RenriraBadge>(8);
-        __builder.AddAttribute(9, "Theme", Theme.Error);
-        __builder.AddAttribute(10, "Positioned", true);
+        __builder.AddAttribute(9, "Theme", BadgeTheme);
+        __builder.AddAttribute(10, "Positioned", Positioned);
         __builder.AddAttribute(11, "ChildContent", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
             __builder2.AddContent(12, BadgeText);
         }
