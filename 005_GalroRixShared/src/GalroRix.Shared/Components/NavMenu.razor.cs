@@ -584,6 +584,19 @@ namespace GalroRix.Shared
 
         private async void LeaveDistrictConfirmed(MouseEventArgs args)
         {
+            try
+            {
+                await LeaveDistrictConfirmedAsync();
+            }
+            catch (Exception ex)
+            {
+                Logger.LogError(ex, "Unable to leave district");
+                await RenriraBusyIndicator.HideAsync(null);
+            }
+        }
+
+        private async Task LeaveDistrictConfirmedAsync()
+        {
             await RenriraDialog.CloseDialogAsync();
             await RenriraBusyIndicator.ShowAsync(Loc["LeaveDistrict"], Loc["LeavingDistrictWaitingMessage"], false, true, false, false, 0, 0, -1, true, 500, Direction.NormalDirection, DRAWER_TYPE_WIDTH);
 
