@@ -183,6 +183,9 @@ namespace GalroRix.Shared.Components
                     if (!result.IsSuccessStatusCode)
                     {
                         Logger.LogError($"Error deleting shares from student {student.StudentId} with emails {string.Join(",", _emailsToRemove.Where(e => e.StudentId == student.StudentId))}");
+                        await RenriraToast.ShowAsync(result.Error?.Message ?? result.ReasonPhrase, "", 2750);
+                        await RenriraBusyIndicator.HideAsync();
+                        return;
                     }
                 }
                 if (student.Selected)
@@ -198,6 +201,12 @@ namespace GalroRix.Shared.Components
                     if (result?.IsSuccessStatusCode == false && (result?.Error as ApiException)?.Content?.Contains(tooManyEmailsText) == true)
                     {
                         await RenriraToast.ShowAsync(string.Format(Loc["ShareStudentTooManyEmails"], DistrictInformationService?.DistrictConfiguration?.MaxShareEmails), "", 2750);
+                        await RenriraBusyIndicator.HideAsync();
+                        return;
+                    }
+                    if (result?.IsSuccessStatusCode == false)
+                    {
+                        await RenriraToast.ShowAsync(result.Error?.Message ?? result.ReasonPhrase, "", 2750);
                         await RenriraBusyIndicator.HideAsync();
                         return;
                     }
