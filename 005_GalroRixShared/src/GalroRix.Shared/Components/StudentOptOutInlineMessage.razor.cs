@@ -60,7 +60,10 @@ public class StudentOptOutInlineMessage : ComponentBase
 
     protected override void OnAfterRender(bool firstRender)
     {
+        var previousMessage = _optOutMessage;
+        var previousIsLoading = _isLoading;
         OnInitialized();
+        if (previousMessage != _optOutMessage || previousIsLoading != _isLoading) StateHasChanged();
     }
 
     #endregion
