@@ -14,7 +14,7 @@ namespace GalroRix.Shared.Components;
 /// Informational blocks about the last scan of a <see cref="MyRideStudent"/>
 /// </summary>
 [Authorize]
-public class StudentScanInformation: ComponentBase
+public class StudentScanInformation: ComponentBase, IDisposable
 {
     #region properties (public)
     // *******************************************************************************************
@@ -71,6 +71,11 @@ public class StudentScanInformation: ComponentBase
     private void DistrictInformationChanged(object? sender, EventArgs args)
     {
         _ = InvokeAsync(StateHasChanged);
+    }
+
+    public void Dispose()
+    {
+        DistrictInformationService.DistrictInformationChanged -= DistrictInformationChanged;
     }
     #endregion Event Subscribers
 
