@@ -158,7 +158,7 @@ public static class CommonExtensions
 
     public static string RemoveScriptTags(this string input)
     {
-        return System.Text.RegularExpressions.Regex.Replace(input, @"<script[^>]*>[\s\S]*?</script>", "");
+        return System.Text.RegularExpressions.Regex.Replace(input, @"<script[^>]*>[\s\S]*?</script>", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
     }
 
     public static string? SanitizeForLogs(this string? str) => str?.Replace(Environment.NewLine, "");
