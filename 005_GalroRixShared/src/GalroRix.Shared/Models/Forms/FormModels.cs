@@ -118,7 +118,7 @@ public class FormControl {
     /// </summary>
     [DataMember(Order = 15)]
     [JsonPropertyName("assocruletype")]
-    [EnumDataType(typeof(FormControlType))]
+    [EnumDataType(typeof(AssociationRuleType))]
     public AssociationRuleType? AssociationRuleType { get; set; }
 
     /// <summary>
