@@ -38,7 +38,14 @@ public class StudentService : IStudentService
     {
         _logger.LogInformation("District changed, updating students");
 
-        await GetMyStudentsAsync(true);
+        try
+        {
+            await GetMyStudentsAsync(true);
+        }
+        catch (Exception ex)
+        {
+            _logger.LogError(ex, "Failed to update students after district change");
+        }
     }
 
     public async ValueTask UpdateLastScanAsync(int studentId, Scan scan)
