@@ -463,7 +463,9 @@ namespace GalroRix.Shared.Extensions
                                 nextDirectionPoint
                             }).Intersection(_defaultGeometryFactory.CreateGeometryFactory().CreatePoint(currentCoordinate));
 
-                        currentDistance += differentiatedLine.Distance(nextDirectionPoint);
+                        currentDistance += differentiatedLine.IsEmpty
+                            ? _defaultGeometryFactory.CreateGeometryFactory().CreatePoint(currentCoordinate).Distance(nextDirectionPoint)
+                            : differentiatedLine.Distance(nextDirectionPoint);
                     }
                     else
                     {
