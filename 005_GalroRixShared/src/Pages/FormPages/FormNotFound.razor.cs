@@ -133,6 +133,7 @@ namespace GalroRix.Shared.Pages.FormPages
             {
                 var user = await AuthenticationStateProvider.GetAuthenticationStateAsync();
                 _userLoggedIn = user.User.Identity?.IsAuthenticated ?? false;
+                StateHasChanged();
             }
         }
 
