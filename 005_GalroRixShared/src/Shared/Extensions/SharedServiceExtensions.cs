@@ -61,7 +61,7 @@ public static class SharedServiceExtensions
             })
             .AddHttpMessageHandler<AuthHandler>()
             .AddTransientHttpErrorPolicy(builder =>
-                builder.WaitAndRetryAsync(3, r => TimeSpan.FromSeconds(r * (r ^ r))));
+                builder.WaitAndRetryAsync(3, r => TimeSpan.FromSeconds(r * r)));
     }
 
     internal static IServiceProvider? ServiceProvider { get; private set; }
