@@ -668,7 +668,7 @@ public class BusLocation : RefreshablePageBase, IAsyncDisposable
             else if (StudentId is not null)
             {
                 student = students.FirstOrDefault(s => s.StudentId == StudentId.Value);
-                _runs = student?.RunInfo?.ToList();
+                _runs = student?.RunInfo?.Where(r => r.DateTimeExistsInRunningDays(TimeProvider.GetLocalNow().Date)).ToList();
             }
             else if (RouteId is not null)
             {
