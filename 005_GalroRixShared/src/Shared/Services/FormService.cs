@@ -189,6 +189,11 @@ public class FormService(
             await ClearFormResponsesAsync();
             _lastMemoryUpdated = DateTime.UtcNow;
         }
+        else
+        {
+            _logger.LogError("Sending form response failed.");
+            throw new InvalidOperationException("Sending form response failed.");
+        }
     }
 
     public async ValueTask<bool> SendPublicFormResponseAsync(Guid publicGuid, FormResponse formResponse,

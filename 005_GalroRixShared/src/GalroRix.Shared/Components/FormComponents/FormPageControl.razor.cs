@@ -362,13 +362,25 @@ public partial class FormPageControl : ComponentBase
 
                 var withoutLogin = (User?.Identity?.IsAuthenticated == true && Form?.IsAnonymous == false);
 
-                await FormService.SendPublicFormResponseAsync(Form.Value.PublicId.Value, newResponse, withoutLogin, DistrictId);
+                if (!await FormService.SendPublicFormResponseAsync(Form.Value.PublicId.Value, newResponse, withoutLogin, DistrictId))
+                {
+                    await Toast.ShowAsync(Loc["FormSubmissionSubmissionError"], "", 2750, PopupPlacement.BottomCenter, true);
+                    return;
+                }
             }
             else
             {
                 Logger.LogInformation("Sending form response...");
 
-                await FormService.SendFormResponseAsync(newResponse);
+                try
+                {
+                    await FormService.SendFormResponseAsync(newResponse);
+                }
+                catch (InvalidOperationException)
+                {
+                    await Toast.ShowAsync(Loc["FormSubmissionSubmissionError"], "", 2750, PopupPlacement.BottomCenter, true);
+                    return;
+                }
             }
 
             Logger.LogInformation("Form response sent.");
