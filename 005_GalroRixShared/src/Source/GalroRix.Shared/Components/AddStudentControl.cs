@@ -440,7 +440,7 @@ public class AddStudentControl : ComponentBase {
          }
       } catch (Exception e) {
          Logger.LogCritical(e.Message);
-         throw;
+         return (false, "AddStudentUnableToAdd");
       }
       return (false, "AddStudentUnableToAdd");
    }
@@ -525,8 +525,8 @@ public class AddStudentControl : ComponentBase {
             break;
          case 7: // Integer
             // Clean up value before setting it
-            success = answer != string.Empty;
-            if (success && int.TryParse(answer, out _)) {
+            success = answer != string.Empty && int.TryParse(answer, out _);
+            if (success) {
                rule.Answer = answer;
             }
             break;
