@@ -332,12 +332,12 @@ namespace GalroRix.Shared.Pages
         {
             if (_currentFilters.ContainsKey(MessageFilterType.Category) && _messageFilter.CategoryIds.Count == 0)
                 _currentFilters.Remove(MessageFilterType.Category);
-            if (!_currentFilters.ContainsKey(MessageFilterType.Category) && _messageFilter.CategoryIds.Count > 0)
+            if (_messageFilter.CategoryIds.Count > 0)
                 _currentFilters[MessageFilterType.Category] = string.Join(", ", _messageCategories.Where(c => c.Selected).Select(c => c.CategoryName));
 
             if (_currentFilters.ContainsKey(MessageFilterType.MessageType) && _messageFilter.PortalTypeIds.Count == 0)
                 _currentFilters.Remove(MessageFilterType.MessageType);
-            if (!_currentFilters.ContainsKey(MessageFilterType.MessageType) && _messageFilter.PortalTypeIds.Count > 0)
+            if (_messageFilter.PortalTypeIds.Count > 0)
                 _currentFilters[MessageFilterType.MessageType] = string.Join(", ", _messageTypes.Where(c => c.Selected).Select(c => c.DisplayName));
 
             if (_currentFilters.ContainsKey(MessageFilterType.Dates))
