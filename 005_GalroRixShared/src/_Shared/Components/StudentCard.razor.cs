@@ -13,7 +13,7 @@ using AlreMex.Components;
 namespace GalroRix.Shared.Components
 {
     [Authorize]
-    public class StudentCard : ComponentBase
+    public class StudentCard : ComponentBase, IDisposable
     {
         private const string ScopeAttribute = "b-73sgz0j0fa";
 
@@ -216,6 +216,12 @@ namespace GalroRix.Shared.Components
         private void DistrictInformationChanged(object? sender, EventArgs args)
         {
             _ = InvokeAsync(StateHasChanged);
+        }
+
+        /// <inheritdoc />
+        public void Dispose()
+        {
+            DistrictInformationService.DistrictInformationChanged -= DistrictInformationChanged;
         }
 
         private async void ShareStudent(EventArgs args)
