@@ -107,7 +107,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 			__builder.AddComponentParameter(8, "PitchWithRotate", FollowingBus);
 			__builder.AddComponentParameter(9, "Zoom", _zoomLevel);
 			__builder.AddComponentParameter(10, "MapLoaded", EventCallback.Factory.Create(this, OnMapLoadedCallback));
-			__builder.AddComponentParameter(11, "MoveEnd", EventCallback.Factory.Create(this, ExtentChangedAsync));
+			__builder.AddComponentParameter(11, "MoveEnd", EventCallback.Factory.Create(this, MoveEndAsync));
 			__builder.AddComponentParameter(12, "ZoomChanged", EventCallback.Factory.Create<double>(this, ZoomChangedAsync));
 			__builder.AddComponentParameter(13, "ZoomEnd", EventCallback.Factory.Create(this, ExtentChangedAsync));
 			__builder.AddComponentParameter(14, "DragEnd", EventCallback.Factory.Create(this, ExtentChangedAsync));
@@ -271,7 +271,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 	    //if we are not following the bus, or we are following the bus and not in 3d mode, we	are
 	    //running animation for bus movement, i.e. we use the runpath to animate the bus movement
 	    //and update the heading accordingly, unless the bus is not moving
-	    //if we are following the bus in 3d we do nothing here, as the animation is handled in the AddOrUpdateBusAsync method
+	    //if we are following the bus in 3d we move the 3d bus and the camera to the last known location here
 	    if (!FollowingBus || !FollowIn3D)
 	    {
 		    //foreach bus on the map
@@ -485,6 +485,22 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 			    }
 		    }
 	    }
+	    else if (BusBeingFollowed != null &&
+	             _buses3d.TryGetValue(BusBeingFollowed, out var followedLayer) &&
+	             _busLastKnownLocation.TryGetValue(BusBeingFollowed, out var followedLocation) &&
+	             followedLayer.LatLng != null &&
+	             (followedLayer.LatLng[0] != followedLocation.Location.Longitude ||
+	              followedLayer.LatLng[1] != followedLocation.Location.Latitude))
+	    {
+		    await followedLayer.SetRotationAsync(new MapBoxCoordinate
+		    {
+			    X = 90.0,
+			    Y = CommonExtensions.TurnAround(followedLocation.Heading),
+			    Z = 0.0
+		    });
+		    await followedLayer.SetLatLngAsync([followedLocation.Location.Longitude, followedLocation.Location.Latitude]);
+		    await Move3DCameraAsync(followedLocation);
+	    }
 
 	    _lastFrameTimestamp = timestamp;
 	    await RequestNextAnimationFrameAsync();
@@ -522,6 +538,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 	    ];
 
 
+		_mapIsBusy = MapView != null;
 		if (MapView != null)
 		    await MapView.FitBoundsAsync(mapBox_extent,
 			    new MapBoxBoundsOptions { Duration = 2500, Padding = 50, MaxZoom = 17 });
@@ -547,7 +564,8 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
     /// <returns></returns>
     private async Task ExtentChangedAsync()
     {
-		_userInteracted = true;
+		if (!_mapIsBusy && !FollowingBus)
+			_userInteracted = true;
 
 	    if (MapView != null && MapView.IsLoaded)
 	    {
@@ -561,6 +579,12 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 
 		    await SaveLastExtentAsync(new MyExtent(bounds[0][1], bounds[0][0], bounds[1][1], bounds[1][0]));
 	    }
+    }
+
+    private async Task MoveEndAsync()
+    {
+	    await ExtentChangedAsync();
+	    _mapIsBusy = false;
     }
 
     /// <summary>
@@ -744,6 +768,13 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
                         await SetMapExtent(extent);
                 }
 
+                var pending = _pendingFilter;
+                if (pending.visibleRunNames != null || pending.vehicleIds != null || pending.studentIds != null)
+                {
+                    _pendingFilter = (null, null, null);
+                    await FilterDataAsync(pending.visibleRunNames, pending.vehicleIds, pending.studentIds);
+                }
+
 
 			}
 
@@ -848,7 +879,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 
 			    var shouldShow = runIds.Contains(id);
 
-			    var routeKeys = _routes.Keys.Where(k => k.StartsWith($"run-{id}"));
+			    var routeKeys = _routes.Keys.Where(k => k.StartsWith($"run-{id}-"));
 			    foreach (var key in routeKeys)
 			    {
 					if (_routes.TryGetValue(key, out var route))
@@ -1144,7 +1175,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 				await existingMarker.SetLatLngAsync([bus.Location.Longitude, bus.Location.Latitude]);
 
 				//move the camera if we are following the bus
-		        if (FollowingBus && MapView!=null)
+		        if (FollowingBus && MapView!=null && BusBeingFollowed == bus.VehicleId)
 		        {
 			        await MapView.EaseToAsync(new MapBoxCameraOptions
 			        {
@@ -1490,7 +1521,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 	    await marker.SetLatLngAsync([longitude, latitude]);
 
 	    //we don't move the 3D bus via this method, so we only need to worry about the markers
-	    if (FollowingBus && !FollowIn3D && MapView != null)
+	    if (FollowingBus && !FollowIn3D && MapView != null && marker.Id == "bus-" + BusBeingFollowed)
 	    {
 		    var cameraPosition = new MapBoxCameraOptions
 		    {
