@@ -155,7 +155,7 @@ namespace AlreMex.Components
         [JSInvokable]
         public async ValueTask<bool> JSDateSelect(CalendarDateSelectEvent @event)
         {
-            return await DateSelectFunc?.Invoke(@event);
+            return DateSelectFunc == null || await DateSelectFunc.Invoke(@event);
         }
         
         [JSInvokable]
