@@ -26,7 +26,7 @@ namespace AlreMex.Components
         /// </summary>
         [Parameter] public bool DateSelectOnly { get; set; } = false;
 
-        private string _formattedDateString => string.IsNullOrEmpty(DateString)? null : DateTime.Parse(DateString).ToString("MM-dd-yyyy", Culture);
+        private string _formattedDateString => string.IsNullOrEmpty(DateString)? null : DateTime.Parse(DateString, Culture).ToString("MM-dd-yyyy", Culture);
         private DotNetObjectReference<RenriraDatePicker> dotNetObjectReference;
 
 
