@@ -18,6 +18,6 @@ namespace AlreMex.Components
 
     [Parameter] public RenderFragment ChildContent { get; set; }
 
-    public EventCallback<Boolean> OpenChanged { get; set; }
+    [Parameter] public EventCallback<Boolean> OpenChanged { get; set; }
   }
 }
