@@ -78,7 +78,7 @@ namespace AlreMex.Components
             builder.AddAttribute(9, "observe-scroll-threshold", ObserveScrollThreshold);
             builder.AddAttribute(10, "option-limit", OptionLimit);
             builder.AddAttribute(11, "popup-target", PopupTarget);
-            builder.AddAttribute(12, "popup-classes", PopupClasses);
+            builder.AddAttribute(12, "popup-classes", PopupClasses is null ? null : string.Join(" ", PopupClasses));
             builder.AddAttribute(13, "value", Value);
             builder.AddAttribute(14, "style", Style);
             builder.AddAttribute(15, "class", Class);
