@@ -62,6 +62,7 @@ namespace AlreMex.Components
             builder.AddAttribute(3, "style", Style);
             builder.AddAttribute(4, "type", ButtonType.HasValue ? EnumHelper.ToDescString(ButtonType.Value) : null);
             builder.AddAttribute(5, "disabled", Disabled);
+            builder.AddAttribute(33, "slot", Slot);
             builder.AddMarkupContent(6, "\n    ");
             builder.OpenElement(7, "button");
             builder.AddAttribute(8, "id", Identifier + "-btn");
