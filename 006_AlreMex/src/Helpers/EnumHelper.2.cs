@@ -240,7 +240,7 @@ namespace AlreMex
     {
         [Description("determinate")]
         Determinate,
-        [Description("indetermindate")]
+        [Description("indeterminate")]
         Indeterminate,
     }
 
