@@ -101,7 +101,11 @@ namespace AlreMex.Components
 
         public async void ClosePanel()
         {
-            await ClosePanelAsync();
+            try
+            {
+                await ClosePanelAsync();
+            }
+            catch { }
         }
         public async ValueTask DisposeAsync()
         {
