@@ -12,7 +12,7 @@ using AlreMex.Components;
 namespace GalroRix.Shared.Components;
 
 [Authorize]
-public class DistrictContact : ComponentBase
+public class DistrictContact : ComponentBase, IDisposable
 {
     [Inject]
     private IStringLocalizer<AppStrings> Loc { get; set; } = default!;
@@ -100,6 +100,11 @@ public class DistrictContact : ComponentBase
     private void DistrictInformationChanged(object? sender, EventArgs args)
     {
         _ = InvokeAsync(StateHasChanged);
+    }
+
+    public void Dispose()
+    {
+        DistrictInformationService.DistrictInformationChanged -= DistrictInformationChanged;
     }
 
     private void EmailDistrict()

@@ -10,7 +10,7 @@ using AlreMex.Components;
 namespace GalroRix.Shared.Components;
 
 [Authorize]
-public partial class StudentDetails
+public partial class StudentDetails : IDisposable
 {
 	#region Public Properties
 
@@ -135,6 +135,11 @@ public partial class StudentDetails
 	private void DistrictInformationChanged(object? sender, EventArgs args)
 	{
 		InvokeAsync(StateHasChanged);
+	}
+
+	public void Dispose()
+	{
+		DistrictInformationService.DistrictInformationChanged -= DistrictInformationChanged;
 	}
 
 	#endregion
