@@ -19,7 +19,8 @@ public class MapBoxJsInterop : IAsyncDisposable
 {
     private readonly ConcurrentDictionary<string, IJSObjectReference> _maps = new();
     private IJSObjectReference? _module;
-    private DotNetObjectReference<MapBoxJsInterop> _dotNetObjectReference => DotNetObjectReference.Create(this);
+    private DotNetObjectReference<MapBoxJsInterop> _dotNetObjectReference => _dotNetObjectReferenceValue ??= DotNetObjectReference.Create(this);
+    private DotNetObjectReference<MapBoxJsInterop>? _dotNetObjectReferenceValue;
     private readonly ConcurrentDictionary<string, TaskCompletionSource> _mapLoadTasks = new();
     private SemaphoreSlim _initializeLock = new SemaphoreSlim(1, 1);
     private IConfiguration _configuration;
@@ -492,5 +493,7 @@ public class MapBoxJsInterop : IAsyncDisposable
 
             _maps.Clear();
         }
+
+        _dotNetObjectReferenceValue?.Dispose();
     }
 }
