@@ -88,7 +88,7 @@ public partial class JobTests
         Assert.Equal("Maple Valley School District", cut.Find("#hamburger-header-districtname").TextContent);
     }
 
-    [Fact] // 6: a dismissed district message stays dismissed
+    [Fact] // 6: a dismissed district message stays dismissed, until the district has a new one
     public async Task Job06_DistrictMessageBanner_DismissedMessageStaysDismissed()
     {
         await SignInAsync("parent@example.com", "Parent#2024");
@@ -101,6 +101,9 @@ public partial class JobTests
 
         var again = Render<DistrictMessageBanner>(p => p.Add(b => b.DistrictMessageToPrompt, message));
         again.WaitForAssertion(() => Assert.True(again.Find("renrira-banner").HasAttribute("dismissed")));
+
+        again.Render(p => p.Add(b => b.DistrictMessageToPrompt, "Buses run on time again.")); // a new message shows
+        again.WaitForAssertion(() => Assert.False(again.Find("renrira-banner").HasAttribute("dismissed")));
     }
 
     [Fact] // 6: About (the menu's About button opens its dialog)

@@ -7,6 +7,7 @@ using GalroRix.Shared.Interfaces;
 using GalroRix.Shared.Pages;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using FormNotFound = GalroRix.Shared.Pages.FormPages.FormNotFound;
 using FormResponsePage = GalroRix.Shared.Pages.FormPages.FormResponse;
 using PublicFormPage = GalroRix.Shared.Pages.FormPages.Form;
 
@@ -85,6 +86,17 @@ public partial class JobTests
         {
             cut.WaitForAssertion(() => Assert.Equal(message, cut.FindComponent<InformationState>().Instance.Title));
         }
+    }
+
+    [Fact] // 16: the not-found page leads a signed-in user back to the forms
+    public async Task Job16_FormNotFound_SignedInUserGoesBackToTheForms()
+    {
+        await SignInAsync("parent@example.com", "Parent#2024");
+        var cut = Render<FormNotFound>(p => p.Add(x => x.Id, Guid.NewGuid()));
+
+        cut.WaitForAssertion(() => Assert.Equal([AppStrings.FormNotFoundBackToForms], cut.FindAll("renrira-button button").Select(b => b.TextContent.Trim())));
+        cut.Find("renrira-button button").Click();
+        Assert.Equal("http://localhost/forms", NavigationManager.Uri);
     }
 
     [Fact] // 17: Form response

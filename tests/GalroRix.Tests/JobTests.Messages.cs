@@ -62,6 +62,27 @@ public partial class JobTests
         Assert.Equal(["Push Notification"], MessageCards(cut, ReceivedTab));
     }
 
+    [Fact] // 14: filters changed in the drawer and applied again rename their chips
+    public async Task Job14_MessageCenter_ChangedFiltersRenameTheirChips()
+    {
+        JSInterop.Setup<bool>("isTablet").SetResult(true);
+        var cut = await RenderMessageCenterAsync();
+        async Task ApplyAsync(params (string Filter, bool Ticked)[] changes)
+        {
+            foreach (var (filter, ticked) in changes)
+            {
+                await cut.InvokeAsync(() => cut.FindAll("renrira-checkbox").Single(c => c.TextContent.Trim() == filter).QuerySelector("input")!.Change(ticked));
+            }
+            cut.Find("#msgcenter--filter-drawer--footer-apply-btn button").Click();
+        }
+
+        await ApplyAsync(("General", true), ("Push Notification", true));
+        cut.WaitForAssertion(() => Assert.Equal(["Push Notification"], MessageCards(cut, ReceivedTab)));
+        await ApplyAsync(("General", false), ("Route Change Request", true), ("Push Notification", false), ("Email", true));
+
+        cut.WaitForAssertion(() => Assert.Equal(["Route Change Request", "Email"], cut.FindAll("#msgcenter--filter--chipset renrira-chip").Select(c => c.TextContent.Trim())));
+    }
+
     [Fact] // 14: the sort button asks for the other order
     public async Task Job14_MessageCenter_SortButtonReversesTheOrder()
     {

@@ -43,7 +43,7 @@ public partial class JobTests
         Assert.DoesNotContain(add.FindAll("renrira-button button"), b => b.TextContent.Trim() == AppStrings.AddStudentAddStudent);
     }
 
-    [Fact] // 9: Share a student, and find the share listed when the dialog opens again
+    [Fact] // 9: Share a student with two addresses, and find them listed when the dialog opens again
     public async Task Job09_ShareStudent_SharedAddressIsListedOnReopen()
     {
         var (page, share) = await MyStudentsDialogAsync<ShareStudentControl>("share", "share-student-all");
@@ -51,12 +51,15 @@ public partial class JobTests
         share.FindAll("#sharestudent-control--student-list renrira-list-item").Single(i => i.TextContent.Contains("Noah Parker")).QuerySelector("input")!.Change(true);
         share.Find("#sharestudent-control--user-email-input").Input("grandma@example.com");
         share.Find("#sharestudent-control--user-email--input-trailing-icon-button--icon-button").Click();
+        share.Find("#sharestudent-control--user-email-input").Input("grandpa@example.info"); // a top-level domain of four letters
+        share.Find("#sharestudent-control--user-email--input-trailing-icon-button--icon-button").Click();
         share.Find("#sharestudent-control--share-button-btn").Click();
         page.WaitForAssertion(() => Assert.Contains(AppStrings.studentShareSuccess, Toasts()));
 
         await SelectActionAsync(page, "share");
         page.WaitForAssertion(() => Assert.Contains(share.FindAll("#sharestudent-control--email-list renrira-list-item"),
             i => i.QuerySelector(".tyl-list-item__title")!.TextContent == "grandma@example.com" && i.QuerySelector(".tyl-list-item__subtitle")!.TextContent.Contains("(Noah)")));
+        Assert.Contains(share.FindAll("#sharestudent-control--email-list .tyl-list-item__title"), t => t.TextContent == "grandpa@example.info");
     }
 
     [Fact] // 9: the user's own address is refused
