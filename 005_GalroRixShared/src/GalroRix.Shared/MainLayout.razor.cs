@@ -53,7 +53,7 @@ public partial class MainLayout : IAsyncDisposable
         }
         
         await CheckIfDistrictAvailable();
-        await SetEsriKey();
+        await RefreshMapApiKey();
         await IsUserAuthenticatedAsync();
 
         if (DistrictInformationService != null)
@@ -67,11 +67,11 @@ public partial class MainLayout : IAsyncDisposable
     {
         bool? authenticated = (await task)?.User.Identity?.IsAuthenticated;
 
-        var bValue = authenticated != null && authenticated.Value;
+        var isAuthenticated = authenticated != null && authenticated.Value;
 
-        if (bValue != _userAuthenticated)
+        if (isAuthenticated != _userAuthenticated)
         {
-            _userAuthenticated = bValue;
+            _userAuthenticated = isAuthenticated;
             await InvokeAsync(StateHasChanged);
         }
         await CheckIfDistrictAvailable();
@@ -86,7 +86,7 @@ public partial class MainLayout : IAsyncDisposable
             Configuration["ArcGISAssetsPath"] = "/_content/dymaptic.GeoBlazor.Core/assets";
         }
 
-        await SetEsriKey();
+        await RefreshMapApiKey();
 
         if (!_notificationsRegistered)
         {
@@ -137,7 +137,7 @@ public partial class MainLayout : IAsyncDisposable
         await InvokeAsync(StateHasChanged);
     }
 
-    private async ValueTask SetEsriKey()
+    private async ValueTask RefreshMapApiKey()
     {
         await MapSettingService.RefreshApiKeyIfNeededAsync();
     }
@@ -191,11 +191,11 @@ public partial class MainLayout : IAsyncDisposable
     {
         bool? authenticated = (await AuthenticationStateProvider.GetAuthenticationStateAsync()).User?.Identity?.IsAuthenticated;
 
-        var bValue = authenticated != null && authenticated.Value;
+        var isAuthenticated = authenticated != null && authenticated.Value;
 
-        if (bValue != _userAuthenticated)
+        if (isAuthenticated != _userAuthenticated)
         {
-            _userAuthenticated = bValue;
+            _userAuthenticated = isAuthenticated;
             await InvokeAsync(StateHasChanged);
         }
 

@@ -445,23 +445,23 @@ public class AddStudentControl : ComponentBase {
       return (false, "AddStudentUnableToAdd");
    }
 
-   internal async Task<(MyRideStudent Student, string ErrorMessage)> FindStudent(List<AssociationRule> rules) {
+   internal async Task<(MyRideStudent Student, string ErrorCode)> FindStudent(List<AssociationRule> rules) {
       MyRideStudent result = null;
-      string errorMessage = null;
+      string errorCode = null;
       try {
          ApiResponse<MyRideStudent> response = await this.NetworkService.AnswerRulesAsync(rules: rules, proxyLocation: this.DistrictInformationService.ProxyLocation);
          if (response.IsSuccessStatusCode) {
             result = response.Content;
             this.Logger.LogInformation($"Student found: {result?.FirstName} {result?.LastName}");
-            return (result, errorMessage);
+            return (result, errorCode);
          } else if (response.StatusCode == HttpStatusCode.Conflict) {
-            errorMessage = ErrorCodes.AddStudentAlreadyAssociatedToUser.ToString();
+            errorCode = ErrorCodes.AddStudentAlreadyAssociatedToUser.ToString();
             this.Logger.LogInformation("Student found but already associated.");
-            return (result, errorMessage);
+            return (result, errorCode);
          } else if (response.StatusCode == HttpStatusCode.BadRequest) {
-            errorMessage = (response?.Error as ApiException)?.Content ?? string.Empty;
-            this.Logger.LogWarning($"Find student error: {errorMessage}.");
-            return (result, errorMessage);
+            errorCode = (response?.Error as ApiException)?.Content ?? string.Empty;
+            this.Logger.LogWarning($"Find student error: {errorCode}.");
+            return (result, errorCode);
          } else if (response.StatusCode == HttpStatusCode.TooManyRequests) {
             _tooManyRequests = true;
             await InvokeAsync(StateHasChanged);
@@ -473,7 +473,7 @@ public class AddStudentControl : ComponentBase {
          this.Logger.LogError(e.Message);
          SentrySdk.CaptureException(e);
       }
-      return (result, errorMessage);
+      return (result, errorCode);
    }
 
    private string GetValidationMessage(int entityAttributeType) {
@@ -574,7 +574,7 @@ public class AddStudentControl : ComponentBase {
          if (_stepSelected == _associationRuleSteps.Count) {
             var findResult = await FindStudent(Rules);
             _student = findResult.Student;
-            _foundStudent = (_student != null, findResult.ErrorMessage);
+            _foundStudent = (_student != null, findResult.ErrorCode);
          }
 
          // Attempt to save the student

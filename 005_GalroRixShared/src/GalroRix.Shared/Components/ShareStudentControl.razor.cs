@@ -47,7 +47,7 @@ namespace GalroRix.Shared.Components
         internal string _emailInput = "";
         internal string _userEmail = "";
         internal string _validationMessage = null;
-        internal List<(string Email, int StudentId, bool ToShareWith)> _emailsToShareWith = new List<(string Email, int StudentId, bool ToShareWith)>();
+        internal List<(string Email, int StudentId, bool AlreadyShared)> _emailsToShareWith = new List<(string Email, int StudentId, bool AlreadyShared)>();
         internal List<(string Email, int StudentId)> _emailsToRemove = new List<(string Email, int StudentId)>();
 
         public async Task<bool> LoadControl()
@@ -58,7 +58,7 @@ namespace GalroRix.Shared.Components
             {
                 await RenriraBusyIndicator.ShowAsync(Loc["ShareStudentLoading"], Loc["ShareStudentLoadingMessage"]);
 
-                _emailsToShareWith = new List<(string Email, int StudentId, bool ToShareWith)>();
+                _emailsToShareWith = new List<(string Email, int StudentId, bool AlreadyShared)>();
                 _emailsToRemove.Clear();
                 foreach (var student in Students)
                 {
@@ -147,7 +147,7 @@ namespace GalroRix.Shared.Components
 
         private void RemoveEmailClick(string email, int studentId)
         {
-            if (_emailsToShareWith.Any(e => e.Email == email && e.StudentId == studentId && e.ToShareWith))
+            if (_emailsToShareWith.Any(e => e.Email == email && e.StudentId == studentId && e.AlreadyShared))
             {
                 _emailsToRemove.Add((email, studentId));
             }
@@ -158,7 +158,7 @@ namespace GalroRix.Shared.Components
         {
             if (Students?.Any() == true && _emailsToRemove.Any())
             {
-                return !_emailsToShareWith.Any(x => !x.ToShareWith);
+                return !_emailsToShareWith.Any(x => !x.AlreadyShared);
             }
             return false;
         }
@@ -242,7 +242,7 @@ namespace GalroRix.Shared.Components
             string validationMessage = string.Empty;
 
             // if there are no new emails to share with, but there are removals then it's valid to click share for the removals..
-            if (_emailsToShareWith.All(e=> e.ToShareWith) && !_emailsToRemove.Any())
+            if (_emailsToShareWith.All(e=> e.AlreadyShared) && !_emailsToRemove.Any())
             {
                 isValid = false;
                 validationMessage = Loc["sharestudentEnterNewEmailAddress"];

@@ -344,7 +344,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 					    //I use NetTopologySuite.Geometries.LineString to create the line string
 					    //	and i use the speed and the line string to calculate the actual path the bus should take
 					    //and we need to know what heading the bus should be facing along the line string
-					    var distancePerSecond = ConvertSpeedToDistance(lastKnownLocation.Speed);
+					    var metersPerMillisecond = ConvertSpeedToDistance(lastKnownLocation.Speed);
 
 					    var currentRun = Runs?.FirstOrDefault(r =>
 						    r.VisibleRunName ==
@@ -417,7 +417,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 
 									    //create the densified line string
 									    var densifiedFinalLineString = (LineString)Densifier.Densify(finalLineString,
-										    distancePerSecond / 40000d); //40km = 40 000 m
+										    metersPerMillisecond / 40000d); //40km = 40 000 m
 
 									    Logger.LogDebug(
 										    "Animation LineString Calculated for {Bus}: {LineString}",

@@ -28,7 +28,7 @@ public class StudentOptOutBadge : ComponentBase
     private IStringLocalizer<AppStrings> Loc { get; set; }
 
     /// <summary> OptOut badge text </summary>
-    private string _optInBadgeText = string.Empty;
+    private string _optOutBadgeText = string.Empty;
 
     /// <summary> Boolean to determine if it's the first render, for loading messages </summary>
     private bool firstRender;
@@ -40,7 +40,7 @@ public class StudentOptOutBadge : ComponentBase
     protected override void OnInitialized()
     {
         if (Student?.StudentOptOutStatusCode == StudentOptOutStatusCode.OptedIn) return; // Don't show message for Opted In students, they had opted in for the same day
-        _optInBadgeText = Loc["OptedOut"];
+        _optOutBadgeText = Loc["OptedOut"];
     }
     
     /// <summary>Determines whether or not to show that messages if the opt out **should** contain a date or not to determine whether we are showing a range of an indefinite opt out.</summary>
@@ -73,7 +73,7 @@ public class StudentOptOutBadge : ComponentBase
             builder.OpenComponent<RenriraBadge>(0);
             builder.AddComponentParameter(1, "Identifier", $"student-optout-badge--{Student?.StudentId}");
             builder.AddComponentParameter(2, "Theme", default(Theme));
-            builder.AddAttribute(3, "ChildContent", (RenderFragment)(content => content.AddContent(4, _optInBadgeText)));
+            builder.AddAttribute(3, "ChildContent", (RenderFragment)(content => content.AddContent(4, _optOutBadgeText)));
             builder.CloseComponent();
         }
     }

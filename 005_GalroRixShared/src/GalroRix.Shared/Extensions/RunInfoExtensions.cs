@@ -14,7 +14,7 @@ namespace GalroRix.Shared.Extensions
         /// </summary>
         private const double EarthMeanRadiusInFeet = 6371.0 * 3280.84;
 
-        private static NtsGeometryServices _defaultGeometryFactory = new NtsGeometryServices(PrecisionModel.Floating.Value, 4326);
+        private static NtsGeometryServices _geometryServices = new NtsGeometryServices(PrecisionModel.Floating.Value, 4326);
 
         private static List<string> _runColors = new List<string>() { "#b2b2b2", "#a87000", "#267300", "#4ce600", "#cdf57a", "#e64b41", "#e60000", "#a87000", "#005ce6", "#8400a8", "#4e4e4e", "#c500ff", "#004da8", "#ffff73", "#73b2ff", "#e173ff", "#828282", "#e60000", "#e6e600" };
 
@@ -111,7 +111,7 @@ namespace GalroRix.Shared.Extensions
                     // if the found distance is the new min, then retain
                     dMin = curDist;
                     // and as a point is an Abstract Feature as is it's children. We need to initialize a point that allows to set coordinates
-                    ret = _defaultGeometryFactory.CreateGeometryFactory().CreatePoint(pntPoly);
+                    ret = _geometryServices.CreateGeometryFactory().CreatePoint(pntPoly);
                 }
             }
 
@@ -190,7 +190,7 @@ namespace GalroRix.Shared.Extensions
         public static LineString? PointsFromDirectionLine(this RunDetail runDetail)
         {
             var geomText = runDetail.DirectionGeomLine;
-            WKTReader reader = new WKTReader(_defaultGeometryFactory);
+            WKTReader reader = new WKTReader(_geometryServices);
 
             var reconstructedLine = reader.Read(geomText);
 
@@ -312,12 +312,12 @@ namespace GalroRix.Shared.Extensions
                         }
                     }
 
-                    LineString? lineToCheck = _defaultGeometryFactory.CreateGeometryFactory().CreateLineString(
+                    LineString? lineToCheck = _geometryServices.CreateGeometryFactory().CreateLineString(
                         new[] { pointA, pointB }
                     );
 
                     // We want to calculate the distance between the geometries
-                    var busPositionPoint = _defaultGeometryFactory.CreateGeometryFactory().CreatePoint(busPosition);
+                    var busPositionPoint = _geometryServices.CreateGeometryFactory().CreatePoint(busPosition);
                     var currentPointInLine = busPositionPoint.GetClosestPointInLine(lineToCheck);
                     var distance = busPositionPoint.DistanceInMeters(currentPointInLine ?? Point.Empty);
 
@@ -451,20 +451,20 @@ namespace GalroRix.Shared.Extensions
             {
                 for (var i = startIndex; i < direction.NumPoints - 1; i++)
                 {
-                    var prevDirectionPoint = _defaultGeometryFactory.CreateGeometryFactory().CreatePoint(direction[i]);
-                    var nextDirectionPoint = _defaultGeometryFactory.CreateGeometryFactory().CreatePoint(direction[i + 1]);
+                    var prevDirectionPoint = _geometryServices.CreateGeometryFactory().CreatePoint(direction[i]);
+                    var nextDirectionPoint = _geometryServices.CreateGeometryFactory().CreatePoint(direction[i + 1]);
 
                     if (i == startIndex)
                     {
                         var differentiatedLine =
-                            _defaultGeometryFactory.CreateGeometryFactory().CreateMultiPoint(new[]
+                            _geometryServices.CreateGeometryFactory().CreateMultiPoint(new[]
                             {
                                 prevDirectionPoint,
                                 nextDirectionPoint
-                            }).Intersection(_defaultGeometryFactory.CreateGeometryFactory().CreatePoint(currentCoordinate));
+                            }).Intersection(_geometryServices.CreateGeometryFactory().CreatePoint(currentCoordinate));
 
                         currentDistance += differentiatedLine.IsEmpty
-                            ? _defaultGeometryFactory.CreateGeometryFactory().CreatePoint(currentCoordinate).Distance(nextDirectionPoint)
+                            ? _geometryServices.CreateGeometryFactory().CreatePoint(currentCoordinate).Distance(nextDirectionPoint)
                             : differentiatedLine.Distance(nextDirectionPoint);
                     }
                     else

@@ -135,7 +135,7 @@ namespace GalroRix.Shared.Pages
             builder.OpenComponent<RenriraButton>(40);
             builder.AddComponentParameter(41, "ButtonType", (ButtonType?)default(ButtonType));
             builder.AddComponentParameter(42, "OnClickCallback",
-                EventCallback.Factory.Create<MouseEventArgs>(this, OnLogOutSucceeded));
+                EventCallback.Factory.Create<MouseEventArgs>(this, LogInAgainClick));
             builder.AddAttribute(43, "ChildContent", (RenderFragment)(content =>
             {
                 content.AddContent(44, Loc["LoggedOutButton"].Value);
@@ -161,7 +161,7 @@ namespace GalroRix.Shared.Pages
             }
         }
 
-        private void OnLogOutSucceeded()
+        private void LogInAgainClick()
         {
             NavigationManager.NavigateTo("/login");
         }

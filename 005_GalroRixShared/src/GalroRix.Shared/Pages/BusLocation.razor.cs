@@ -1155,8 +1155,8 @@ public class BusLocation : RefreshablePageBase, IAsyncDisposable
                         continue;
                     }
 
-                    var avgTimePerMeter = (double)snappedPoint.Detail.Time.Value * percentageLeft.Value;
-                    var minutesToNextStop = run.GetMinutesToNextStop(snappedPoint.Detail, avgTimePerMeter);
+                    var timeLeftInDirection = (double)snappedPoint.Detail.Time.Value * percentageLeft.Value;
+                    var minutesToNextStop = run.GetMinutesToNextStop(snappedPoint.Detail, timeLeftInDirection);
 
                     if (!nextStop.PlannedStopTime.HasValue)
                     {

@@ -10,7 +10,7 @@ namespace GalroRix.Shared.Services;
 public class StudentService : IStudentService
 {
     private const string CurrentStudentKey = "CURRENT_STUDENTS";
-    private const string RunEtagKey = "RUN_ETA";
+    private const string RunEtaKey = "RUN_ETA";
 
     private readonly ILogger<StudentService> _logger;
     private readonly INetworkService _networkService;
@@ -150,7 +150,7 @@ public class StudentService : IStudentService
                 var dataToConsume = _students.SelectMany(s => s.RunInfo!);
                 foreach (var run in dataToConsume)
                 {
-                    var eta = await _simpleSettings.GetItem<EtaCache>($"{RunEtagKey}_{run.RunId}").ConfigureAwait(false);
+                    var eta = await _simpleSettings.GetItem<EtaCache>($"{RunEtaKey}_{run.RunId}").ConfigureAwait(false);
                     if (eta.TryGetSettingIfNotExpires(out var etaCache))
                     {
                         UpdateRunFromEtaCache(run, etaCache);
@@ -225,7 +225,7 @@ public class StudentService : IStudentService
         }
 
         // Save for later use, in case of available network
-        var key = $"{RunEtagKey}_{eta.RunId}";
+        var key = $"{RunEtaKey}_{eta.RunId}";
         await _simpleSettings.SaveItem(key, eta, TimeSpan.FromHours(1))
             .ConfigureAwait(false);
 

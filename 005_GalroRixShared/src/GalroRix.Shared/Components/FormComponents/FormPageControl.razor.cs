@@ -360,9 +360,9 @@ public partial class FormPageControl : ComponentBase
                     return;
                 }
 
-                var withoutLogin = (User?.Identity?.IsAuthenticated == true && Form?.IsAnonymous == false);
+                var userAuthenticated = (User?.Identity?.IsAuthenticated == true && Form?.IsAnonymous == false);
 
-                if (!await FormService.SendPublicFormResponseAsync(Form.Value.PublicId.Value, newResponse, withoutLogin, DistrictId))
+                if (!await FormService.SendPublicFormResponseAsync(Form.Value.PublicId.Value, newResponse, userAuthenticated, DistrictId))
                 {
                     await Toast.ShowAsync(Loc["FormSubmissionSubmissionError"], "", 2750, PopupPlacement.BottomCenter, true);
                     return;
