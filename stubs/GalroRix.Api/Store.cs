@@ -220,7 +220,7 @@ public sealed record RuleSession(Guid UserGuid, int StudentId, DateTime Expires)
 public sealed class Store
 {
     /// <summary>StudentOptOutStatusCode's two values (OptIn or OptedIn, OptOut or OptedOut).</summary>
-    public const StudentOptOutStatusCode OptInCode = (StudentOptOutStatusCode)1, OptOutCode = (StudentOptOutStatusCode)2;
+    public const StudentOptOutStatusCode OptInCode = StudentOptOutStatusCode.OptIn, OptOutCode = StudentOptOutStatusCode.OptOut;
 
     public object Sync { get; } = new();
     public Seed Data { get; }

@@ -499,18 +499,18 @@ public class AddStudentControl : ComponentBase {
       }
 
       switch (entityAttrType) {
-         case 2:
+         case (int)MyRideLookup.EntityAttributeType.Date:
             // Don't have to validate here
             rule.Answer = answer;
             break;
-         case 3: // Phone
+         case (int)MyRideLookup.EntityAttributeType.Telephone:
             // Validate even if it is not required.
             success = IsValidPhoneNumber(answer, out answer);
             if (success) {
                rule.Answer = answer;
             }
             break;
-         case 6: // Email
+         case (int)MyRideLookup.EntityAttributeType.Email:
             // Validate even if it is not required.
             success = IsValidEmail(answer);
             if (success) {

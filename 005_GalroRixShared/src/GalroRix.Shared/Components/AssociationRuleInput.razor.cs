@@ -109,7 +109,7 @@ namespace GalroRix.Shared.Components
                 builder.OpenElement(0, "div");
                 builder.AddAttribute(1, "class", "association-rule-display--long-disp-name-container");
                 builder.OpenComponent<RenriraInlineMessage>(2);
-                builder.AddComponentParameter(3, "Theme", (InlineMessageTheme)4);
+                builder.AddComponentParameter(3, "Theme", InlineMessageTheme.InfoSecondary);
                 builder.AddComponentParameter(4, "ChildContent", (RenderFragment)(content =>
                     content.AddContent(5, $"{Loc["Step"]} {Rule.Sequence}: {Rule.DisplayName}")));
                 builder.CloseComponent();
@@ -124,7 +124,7 @@ namespace GalroRix.Shared.Components
                     builder.OpenComponent<RenriraSelect<int>>(6);
                     builder.AddComponentParameter(7, "ValueSelected",
                         EventCallback.Factory.Create<SelectValueEventArgs<int>>(this, new Action<SelectValueEventArgs<int>>(RuleOptionCallback)));
-                    builder.AddComponentParameter(8, "Density", (SelectDensityType)1);
+                    builder.AddComponentParameter(8, "Density", SelectDensityType.Roomy);
                     builder.AddComponentParameter(9, "Options", GetRuleOptions(Rule));
                     builder.AddComponentParameter(10, "Label", Rule.DisplayName);
                     builder.AddComponentParameter(11, "DefaultValue", Rule.SelectedLookupItem?.Id ?? 0);

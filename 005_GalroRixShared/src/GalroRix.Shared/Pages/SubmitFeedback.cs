@@ -297,32 +297,32 @@ namespace GalroRix.Shared.Pages
             new Option<int>()
             {
                 Label = Loc["FeedbackSelectRating"],
-                Value = 0,
+                Value = (int)Models.Feedback.FeedbackRating.SelectRating,
             },
             new Option<int>()
             {
                 Label = Loc["FeedbackLoveIt"],
-                Value = 5
+                Value = (int)Models.Feedback.FeedbackRating.LoveIt
             },
             new Option<int>()
             {
                 Label = Loc["FeedbackLikeIt"],
-                Value = 4,
+                Value = (int)Models.Feedback.FeedbackRating.LikeIt,
             },
             new Option<int>()
             {
                 Label = Loc["FeedbackItsOkay"],
-                Value = 3
+                Value = (int)Models.Feedback.FeedbackRating.ItsOkay
             },
             new Option<int>()
             {
                 Label = Loc["FeedbackDontLikeIt"],
-                Value = 2
+                Value = (int)Models.Feedback.FeedbackRating.DontLikeIt
             },
             new Option<int>()
             {
                 Label = Loc["FeedbackHateIt"],
-                Value = 1
+                Value = (int)Models.Feedback.FeedbackRating.HateIt
             }
         };
     }
@@ -428,7 +428,7 @@ namespace GalroRix.Shared.Pages
 
         await RenriraBusyIndicator.HideAsync();
 
-        if (_rating >= 4 && !OperatingSystem.IsBrowser())
+        if (_rating >= (int)Models.Feedback.FeedbackRating.LikeIt && !OperatingSystem.IsBrowser())
         {
             try
             {
