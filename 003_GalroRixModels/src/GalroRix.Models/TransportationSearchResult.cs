@@ -10,6 +10,6 @@ public class TransportationSearchResult : ICloneable
 
     public object Clone()
     {
-        return (TransportationSearchResult)MemberwiseClone();
+        return MemberwiseClone();
     }
 }

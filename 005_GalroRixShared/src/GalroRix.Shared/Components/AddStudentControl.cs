@@ -267,20 +267,20 @@ public class AddStudentControl : ComponentBase {
          if (_stepSelected < _associationRuleSteps.Count) {
             if (_stepSelected > 0) {
                builder.OpenComponent<RenriraButton>(103);
-               builder.AddComponentParameter(104, "ButtonType", (ButtonType?)ButtonType.Outlined);
+               builder.AddComponentParameter(104, "ButtonType", ButtonType.Outlined);
                builder.AddComponentParameter(105, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, new Action<MouseEventArgs>(BackClick)));
                builder.AddAttribute(106, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(107, Loc["Back"].Value)));
                builder.CloseComponent();
             }
             builder.AddMarkupContent(108, "<div class=\"button-spacer\"></div>");
             builder.OpenComponent<RenriraButton>(109);
-            builder.AddComponentParameter(110, "ButtonType", (ButtonType?)ButtonType.Outlined);
+            builder.AddComponentParameter(110, "ButtonType", ButtonType.Outlined);
             builder.AddComponentParameter(111, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<MouseEventArgs, Task>(NextClick)));
             builder.AddAttribute(112, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(113, Loc["Next"].Value)));
             builder.CloseComponent();
          } else if (_stepSelected == _associationRuleSteps.Count) {
             builder.OpenComponent<RenriraButton>(114);
-            builder.AddComponentParameter(115, "ButtonType", (ButtonType?)ButtonType.Outlined);
+            builder.AddComponentParameter(115, "ButtonType", ButtonType.Outlined);
             builder.AddComponentParameter(116, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, new Action<MouseEventArgs>(BackClick)));
             builder.AddAttribute(117, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(118, Loc["Back"].Value)));
             builder.CloseComponent();
@@ -288,7 +288,7 @@ public class AddStudentControl : ComponentBase {
             if (_foundStudent.success.HasValue || _foundStudent.errorCode != null) {
                if (_foundStudent.success == true) {
                   builder.OpenComponent<RenriraButton>(120);
-                  builder.AddComponentParameter(121, "ButtonType", (ButtonType?)ButtonType.Outlined);
+                  builder.AddComponentParameter(121, "ButtonType", ButtonType.Outlined);
                   builder.AddComponentParameter(122, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<MouseEventArgs, Task>(NextClick)));
                   builder.AddAttribute(123, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(124, Loc["AddStudentAddStudent"].Value)));
                   builder.CloseComponent();
@@ -296,12 +296,12 @@ public class AddStudentControl : ComponentBase {
             }
          } else {
             builder.OpenComponent<RenriraButton>(125);
-            builder.AddComponentParameter(126, "ButtonType", (ButtonType?)ButtonType.Outlined);
+            builder.AddComponentParameter(126, "ButtonType", ButtonType.Outlined);
             builder.AddComponentParameter(127, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, new Action<MouseEventArgs>(AddAnotherClick)));
             builder.AddAttribute(128, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(129, Loc["AddStudentAddAnother"].Value)));
             builder.CloseComponent();
             builder.OpenComponent<RenriraButton>(131);
-            builder.AddComponentParameter(132, "ButtonType", (ButtonType?)ButtonType.Raised);
+            builder.AddComponentParameter(132, "ButtonType", ButtonType.Raised);
             builder.AddComponentParameter(133, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, new Action<MouseEventArgs>(BackToStudentsClient)));
             builder.AddAttribute(134, "ChildContent", (RenderFragment)(buttonBuilder => buttonBuilder.AddContent(135, Loc["AddStudentBackToStudents"].Value)));
             builder.CloseComponent();

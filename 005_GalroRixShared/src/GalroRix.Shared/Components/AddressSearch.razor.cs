@@ -118,7 +118,7 @@ public class AddressSearch : ComponentBase
 		{
 			contentBuilder.OpenComponent<RenriraTextField>(6);
 			contentBuilder.AddComponentParameter(7, "Label", "Address");
-			contentBuilder.AddComponentParameter(8, "MaxLength", (int?)2000);
+			contentBuilder.AddComponentParameter(8, "MaxLength", 2000);
 			contentBuilder.AddComponentParameter(9, "Required", true);
 			contentBuilder.CloseComponent();
 		}));

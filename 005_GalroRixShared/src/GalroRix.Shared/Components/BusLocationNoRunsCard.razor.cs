@@ -66,7 +66,7 @@ public class BusLocationNoRunsCard : ComponentBase
 				bodyBuilder.CloseElement();
 				bodyBuilder.AddMarkupContent(19, "\n                ");
 				bodyBuilder.OpenComponent<RenriraButton>(20);
-				bodyBuilder.AddComponentParameter(21, "ButtonType", (ButtonType?)ButtonType.Outlined);
+				bodyBuilder.AddComponentParameter(21, "ButtonType", ButtonType.Outlined);
 				bodyBuilder.AddComponentParameter(22, "Style", "margin-top: 10px;");
 				bodyBuilder.AddComponentParameter(23, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, async (MouseEventArgs _) => await ViewStudentScheduleCallback.InvokeAsync(StudentId)));
 				bodyBuilder.AddAttribute(24, "ChildContent", (RenderFragment)(buttonBuilder =>
@@ -83,7 +83,7 @@ public class BusLocationNoRunsCard : ComponentBase
 				bodyBuilder.CloseElement();
 				bodyBuilder.AddMarkupContent(29, "\n                ");
 				bodyBuilder.OpenComponent<RenriraButton>(30);
-				bodyBuilder.AddComponentParameter(31, "ButtonType", (ButtonType?)ButtonType.Outlined);
+				bodyBuilder.AddComponentParameter(31, "ButtonType", ButtonType.Outlined);
 				bodyBuilder.AddComponentParameter(32, "Style", "margin-top: 10px;");
 				bodyBuilder.AddComponentParameter(33, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, async (MouseEventArgs _) => await ViewStudentScheduleCallback.InvokeAsync(StudentId)));
 				bodyBuilder.AddAttribute(34, "ChildContent", (RenderFragment)(buttonBuilder =>

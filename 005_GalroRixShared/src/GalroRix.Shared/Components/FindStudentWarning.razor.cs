@@ -51,7 +51,7 @@ public class FindStudentWarning : ComponentBase
         builder.OpenComponent<RenriraButton>(12);
         builder.AddComponentParameter(13, "Identifier", "mystudents--fswarning-addstudent-btn");
         builder.AddComponentParameter(14, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, AddStudent));
-        builder.AddComponentParameter(15, "ButtonType", (ButtonType?)ButtonType.Raised);
+        builder.AddComponentParameter(15, "ButtonType", ButtonType.Raised);
         builder.AddComponentParameter(16, "Class", "full-width");
         builder.AddAttribute(17, "ChildContent", (RenderFragment)(content =>
         {

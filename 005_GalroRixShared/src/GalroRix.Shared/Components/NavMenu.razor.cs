@@ -342,7 +342,7 @@ namespace GalroRix.Shared
             builder.AddAttribute(167, "FooterContent", (RenderFragment)(footer =>
             {
                 footer.OpenComponent<ForgeComponents.RenriraButton>(168);
-                footer.AddComponentParameter(169, "ButtonType", (ButtonType?)default(ButtonType));
+                footer.AddComponentParameter(169, "ButtonType", default(ButtonType));
                 footer.AddComponentParameter(170, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, CloseAboutInformation));
                 footer.AddAttribute(171, "ChildContent", (RenderFragment)(button => button.AddContent(172, (string)Loc["Close"])));
                 footer.CloseComponent();
@@ -383,7 +383,7 @@ namespace GalroRix.Shared
                 footer.CloseComponent();
                 footer.AddMarkupContent(194, "\n        ");
                 footer.OpenComponent<ForgeComponents.RenriraButton>(195);
-                footer.AddComponentParameter(196, "ButtonType", (ButtonType?)default(ButtonType));
+                footer.AddComponentParameter(196, "ButtonType", default(ButtonType));
                 footer.AddComponentParameter(197, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, LeaveDistrictConfirmed));
                 footer.AddAttribute(198, "ChildContent", (RenderFragment)(button => button.AddContent(199, (string)Loc["YesImSure"])));
                 footer.CloseComponent();

@@ -92,7 +92,7 @@ public class RemoveStudentControl : ComponentBase
         builder.AddMarkupContent(36, "\n        ");
         builder.OpenElement(37, "div");
         builder.OpenComponent<RenriraButton>(38);
-        builder.AddComponentParameter(39, "ButtonType", (ButtonType?)ButtonType.Danger);
+        builder.AddComponentParameter(39, "ButtonType", ButtonType.Danger);
         builder.AddComponentParameter(40, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, RemoveClick));
         builder.AddComponentParameter(41, "Disabled", Students?.Where(s => s.Selected).Any() != true);
         builder.AddAttribute(42, "ChildContent", (RenderFragment)(childBuilder => childBuilder.AddContent(43, Loc["Remove"].Value)));

@@ -156,7 +156,7 @@ namespace GalroRix.Shared.Components
             {
                 builder.AddComponentParameter(1, "Identifier", identifier);
             }
-            builder.AddComponentParameter(2, "ButtonType", (ButtonType?)buttonType);
+            builder.AddComponentParameter(2, "ButtonType", buttonType);
             builder.AddComponentParameter(3, "Class", "button-full-width");
             if (style != null)
             {

@@ -116,7 +116,7 @@ namespace GalroRix.Shared.Components
                 {
                     footer.OpenComponent<RenriraButton>(43);
                     footer.AddComponentParameter(44, "Class", "studentcard-share-btn");
-                    footer.AddComponentParameter(45, "ButtonType", (ButtonType?)ButtonType.Flat);
+                    footer.AddComponentParameter(45, "ButtonType", ButtonType.Flat);
                     footer.AddComponentParameter(46, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, ShareStudent));
                     footer.AddComponentParameter(47, "StartIcon", "share");
                     footer.AddAttribute(48, "ChildContent", (RenderFragment)(content => content.AddContent(49, Loc["Share"].Value)));
@@ -126,7 +126,7 @@ namespace GalroRix.Shared.Components
                 {
                     footer.OpenComponent<RenriraButton>(50);
                     footer.AddComponentParameter(51, "Class", "studentcard-buslocation-btn");
-                    footer.AddComponentParameter(52, "ButtonType", (ButtonType?)ButtonType.Flat);
+                    footer.AddComponentParameter(52, "ButtonType", ButtonType.Flat);
                     footer.AddComponentParameter(53, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, StudentLocation));
                     footer.AddComponentParameter(54, "StartIcon", "map");
                     footer.AddAttribute(55, "ChildContent", (RenderFragment)(content => content.AddContent(56, Loc["stucardBusLocation"].Value)));
@@ -134,7 +134,7 @@ namespace GalroRix.Shared.Components
                 }
                 footer.OpenComponent<RenriraButton>(57);
                 footer.AddComponentParameter(58, "Class", "studentcard-info-btn");
-                footer.AddComponentParameter(59, "ButtonType", (ButtonType?)ButtonType.Flat);
+                footer.AddComponentParameter(59, "ButtonType", ButtonType.Flat);
                 footer.AddComponentParameter(60, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, StudentInfo));
                 footer.AddComponentParameter(61, "StartIcon", "info");
                 footer.AddAttribute(62, "ChildContent", (RenderFragment)(content => content.AddContent(63, Loc["stucardDetails"].Value)));
@@ -165,7 +165,7 @@ namespace GalroRix.Shared.Components
                 dialog.AddAttribute(77, "class", "tyl-content-container__v1 studentcard--share-student-dialog");
                 dialog.AddAttribute(78, ScopeAttribute);
                 dialog.OpenComponent<ShareStudentControl>(79);
-                dialog.AddComponentParameter(80, "Students", (IList<MyRideStudent>)new List<MyRideStudent> { Student });
+                dialog.AddComponentParameter(80, "Students", new List<MyRideStudent> { Student });
                 dialog.AddComponentParameter(81, "OnCompleteCallback", EventCallback.Factory.Create<(bool, string)>(this, ShareStudentCompleteCallback));
                 dialog.AddComponentReferenceCapture(82, control => _shareStudentControl = (ShareStudentControl)control);
                 dialog.CloseComponent();

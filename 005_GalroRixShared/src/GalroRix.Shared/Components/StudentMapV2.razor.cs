@@ -142,7 +142,7 @@ public class StudentMapV2 : ComponentBase, IAsyncDisposable, IStudentMap
 			__builder.AddAttribute(32, "style", "text-align: center; margin-top: -50px;");
 			__builder.AddAttribute(33, "b-ontjl7un7k");
 			__builder.OpenComponent<RenriraButton>(34);
-			__builder.AddComponentParameter(35, "ButtonType", (ButtonType?)ButtonType.Standard);
+			__builder.AddComponentParameter(35, "ButtonType", ButtonType.Standard);
 			__builder.AddComponentParameter(36, "OnClickCallback", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, StopFollowingBus));
 			__builder.AddAttribute(37, "ChildContent", (RenderFragment)((__builder2) =>
 			{

@@ -445,7 +445,7 @@ namespace GalroRix.Shared.Extensions
             );
 
             var direction = detail.PointsFromDirectionLine();
-            var currentDistance = (double)0;
+            var currentDistance = 0d;
 
             if (direction is not null && direction.NumPoints > 1)
             {

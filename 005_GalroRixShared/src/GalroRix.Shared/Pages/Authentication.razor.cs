@@ -133,7 +133,7 @@ namespace GalroRix.Shared.Pages
         private void BuildLogInAgainButton(RenderTreeBuilder builder)
         {
             builder.OpenComponent<RenriraButton>(40);
-            builder.AddComponentParameter(41, "ButtonType", (ButtonType?)default(ButtonType));
+            builder.AddComponentParameter(41, "ButtonType", default(ButtonType));
             builder.AddComponentParameter(42, "OnClickCallback",
                 EventCallback.Factory.Create<MouseEventArgs>(this, LogInAgainClick));
             builder.AddAttribute(43, "ChildContent", (RenderFragment)(content =>

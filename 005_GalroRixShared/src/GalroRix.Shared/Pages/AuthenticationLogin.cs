@@ -119,7 +119,7 @@ public class AuthenticationLogin : ComponentBase
 
             builder.OpenComponent<RenriraButton>(21);
             builder.AddComponentParameter(22, "Identifier", "authentication-login--button");
-            builder.AddComponentParameter(23, "ButtonType", (ButtonType?)ButtonType.Raised);
+            builder.AddComponentParameter(23, "ButtonType", ButtonType.Raised);
             builder.AddComponentParameter(24, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, LoginCallback));
             builder.AddComponentParameter(25, "Class", "button-full-width");
             builder.AddAttribute(26, "ChildContent", (RenderFragment)(child =>
@@ -129,7 +129,7 @@ public class AuthenticationLogin : ComponentBase
 
             builder.OpenComponent<RenriraButton>(29);
             builder.AddComponentParameter(30, "Identifier", "authentication-register--button");
-            builder.AddComponentParameter(31, "ButtonType", (ButtonType?)ButtonType.Raised);
+            builder.AddComponentParameter(31, "ButtonType", ButtonType.Raised);
             builder.AddComponentParameter(32, "Class", "button-full-width");
             builder.AddComponentParameter(33, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, RegisterCallback));
             builder.AddAttribute(34, "ChildContent", (RenderFragment)(child =>
@@ -153,7 +153,7 @@ public class AuthenticationLogin : ComponentBase
             builder.OpenComponent<RenriraButton>(46);
             builder.AddComponentParameter(47, "Style", "margin-bottom:16px;");
             builder.AddComponentParameter(48, "Identifier", "authentication-resend-conf--button");
-            builder.AddComponentParameter(49, "ButtonType", (ButtonType?)ButtonType.Outlined);
+            builder.AddComponentParameter(49, "ButtonType", ButtonType.Outlined);
             builder.AddComponentParameter(50, "Class", "button-full-width");
             builder.AddComponentParameter(51, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, ShowResendConfirmationCallback));
             builder.AddAttribute(52, "ChildContent", (RenderFragment)(child =>

@@ -229,7 +229,7 @@ public class SchoolSearch : ComponentBase
         builder.AddComponentParameter(4, "Identifier", "schoolsearch--to-login-button");
         builder.AddComponentParameter(5, "Class", backToLoginClass);
         builder.AddComponentParameter(6, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, GoToLoginButtonClick));
-        builder.AddComponentParameter(7, "ButtonType", (ButtonType?)default(ButtonType));
+        builder.AddComponentParameter(7, "ButtonType", default(ButtonType));
         builder.AddAttribute(8, "ChildContent", (RenderFragment)(content => content.AddContent(0, Loc[nameof(AppStrings.SchoolSearchBackToLogin)].Value)));
         builder.CloseComponent();
 
@@ -281,7 +281,7 @@ public class SchoolSearch : ComponentBase
         builder.OpenComponent<RenriraButton>(18);
         builder.AddComponentParameter(19, "Identifier", "schoolsearch--search-button");
         builder.AddComponentParameter(20, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, SearchAsync));
-        builder.AddComponentParameter(21, "ButtonType", (ButtonType?)default(ButtonType));
+        builder.AddComponentParameter(21, "ButtonType", default(ButtonType));
         builder.AddComponentParameter(22, "Disabled", Searching);
         builder.AddAttribute(23, "ChildContent", (RenderFragment)(content => content.AddContent(0, Loc[nameof(AppStrings.Search)].Value)));
         builder.CloseComponent();

@@ -70,7 +70,7 @@ public class SearchLanding : ComponentBase
 
         builder.OpenComponent<RenriraButton>(32);
         builder.AddComponentParameter(33, "Identifier", "schoollanding-schoolsearch-btn");
-        builder.AddComponentParameter(34, "ButtonType", (ButtonType?)ButtonType.Unelevated);
+        builder.AddComponentParameter(34, "ButtonType", ButtonType.Unelevated);
         builder.AddComponentParameter(35, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, OpenSchoolSearch));
         builder.AddAttribute(36, "ChildContent", (RenderFragment)(button =>
         {
@@ -101,7 +101,7 @@ public class SearchLanding : ComponentBase
 
         builder.OpenComponent<RenriraButton>(52);
         builder.AddComponentParameter(53, "Identifier", "schoollanding-transsearch-btn");
-        builder.AddComponentParameter(54, "ButtonType", (ButtonType?)ButtonType.Unelevated);
+        builder.AddComponentParameter(54, "ButtonType", ButtonType.Unelevated);
         builder.AddComponentParameter(55, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, OpenTransportationSearch));
         builder.AddAttribute(56, "ChildContent", (RenderFragment)(button =>
         {

@@ -142,7 +142,7 @@ namespace GalroRix.Shared.Pages
             __builder.OpenComponent<AlreMex.Components.RenriraTextField>(56);
             __builder.AddComponentParameter(57, "IsTextArea", true);
             __builder.AddComponentParameter(58, "Label", (string)Loc["Feedback"]);
-            __builder.AddComponentParameter(59, "MaxLength", (int?)2000);
+            __builder.AddComponentParameter(59, "MaxLength", 2000);
             __builder.AddComponentParameter(60, "Required", true);
             __builder.AddComponentParameter(61, "Text", _feedback);
             __builder.AddComponentParameter(62, "TextChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, (string s) =>

@@ -144,7 +144,7 @@ public class DistrictInformationService : IDistrictInformationService
 
     public bool ShouldWeGetLiveAvlUpdates()
     {
-        return (bool)(DistrictConfiguration?.StopBusLocationVisible == true || DistrictConfiguration?.StopEtaVisible == true);
+        return DistrictConfiguration?.StopBusLocationVisible == true || DistrictConfiguration?.StopEtaVisible == true;
     }
 
     public bool ShouldStopEtaBeVisible()

@@ -213,7 +213,7 @@ public class FormResponsePageControl : ComponentBase {
                 __builder2.AddAttribute(48, "b-6zu77uu5jp");
                 __builder2.OpenComponent<RenriraButton>(49);
                 __builder2.AddComponentParameter(50, "Class", "button-full-width");
-                __builder2.AddComponentParameter(51, "ButtonType", (object)(ButtonType.Primary));
+                __builder2.AddComponentParameter(51, "ButtonType", ButtonType.Primary);
                 __builder2.AddComponentParameter(52, "OnClickCallback", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, OnCancelClick));
                 __builder2.AddAttribute(53, "ChildContent", (RenderFragment)((__builder3) => {
                     __builder3.AddContent(54, (string)(Loc["Ok"]));

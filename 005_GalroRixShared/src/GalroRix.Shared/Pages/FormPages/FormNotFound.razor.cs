@@ -51,7 +51,7 @@ namespace GalroRix.Shared.Pages.FormPages
             if (_userLoggedIn)
             {
                 builder.OpenComponent<RenriraButton>(13);
-                builder.AddComponentParameter(14, "ButtonType", (ButtonType?)ButtonType.Flat);
+                builder.AddComponentParameter(14, "ButtonType", ButtonType.Flat);
                 builder.AddComponentParameter(15, "Class", "button-full-width");
                 builder.AddComponentParameter(16, "StartIcon", "");
                 builder.AddComponentParameter(17, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, FormsBackButtonClick));
@@ -62,7 +62,7 @@ namespace GalroRix.Shared.Pages.FormPages
             else
             {
                 builder.OpenComponent<RenriraButton>(20);
-                builder.AddComponentParameter(21, "ButtonType", (ButtonType?)ButtonType.Flat);
+                builder.AddComponentParameter(21, "ButtonType", ButtonType.Flat);
                 builder.AddComponentParameter(22, "Class", "button-full-width");
                 builder.AddComponentParameter(23, "StartIcon", "person");
                 builder.AddComponentParameter(24, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, OnLoginClickCallback));
@@ -73,7 +73,7 @@ namespace GalroRix.Shared.Pages.FormPages
                 builder.AddMarkupContent(27, "\n                ");
 
                 builder.OpenComponent<RenriraButton>(28);
-                builder.AddComponentParameter(29, "ButtonType", (ButtonType?)ButtonType.Outlined);
+                builder.AddComponentParameter(29, "ButtonType", ButtonType.Outlined);
                 builder.AddComponentParameter(30, "Class", "button-full-width");
                 builder.AddComponentParameter(31, "StartIcon", "home");
                 builder.AddComponentParameter(32, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, BackToHomePageClick));

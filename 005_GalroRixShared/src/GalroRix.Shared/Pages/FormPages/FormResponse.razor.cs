@@ -71,7 +71,7 @@ public class FormResponse : ComponentBase
             builder.AddComponentParameter(18, "StartIcon", "arrow_back");
             builder.AddComponentParameter(19, "Class", "button-full-width");
             builder.AddComponentParameter(20, "Style", "margin-top:16px; max-width: 450px;");
-            builder.AddComponentParameter(21, "ButtonType", (ButtonType?)default(ButtonType));
+            builder.AddComponentParameter(21, "ButtonType", default(ButtonType));
             builder.AddComponentParameter(22, "OnClickCallback", EventCallback.Factory.Create<MouseEventArgs>(this, OnBackButtonClick));
             builder.AddAttribute(23, "ChildContent", (RenderFragment)(childBuilder =>
             {
@@ -131,7 +131,7 @@ public class FormResponse : ComponentBase
 
             builder.OpenComponent<FormPageNavigationButtons>(55);
             builder.AddComponentParameter(56, "ForceRefresh", _showSuccess);
-            builder.AddComponentParameter(57, "BackButtonType", (ButtonType?)default(ButtonType));
+            builder.AddComponentParameter(57, "BackButtonType", default(ButtonType));
             builder.AddComponentParameter(58, "IsUserAuthenticated", true);
             builder.CloseComponent();
             builder.CloseElement();
