@@ -251,8 +251,7 @@ namespace MapBox.Blazor.Components
 
             if (firstRender && !_mapCreated)
             {
-                var jsObjectReference = await MapBoxJsInterop.CreateMapAsync(JSRuntime, Id, _dotNetObjectReference, _mapBoxOptions, TryToReuseInSession);
-                _jsObjectReference = jsObjectReference;
+                _jsObjectReference = await MapBoxJsInterop.CreateMapAsync(JSRuntime, Id, _dotNetObjectReference, _mapBoxOptions, TryToReuseInSession);
                 _mapCreated = true;
                 await CheckIfLoaded();
             }
@@ -262,8 +261,7 @@ namespace MapBox.Blazor.Components
 
         public async ValueTask AddFullscreenControlAsync(FullscreenControl fullscreenControl)
         {
-            var jsObjectReference = await MapBoxJsInterop.AddFullscreenControlAsync(Id);
-            fullscreenControl.JsObjectReference = jsObjectReference;
+            fullscreenControl.JsObjectReference = await MapBoxJsInterop.AddFullscreenControlAsync(Id);
         }
 
         public async ValueTask RemoveFullscreenControlAsync(FullscreenControl fullscreenControl)
@@ -284,11 +282,10 @@ namespace MapBox.Blazor.Components
 
         public async ValueTask AddNavigationControlAsync(NavigationControl navigationControl)
         {
-            var jsObjectReference = await MapBoxJsInterop.AddNavigationControlAsync(Id,
+            navigationControl.JsObjectReference = await MapBoxJsInterop.AddNavigationControlAsync(Id,
                                                                                     navigationControl.ShowCompass,
                                                                                     navigationControl.ShowZoom,
                                                                                     navigationControl.VisualizePitch);
-            navigationControl.JsObjectReference = jsObjectReference;
         }
 
         public async ValueTask RemoveNavigationControlAsync(NavigationControl navigationControl)
@@ -306,8 +303,7 @@ namespace MapBox.Blazor.Components
 
         public async ValueTask AddScaleControlAsync(ScaleControl scaleControl)
         {
-            var jsObjectReference = await MapBoxJsInterop.AddScaleControlAsync(Id, scaleControl.MaxWidth, scaleControl.Unit);
-            scaleControl.JsObjectReference = jsObjectReference;
+            scaleControl.JsObjectReference = await MapBoxJsInterop.AddScaleControlAsync(Id, scaleControl.MaxWidth, scaleControl.Unit);
         }
 
         public async ValueTask RemoveScaleControlAsync(ScaleControl scaleControl)
@@ -607,8 +603,7 @@ namespace MapBox.Blazor.Components
                     break;
                 case "zoomend":
                     await ZoomEnd.InvokeAsync();
-                    var zoom = await MapBoxJsInterop.GetZoomAsync(Id);
-                    Zoom = zoom;
+                    Zoom = await MapBoxJsInterop.GetZoomAsync(Id);
                     await ZoomChanged.InvokeAsync(Zoom);
                     break;
             }

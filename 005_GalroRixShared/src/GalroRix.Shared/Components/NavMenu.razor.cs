@@ -549,8 +549,7 @@ namespace GalroRix.Shared
 
                     if ((await TokenProvider.RequestAccessToken())?.TryGetToken(out token) == true)
                     {
-                        string? g = await token.GetCurrentGroup();
-                        _currentDistrict = g;
+                        _currentDistrict = await token.GetCurrentGroup();
 
                     }
 

@@ -207,8 +207,7 @@ namespace GalroRix.Shared.Components
         /// <inheritdoc />
         protected override async Task OnInitializedAsync()
         {
-            var IsTab = await deviceSettings.IsTabletAsync();
-            IsTablet = IsTab;
+            IsTablet = await deviceSettings.IsTabletAsync();
 
             DistrictInformationService.DistrictInformationChanged += DistrictInformationChanged;
         }
@@ -226,8 +225,7 @@ namespace GalroRix.Shared.Components
 
         private async void ShareStudent(EventArgs args)
         {
-            var IsTab = await deviceSettings.IsTabletAsync();
-            IsTablet = IsTab;
+            IsTablet = await deviceSettings.IsTabletAsync();
 
             if (_shareStudentControl != null)
             {

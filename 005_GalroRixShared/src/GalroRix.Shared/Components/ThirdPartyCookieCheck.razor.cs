@@ -63,8 +63,7 @@ public class ThirdPartyCookieCheck : ComponentBase, IAsyncDisposable
         if (!string.IsNullOrWhiteSpace(ThirdPartyCookiesUrl) && _module == null)
         {
             string parentUrl;
-            IJSObjectReference module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/GalroRix.Shared/Components/ThirdPartyCookieCheck.razor.js");
-            _module = module;
+            _module = await JsRuntime.InvokeAsync<IJSObjectReference>("import", "./_content/GalroRix.Shared/Components/ThirdPartyCookieCheck.razor.js");
             var uri = new Uri(ThirdPartyCookiesUrl);
             parentUrl = uri.GetLeftPart(UriPartial.Authority);
             await _module.InvokeVoidAsync("initialize", DotNetObjectReference.Create(this), nameof(UpdateIsThirdPartyCookiesEnabledFromJS), parentUrl, DebugMode);

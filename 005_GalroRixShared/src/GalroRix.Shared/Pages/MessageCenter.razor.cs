@@ -115,8 +115,7 @@ namespace GalroRix.Shared.Pages
                 Logger.LogWarning("Failed to get message types");
             }
 
-            var t = await DeviceSettings.IsTabletAsync();
-            _isTablet = t;
+            _isTablet = await DeviceSettings.IsTabletAsync();
         }
 
         protected override async Task OnAfterRenderAsync(bool firstRender)
