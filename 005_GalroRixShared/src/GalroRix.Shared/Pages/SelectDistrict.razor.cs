@@ -215,7 +215,7 @@ namespace GalroRix.Shared.Pages
                 return;
             }
 
-            // Fix for Bug 706637: No continue happening if no district name is selected
+            // No continue happening if no district name is selected
             var selectedDistrict = selectedDistricts.First();
 
             var msg = await DeviceSettings.IsTabletAsync() ? string.Format(Loc["DistrictJoinMsg"], selectedDistrict.DistrictName) : string.Empty;
