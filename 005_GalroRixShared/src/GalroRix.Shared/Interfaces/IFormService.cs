@@ -24,8 +24,8 @@ public interface IFormService {
     /// Sends form response.
     /// </summary>
     /// <param name="formResponse">FormResponse data.</param>
-    /// <returns>Awaitable task for test</returns>
-    ValueTask SendFormResponseAsync (FormResponse formResponse);
+    /// <returns>True if successful, false otherwise.</returns>
+    ValueTask<bool> SendFormResponseAsync (FormResponse formResponse);
 
     /// <summary>
     /// Sends a public form response.

@@ -179,7 +179,7 @@ public class FormService(
         return _formResponses;
     }
 
-    public async ValueTask SendFormResponseAsync(FormResponse formResponse)
+    public async ValueTask<bool> SendFormResponseAsync(FormResponse formResponse)
     {
         var response =
             await _networkService.SendFormResponseAsync(_districtInformationService.ProxyLocation, formResponse);
@@ -189,11 +189,8 @@ public class FormService(
             await ClearFormResponsesAsync();
             _lastMemoryUpdated = DateTime.UtcNow;
         }
-        else
-        {
-            _logger.LogError("Sending form response failed.");
-            throw new InvalidOperationException("Sending form response failed.");
-        }
+
+        return response.IsSuccessStatusCode;
     }
 
     public async ValueTask<bool> SendPublicFormResponseAsync(Guid publicGuid, FormResponse formResponse,

@@ -350,6 +350,7 @@ public partial class FormPageControl : ComponentBase
                 newResponse.Students = Form?.Students?.Where(student => student.Selected).ToList();
             }
 
+            bool sent;
             if (Form?.IsPublic == true)
             {
                 Logger.LogInformation("Sending public form response...");
@@ -362,25 +363,19 @@ public partial class FormPageControl : ComponentBase
 
                 var userAuthenticated = (User?.Identity?.IsAuthenticated == true && Form?.IsAnonymous == false);
 
-                if (!await FormService.SendPublicFormResponseAsync(Form.Value.PublicId.Value, newResponse, userAuthenticated, DistrictId))
-                {
-                    await Toast.ShowAsync(Loc["FormSubmissionSubmissionError"], "", 2750, PopupPlacement.BottomCenter, true);
-                    return;
-                }
+                sent = await FormService.SendPublicFormResponseAsync(Form.Value.PublicId.Value, newResponse, userAuthenticated, DistrictId);
             }
             else
             {
                 Logger.LogInformation("Sending form response...");
 
-                try
-                {
-                    await FormService.SendFormResponseAsync(newResponse);
-                }
-                catch (InvalidOperationException)
-                {
-                    await Toast.ShowAsync(Loc["FormSubmissionSubmissionError"], "", 2750, PopupPlacement.BottomCenter, true);
-                    return;
-                }
+                sent = await FormService.SendFormResponseAsync(newResponse);
+            }
+
+            if (!sent)
+            {
+                await Toast.ShowAsync(Loc["FormSubmissionSubmissionError"], "", 2750, PopupPlacement.BottomCenter, true);
+                return;
             }
 
             Logger.LogInformation("Form response sent.");
