@@ -16,7 +16,7 @@ public class LoadingBus : ComponentBase
             LoadingTitle = Loc["Loading"];
     }
 
-    [Inject] private IStringLocalizer<LoadingBus> Loc { get; set; }
+    [Inject] private IStringLocalizer<AppStrings> Loc { get; set; }
     [Parameter] public int Height { get; set; } = 150;
     [Parameter] public int Width { get; set; } = 150;
 

@@ -48,6 +48,7 @@ public class AuthenticationService : IAuthenticationService
 
     public async ValueTask LogoutAsync()
     {
+        var proxyLocation = DistrictInformationService.ProxyLocation;
         // Clean up
         await DistrictInformationService.ClearDistrictInformationAsync();
         await StudentService.ClearStudents();
@@ -57,7 +58,7 @@ public class AuthenticationService : IAuthenticationService
         var device = await DeviceSettings.GetDefaultDeviceRegistrationAsync().WaitAsync(TimeSpan.FromSeconds(5));
         if (!string.IsNullOrEmpty(device?.Handle))
         {
-            await NetworkService.UnregisterDeviceAsync(device.Handle, "handle", DistrictInformationService.ProxyLocation);
+            await NetworkService.UnregisterDeviceAsync(device.Handle, "handle", proxyLocation);
         }
         // Set the sign out state
         await SignOutManager.SetSignOutState();

@@ -3,13 +3,14 @@ using Microsoft.Extensions.Localization;
 using GalroRix.Shared.Models.Forms;
 using System.Threading.Tasks;
 using AlreMex;
+using GalroRix.Resources;
 
 namespace GalroRix.Shared.Components.FormComponents
 {
     public class FormComponentBase<T> : ComponentBase
     {
         #region --- Properties ---
-        [Inject] public IStringLocalizer<T> Loc { get; set; } = default!;
+        [Inject] public IStringLocalizer<AppStrings> Loc { get; set; } = default!;
         [Parameter, EditorRequired] public FormControl FormControl { get; set; } = default!;
         [Parameter] public T? Value { get; set; } = default;
         [Parameter] public EventCallback<T?> ValueChanged { get; set; }
